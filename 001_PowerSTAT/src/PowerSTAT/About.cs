@@ -3,7 +3,6 @@ using PowerSTAT.Languages;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using PowerSTAT.Electroannalysis;
 
 namespace PowerSTAT
 {

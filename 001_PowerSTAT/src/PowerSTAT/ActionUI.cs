@@ -6,7 +6,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.IO;
 using Microsoft.Win32;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 using System.Globalization;
 using System.Linq;
 

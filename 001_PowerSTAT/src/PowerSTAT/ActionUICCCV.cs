@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Globalization;
 
 using PowerSTAT.Languages;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 
 namespace PowerSTAT
 {

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 
 namespace PowerSTAT
 {

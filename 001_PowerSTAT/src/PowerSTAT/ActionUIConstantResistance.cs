@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Globalization;
 using WeifenLuo.WinFormsUI;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 using VersaStatLimits;
 using PowerSTAT.Languages;
 

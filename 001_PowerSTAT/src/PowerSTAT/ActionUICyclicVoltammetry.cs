@@ -3,8 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using VersaStatLimits;
-using VoltaMasterDefinitions;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 using System.Globalization;
 using PowerSTAT.Languages;
 

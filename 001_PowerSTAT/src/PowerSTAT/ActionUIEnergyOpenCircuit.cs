@@ -3,10 +3,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Globalization;
 
-using VersaStatDeviceCommandsWrapper;
 using VersaStatLimits;
 using PowerSTAT.Languages;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 
 namespace PowerSTAT
 {

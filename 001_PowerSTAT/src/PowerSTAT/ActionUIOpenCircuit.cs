@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Wrapper;
 using PowerSTAT.Languages;
 using System.Threading;
 using System.Globalization;
@@ -426,7 +425,7 @@ namespace PowerSTAT
                 InstrumentProperties.Items[6].SubItems[1].ForeColor = Color.DimGray;
             }
 
-            ActionId = VersaStudioLib.VersaStatCommonDefinitions.ACTIONID.OPENCIRCUIT;
+            ActionId = VersaStatCommonDefinitions.ACTIONID.OPENCIRCUIT;
 
             m_capabilities.Add(ScanProperties);
             m_capabilities.Add(CellProperties);

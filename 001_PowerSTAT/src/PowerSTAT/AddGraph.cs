@@ -4,7 +4,6 @@ using System.IO;
 using System.ComponentModel;
 using System.Windows.Forms;
 using PowerSTAT;
-using PowerSTAT.Graphing;
 using PowerSTAT.Languages;
 
 namespace PowerSTAT

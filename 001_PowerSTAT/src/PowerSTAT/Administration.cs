@@ -6,7 +6,6 @@ using System.Data;
 using Microsoft.Win32;
 using System.Resources;
 using System.Xml.Serialization;
-using PowerSTAT.Properties;
 using System.Collections.Generic;
 
 

@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 using PowerSTAT;
 using PowerSTAT.Languages;
-using VersaSTAT;
 
 using System.Runtime.InteropServices;
 using Microsoft.Win32;

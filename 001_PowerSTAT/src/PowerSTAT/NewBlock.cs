@@ -8,7 +8,6 @@ using System.Runtime.Remoting;
 using PowerSTAT;
 using System.Data;
 using PowerSTAT.Languages;
-using TeeChart;
 
 namespace PowerSTAT
 {

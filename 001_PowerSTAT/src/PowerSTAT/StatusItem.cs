@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using System.IO;
 using System.Threading;
-using Com.GalleVan.Content;
 
 namespace PowerSTAT
 {

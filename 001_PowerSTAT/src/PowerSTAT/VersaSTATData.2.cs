@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Globalization;
 using System.IO;
-using VersaSTAT;
 using PowerSTAT;
-using VersaStatCommonDefinitions;
+using static VersaStatCommonDefinitions;
 using WinUsbInterface;
 
 

@@ -8,7 +8,7 @@ namespace PowerSTAT {
     /// one double array for a named quantity, then applies inverse, negate, log and the math string
     /// in that fixed order.
     /// </summary>
-    public class VersaSTATData : Data {
+    public partial class VersaSTATData : Data {
 
         /// <summary>
         /// strType picks the quantity by its exact display text, and an unmatched name leaves every

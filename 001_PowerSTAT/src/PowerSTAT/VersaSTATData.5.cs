@@ -1,9 +1,6 @@
 using System;
 using System.Diagnostics;
-using VersaStatCommunication;
-using VersaStatCommonDefinitions;
-using PStatACCalibrationTechniqueType2;
-using GStatACCalibrationTechniqueType2;
+using static VersaStatCommonDefinitions;
 
 namespace PowerSTAT
 {

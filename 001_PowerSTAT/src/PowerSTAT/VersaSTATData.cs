@@ -3,11 +3,8 @@ using System.Globalization;
 using System.Collections;
 using System.Windows.Forms;
 using PowerSTAT;
-using TChart;
 using Microsoft.Win32;
-using PowerSTAT.VersaSTATCommon;
 using System.Diagnostics;
-using PowerSTAT.Utility;
 using System.Collections.Generic;
 
 namespace PowerSTAT

@@ -1,4 +1,3 @@
-using VersaStatAbstraction;
 using VersaStatLimits;
 using WinUsbInterface;
 using FileInfo = VersaStatCommonDefinitions.FileInfo;

@@ -1,4 +1,3 @@
-using VersaStatAbstraction;
 using WinUsbInterface;
 using FileInfo = VersaStatCommonDefinitions.FileInfo;
 

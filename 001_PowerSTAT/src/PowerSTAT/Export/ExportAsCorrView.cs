@@ -12,7 +12,7 @@ namespace PowerSTAT.Export
     {
         private System.Windows.Forms.Button btnExport;
         private System.ComponentModel.IContainer components = null;
-        public ExportAsCorrView(IO.Device.Device d)
+        public ExportAsCorrView(Device d)
         {
             InitializeComponent();
             LocalLanguageSupport();
@@ -103,7 +103,7 @@ namespace PowerSTAT.Export
                     {
                         int cValidActions = 0;
                         int cValidSegments = 0;
-                        foreach (Experiment.ActionUI act in m_Device.Experiment.Properties.Actions)
+                        foreach (ActionUI act in m_Device.Experiment.Properties.Actions)
                         {
                             if (IsValidAction(act.ActionName))
                             {
@@ -220,7 +220,7 @@ namespace PowerSTAT.Export
             // one action is supported.
             if(m_Device.Data != null && m_Device.Data.NumPointsTransferredToPc2() > 0)
             {
-                foreach (Experiment.ActionUI act in m_Device.Experiment.Properties.Actions)
+                foreach (ActionUI act in m_Device.Experiment.Properties.Actions)
                 {
                     if (IsValidAction(act.ActionName))
                     {
