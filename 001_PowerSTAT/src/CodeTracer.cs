@@ -28,9 +28,26 @@ public class CodeTracer
 
     public const string AppName = "Untitled - CodeTracer";
 
+    // Where User32.dll is missing (Mono) there is no viewer window.
+    private static int FindTraceWindow()
+    {
+        try
+        {
+            return FindWindow(null, AppName);
+        }
+        catch (EntryPointNotFoundException)
+        {
+            return 0;
+        }
+        catch (DllNotFoundException)
+        {
+            return 0;
+        }
+    }
+
     public static void BringToForeground()
     {
-        int WinHandle = FindWindow(null, AppName);
+        int WinHandle = FindTraceWindow();
         if (WinHandle > 0)
         {
             SetForegroundWindow(WinHandle);
@@ -39,7 +56,7 @@ public class CodeTracer
 
     public static void LogString(string Str)  
     {  
-        int WinHandle = FindWindow(null, AppName);  
+        int WinHandle = FindTraceWindow();  
   
         if(WinHandle > 0)  
         {  

@@ -5,7 +5,7 @@ using System.ComponentModel;
 /// Constants and enums shared by all instrument models. Enum members carry explicit values, so
 /// reordering a list never changes a number.
 /// </summary>
-public static class VersaStatCommonDefinitions
+public static partial class VersaStatCommonDefinitions
 {
     #region Enums
 

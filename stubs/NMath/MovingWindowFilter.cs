@@ -17,10 +17,6 @@ namespace CenterSpace.NMath.Core
 		/// </summary>
 		public enum BoundaryOption
 		{
-			/// <summary>Ends are filtered as if the data were padded with zeros.</summary>
-			PadWithZeros,
-			/// <summary>Ends are left as they are.</summary>
-			DoNotFilterBoundaryPoints,
 			/// <summary>The window shrinks to the points there are, so every point is filtered.</summary>
 			ContractData
 		}
@@ -92,48 +88,18 @@ namespace CenterSpace.NMath.Core
 				int left = Math.Min(m_nLeft, i);
 				int right = Math.Min(m_nRight, n - 1 - i);
 				if (left == m_nLeft && right == m_nRight)
-				{
 					result[i] = Apply(x, i, m_nLeft, m_nRight, full);
-					continue;
-				}
-				switch (option)
-				{
-					case BoundaryOption.DoNotFilterBoundaryPoints:
-						result[i] = x[i];
-						break;
-					case BoundaryOption.PadWithZeros:
-						// Points past the ends count as zeros, so only the ones inside add up.
-						double sum = 0.0;
-						for (int k = -left; k <= right; k++)
-							sum += full[k + m_nLeft] * x[i + k];
-						result[i] = sum;
-						break;
-					default:
-						result[i] = Apply(x, i, left, right, ContractedCoefficients(left, right, full));
-						break;
-				}
+				else
+					result[i] = Apply(x, i, left, right, ContractedCoefficients(left, right));
 			}
 			return new DoubleVector(result);
 		}
 
-		private double[] ContractedCoefficients(int left, int right, double[] full)
+		private double[] ContractedCoefficients(int left, int right)
 		{
-			if (m_coefficients.WindowCoefficients != null)
-				return m_coefficients.WindowCoefficients(left, right);
-			// Coefficients of unknown origin: the part inside the data, scaled to the same sum.
-			double fullSum = 0.0;
-			double partSum = 0.0;
-			for (int k = -m_nLeft; k <= m_nRight; k++)
-			{
-				fullSum += full[k + m_nLeft];
-				if (k >= -left && k <= right)
-					partSum += full[k + m_nLeft];
-			}
-			double[] c = new double[left + right + 1];
-			double scale = partSum != 0.0 ? fullSum / partSum : 1.0;
-			for (int k = -left; k <= right; k++)
-				c[k + left] = full[k + m_nLeft] * scale;
-			return c;
+			if (m_coefficients.WindowCoefficients == null)
+				throw new InvalidOperationException("ContractData needs coefficients made by SavitzkyGolayCoefficients or MovingAverageCoefficients.");
+			return m_coefficients.WindowCoefficients(left, right);
 		}
 
 		private static double Apply(double[] x, int i, int left, int right, double[] c)

@@ -20,6 +20,8 @@ namespace CenterSpace.NMath.Core
 
 		public double Evaluate(double x)
 		{
+			if (m_coefficients.Length == 0)
+				return 0.0;
 			return MathNet.Numerics.Polynomial.Evaluate(x, m_coefficients);
 		}
 	}

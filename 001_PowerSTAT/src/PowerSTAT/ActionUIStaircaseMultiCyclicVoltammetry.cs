@@ -317,7 +317,7 @@ namespace PowerSTAT
 			
 			Limits.Columns[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.Limits].Text = Strings.Limits;
 			Limits.Columns[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.Direction].Text = Strings.Direction;
-			Limits.Columns[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.Value].Text = Strings.Value;
+			Limits.Columns[2].Text = Strings.Value;
 		}
 
 		#endregion

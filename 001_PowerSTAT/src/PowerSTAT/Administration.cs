@@ -596,6 +596,11 @@ namespace PowerSTAT
         {
             listBox1.Items.Clear();
             RegistryKey rkResourceSubKey = Registry.CurrentUser.OpenSubKey(@"Software\PAR\BRILAVEL\Security Names");   
+            if(rkResourceSubKey == null)
+            {
+                // no user added yet
+                return;
+            }
             listBox1.Items.AddRange(rkResourceSubKey.GetValueNames());
             listBox1.Sorted = true;
             rkResourceSubKey.Close();

@@ -1339,6 +1339,10 @@ namespace PowerSTAT
 			{
 				m_DataView.AddData();
 			}
+			if (m_StripChart != null)
+			{
+				m_StripChart.AddData();
+			}
 		}
 
 		/// <summary>

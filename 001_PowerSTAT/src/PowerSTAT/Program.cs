@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace PowerSTAT
@@ -13,7 +14,23 @@ namespace PowerSTAT
 		{
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
-			Application.Run(new frmMain());
+
+			// A second start of the program is refused while the first one runs.
+			Mutex oInstance = frmMain.TakeInstanceMutex();
+			if (oInstance == null)
+			{
+				MessageBox.Show(PowerSTAT.Languages.Strings.AnotherInstance, PowerSTAT.Languages.Strings.VersaStudio);
+				return;
+			}
+			try
+			{
+				Application.Run(new frmMain());
+			}
+			finally
+			{
+				oInstance.ReleaseMutex();
+				oInstance.Close();
+			}
 		}
 	}
 }

@@ -470,7 +470,7 @@ namespace PowerSTAT {
                                                                                                       m_RawStatus[i]);
 
                                         dData[j] = Math.Abs(calibrateV3V4Rev4.Magnitude);
-                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4R3) {
+                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4Rev3Base) {
                                         CalibrateV3V4R3 calibrateV3V4Rev3 = new CalibrateV3V4R3(dData[j],
                                                                                                 0,
                                                                                                 Convert.ToDouble(m_RawFreq[i]),
@@ -517,7 +517,7 @@ namespace PowerSTAT {
                                                                                                 m_RawStatus[i]);
 
                                         dData[j] = Math.Abs(calibrateV3V4Rev4.Magnitude);
-                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4R3) {
+                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4Rev3Base) {
                                         CalibrateV3V4R3 calibrateV3V4Rev3 = new CalibrateV3V4R3(dData[j],
                                                                                                 0,
                                                                                                 Convert.ToDouble(m_RawFreq[i]),
@@ -698,7 +698,7 @@ namespace PowerSTAT {
                                                                                                       m_RawStatus[i]);
 
                                         dData[j] = calibrateV3V4Rev4.Phase;
-                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4R3) {
+                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4Rev3Base) {
                                         CalibrateV3V4R3 calibrateV3V4Rev3 = new CalibrateV3V4R3(0,
                                                                                                 dData[j],
                                                                                                 Convert.ToDouble(m_RawFreq[i]),
@@ -743,7 +743,7 @@ namespace PowerSTAT {
                                                                                                 m_RawStatus[i]);
 
                                         dData[j] = calibrateV3V4Rev4.Phase;
-                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4R3) {
+                                    } else if (m_eCalType == VersaStatCommonDefinitions.ACCalType.V3V4Rev3Base) {
                                         CalibrateV3V4R3 calibrateV3V4Rev3 = new CalibrateV3V4R3(0,
                                                                                                 dData[j],
                                                                                                 Convert.ToDouble(m_RawFreq[i]),

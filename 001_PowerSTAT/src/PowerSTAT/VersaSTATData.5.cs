@@ -419,7 +419,7 @@ namespace PowerSTAT
                                     else
                                     {
                                         // The R3 variant uses the same class with or without LCI.
-                                        if (m_eCalType == ACCalType.V3V4Rev4Base_R3)
+                                        if (m_eCalType == ACCalType.V3V4Rev3Base)
                                         {
                                             CalibrateV3V4R3 cLCIE1 = new CalibrateV3V4R3(Z, phi,
                                                                  Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
@@ -475,7 +475,7 @@ namespace PowerSTAT
                                     }
                                     else
                                     {
-                                        if (m_eCalType == ACCalType.V3V4Rev4Base_R3)
+                                        if (m_eCalType == ACCalType.V3V4Rev3Base)
                                         {
                                             CalibrateV3V4R3 cLCIE1 = new CalibrateV3V4R3(Z, phi,
                                                                  Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
@@ -740,7 +740,7 @@ namespace PowerSTAT
                                     }
                                     else
                                     {
-                                        if (m_eCalType == ACCalType.V3V4Rev4Base_R3)
+                                        if (m_eCalType == ACCalType.V3V4Rev3Base)
                                         {
                                             CalibrateV3V4R3 cLCIE2 = new CalibrateV3V4R3(Z, phi,
                                                                        Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
@@ -790,7 +790,7 @@ namespace PowerSTAT
                                     }
                                     else
                                     {
-                                        if (m_eCalType == ACCalType.V3V4Rev4Base_R3)
+                                        if (m_eCalType == ACCalType.V3V4Rev3Base)
                                         {
                                             CalibrateV3V4R3 cLCIE2 = new CalibrateV3V4R3(Z, phi,
                                                                        Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),

@@ -56,10 +56,54 @@ namespace WinUsbInterface
         internal const int OPEN_EXISTING = 3;
 
         /// <summary>
+        /// Access rights for CreateFile; combined with | and passed as a uint.
+        /// </summary>
+        [Flags]
+        internal enum EFileAccess : uint
+        {
+            GenericRead = 0x80000000,
+            GenericWrite = 0x40000000
+        }
+
+        /// <summary>
+        /// Share modes for CreateFile; combined with | and passed as a uint.
+        /// </summary>
+        [Flags]
+        internal enum EFileShare : uint
+        {
+            Read = 0x00000001,
+            Write = 0x00000002
+        }
+
+        /// <summary>
+        /// Creation dispositions for CreateFile.
+        /// </summary>
+        internal enum ECreationDisposition : uint
+        {
+            OpenExisting = 3
+        }
+
+        /// <summary>
+        /// Attributes and flags for CreateFile. A WinUSB device must be opened with Overlapped.
+        /// </summary>
+        [Flags]
+        internal enum EFileAttributes : uint
+        {
+            Normal = 0x00000080,
+            Overlapped = 0x40000000
+        }
+
+        /// <summary>
         /// CreateFile Declaration, A managed port of the Win32 CreateFile function.
         /// </summary>
         [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
         internal static extern SafeFileHandle CreateFile(String lpFileName, UInt32 dwDesiredAccess, Int32 dwShareMode, IntPtr lpSecurityAttributes, Int32 dwCreationDisposition, Int32 dwFlagsAndAttributes, Int32 hTemplateFile);
+
+        /// <summary>
+        /// CreateFile Declaration taking the flag enums above cast to uint.
+        /// </summary>
+        [DllImport("kernel32.dll", CharSet = CharSet.Auto, SetLastError = true)]
+        internal static extern SafeFileHandle CreateFile(String lpFileName, UInt32 dwDesiredAccess, UInt32 dwShareMode, IntPtr lpSecurityAttributes, UInt32 dwCreationDisposition, UInt32 dwFlagsAndAttributes, Int32 hTemplateFile);
 
         /// <summary>
         /// ReadFile Declaration, A managed port of the Win32 ReadFile function.

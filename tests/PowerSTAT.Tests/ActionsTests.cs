@@ -1,0 +1,322 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using PowerSTAT;
+using PowerSTAT.Languages;
+using Xunit;
+
+namespace PowerSTAT.Tests
+{
+	/// <summary>
+	/// Experiments built the way the program builds them: a DataBrowser on the no-instrument
+	/// device, steps added by name, edited through the steps' own edit and limits code, saved with
+	/// DataBrowser.SaveToFile + PARFile2.Write and reopened with the file constructor.
+	/// </summary>
+	public class ActionsTests
+	{
+		private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+		private static string TempPath()
+		{
+			return Path.Combine(Path.GetTempPath(), "actions_" + Guid.NewGuid().ToString("N") + ".par");
+		}
+
+		/// <summary>
+		/// The no-instrument device with an experiment whose file is at strPath. The experiment is
+		/// set in place of the main window's experiment creation, which needs the docking window.
+		/// </summary>
+		private static Device NewDevice(string strPath)
+		{
+			Device dev = new Device(Strings.NoInstrument, null, 1, null);
+			Experiment exp = new Experiment(dev);
+			typeof(Device).GetField("m_Experiment", Any).SetValue(dev, exp);
+			exp.PARFile.FilePath = strPath;
+			return dev;
+		}
+
+		/// <summary>
+		/// Makes db the experiment's properties, as the experiment does when it opens them.
+		/// </summary>
+		private static DataBrowser Use(Device dev, DataBrowser db)
+		{
+			typeof(Experiment).GetField("m_DataBrowser", Any).SetValue(dev.Experiment, db);
+			return db;
+		}
+
+		private static List<ListView> Lists(ActionUI aui)
+		{
+			return (List<ListView>)typeof(ActionUI).GetField("m_capabilities", Any).GetValue(aui);
+		}
+
+		private static bool CheckLimits(ActionUI aui, ListViewItem lvi, int iCol, string strValue)
+		{
+			return (bool)typeof(ActionUI).GetMethod("CheckLimits", Any).Invoke(aui, new object[] { lvi, iCol, strValue });
+		}
+
+		/// <summary>
+		/// Types strValue into the cell and leaves it, as the in-place editor does.
+		/// </summary>
+		private static void Edit(ActionUI aui, ListViewItem lvi, int iCol, string strValue)
+		{
+			typeof(ActionUI).GetField("m_lviSelItem", Any).SetValue(aui, lvi);
+			typeof(ActionUI).GetField("m_iSelSubItemIndex", Any).SetValue(aui, iCol);
+			typeof(ActionUI).GetField("strLastText", Any).SetValue(aui, lvi.SubItems[iCol].Text);
+			TextBox tb = new TextBox();
+			tb.Text = strValue;
+			typeof(ActionUI).GetMethod("Edit_Leave", Any).Invoke(aui, new object[] { tb, EventArgs.Empty });
+		}
+
+		/// <summary>
+		/// In each list of each step, the first typed number is changed to the first of a few
+		/// candidates that the step's limits check accepts.
+		/// </summary>
+		private static void EditOneValuePerList(DataBrowser db)
+		{
+			string[] candidates = { "0.5", "2", "3", "0.25", "20", "-0.5" };
+			foreach (ActionUI aui in db.Actions)
+			{
+				foreach (ListView lv in Lists(aui))
+				{
+					foreach (ListViewItem lvi in lv.Items)
+					{
+						double d;
+						if (!(lvi.Tag is string) || !((string)lvi.Tag).StartsWith("0~1") || lvi.SubItems.Count < 2
+							|| !double.TryParse(lvi.SubItems[1].Text, NumberStyles.Float, CultureInfo.CurrentCulture, out d))
+							continue;
+						string strNew = candidates.FirstOrDefault(c => c != lvi.SubItems[1].Text && CheckLimits(aui, lvi, 1, c));
+						if (strNew != null)
+						{
+							Edit(aui, lvi, 1, strNew);
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		private static string[] Names(DataBrowser db)
+		{
+			return db.Actions.Cast<ActionUI>().Select(a => a.ActionName + "@" + a.ParentNode).ToArray();
+		}
+
+		/// <summary>
+		/// Builds the steps, edits them, saves, reopens, and checks the reopened experiment has the
+		/// same steps, values and script.
+		/// </summary>
+		private static DataBrowser RoundTrip(string[] steps, Action<DataBrowser, PARFile2> edit)
+		{
+			string strPath = TempPath();
+			try
+			{
+				Device dev = NewDevice(strPath);
+				DataBrowser db = Use(dev, new DataBrowser(dev));
+				foreach (string strStep in steps)
+				{
+					db.AddNewAction(strStep, null, dev.Experiment.PARFile);
+				}
+				EditOneValuePerList(db);
+				if (edit != null)
+					edit(db, dev.Experiment.PARFile);
+				string strSequence = db.GetSequence();
+				string strValues = db.GetProperties();
+
+				db.SaveToFile(dev.Experiment.PARFile);
+				dev.Experiment.PARFile.Write();
+
+				PARFile2 file = new PARFile2();
+				file.FilePath = strPath;
+				DataBrowser reopened = Use(dev, new DataBrowser(strPath, dev, file));
+
+				Assert.Equal(Names(db), Names(reopened));
+				Assert.Equal(strValues, reopened.GetProperties());
+				Assert.Equal(strSequence, reopened.GetSequence());
+				return reopened;
+			}
+			finally
+			{
+				File.Delete(strPath);
+			}
+		}
+
+		[Fact]
+		public void VoltammetryStepsSaveAndReopenWithTheSameScript()
+		{
+			string[] steps = { "Open Circuit", "Linear Scan Voltammetry", "Cyclic Voltammetry", "Cyclic Voltammetry (Multiple Cycles)",
+							   "Staircase Linear Scan Voltammetry", "Staircase Cyclic Voltammetry", "Staircase Cyclic Voltammetry (Multiple Cycles)",
+							   "Multi-Vertex Scan", "Chronoamperometry", "Chronopotentiometry", "Chronocoulometry", "Fast Potential Pulses",
+							   "Fast Galvanic Pulses", "Square Wave Voltammetry", "Differential Pulse Voltammetry", "Normal Pulse Voltammetry",
+							   "Reverse Normal Pulse Voltammetry" };
+			DataBrowser db = RoundTrip(steps, null);
+			Assert.Equal(steps.Length + 1, db.Actions.Count);
+		}
+
+		[Fact]
+		public void CorrosionStepsSaveAndReopenWithTheSameScript()
+		{
+			string[] steps = { "Corrosion Open Circuit", "Linear Polarization Resistance (LPR)", "Tafel", "Potentiodynamic",
+							   "Cyclic Polarization", "Potentiostatic", "Galvanic Corrosion", "Galvanostatic", "Galvanodynamic", "ZRA", "EN",
+							   "Split LPR", "Galvanic Control LPR" };
+			DataBrowser db = RoundTrip(steps, null);
+			Assert.Equal(steps.Length + 1, db.Actions.Count);
+		}
+
+		[Fact]
+		public void ImpedanceStepsSaveAndReopenWithTheSameScript()
+		{
+			string[] steps = { "Potentiostatic EIS", "Galvanostatic EIS", "Mott-Schottky" };
+			DataBrowser db = RoundTrip(steps, null);
+			Assert.Equal(steps.Length + 1, db.Actions.Count);
+		}
+
+		[Fact]
+		public void EnergyStepsSaveAndReopenWithTheSameScript()
+		{
+			string[] steps = { "Energy Open Circuit", "Constant Potential", "Constant Current", "Constant Power", "Constant Resistance", "CC-CV" };
+			DataBrowser db = RoundTrip(steps, null);
+			Assert.Equal(steps.Length + 1, db.Actions.Count);
+		}
+
+		/// <summary>
+		/// The pre-experiment and sequence steps, with the common properties edited too. The
+		/// e-mail step's script carries the seven '~' fields in the order Device.SendEmail reads
+		/// them (recipient, subject, body, attach, server, user, password).
+		/// </summary>
+		[Fact]
+		public void PreExperimentAndSequenceStepsSaveAndReopenWithTheSameScript()
+		{
+			string[] steps = { "Condition", "Deposition", "Equilibration", "Purge", "iR Determination", "Time Delay", "Message Prompt",
+							   "Measure Open Circuit", "Auxiliary Interface", "Run External Application", "DAC Control", "EMail",
+							   "Auto Current Range Setup", "Display Message" };
+			DataBrowser db = RoundTrip(steps, delegate(DataBrowser d, PARFile2 f)
+			{
+				ActionUICommon common = (ActionUICommon)d.Actions[0];
+				common.SetComment("first run\r\nsecond line");
+				common.SetOC("125.000 mV");
+				ActionUI email = d.Actions.Cast<ActionUI>().First(a => a.ActionName == "EMail");
+				ListView lv = Lists(email)[0];
+				Edit(email, lv.Items[0], 1, "lab@example.org");
+				Edit(email, lv.Items[4], 1, "smtp.example.org");
+			});
+
+			ActionUICommon reopenedCommon = (ActionUICommon)db.Actions[0];
+			Assert.Equal("first run second line", Lists(reopenedCommon)[0].Items.Cast<ListViewItem>().Last().SubItems[1].Text);
+			Assert.Equal(0.5, Convert.ToDouble(reopenedCommon.Area));	// the first number of Common edited above
+
+			string strScript = db.Actions.Cast<ActionUI>().First(a => a.ActionName == "EMail").ActionScript;
+			Assert.StartsWith("EMAIL__(", strScript);
+			string[] fields = strScript.Substring(8, strScript.Length - 9).Split('~');
+			Assert.Equal(7, fields.Length);
+			Assert.Equal("lab@example.org", fields[0]);
+			Assert.Equal("No", fields[3]);
+			Assert.Equal("smtp.example.org", fields[4]);
+		}
+
+		/// <summary>
+		/// Typed values outside a step's limits are refused, and a pasted one is put back when the
+		/// cell is left.
+		/// </summary>
+		[Fact]
+		public void ValuesOutsideTheLimitsAreRefused()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = Use(dev, new DataBrowser(dev));
+			db.AddNewAction("Time Delay", null, dev.Experiment.PARFile);
+			db.AddNewAction("Deposition", null, dev.Experiment.PARFile);
+
+			ActionUICommon common = (ActionUICommon)db.Actions[0];
+			ListViewItem area = Lists(common)[0].Items[0];
+			Assert.False(CheckLimits(common, area, 1, "-1"));
+			Assert.False(CheckLimits(common, area, 1, "1" + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + "5x"));
+			Assert.True(CheckLimits(common, area, 1, "2"));
+
+			ActionUI delay = (ActionUI)db.Actions[1];
+			ListViewItem duration = Lists(delay)[0].Items[0];
+			Assert.False(CheckLimits(delay, duration, 1, "0"));
+			Assert.False(CheckLimits(delay, duration, 1, "700000"));
+			Assert.True(CheckLimits(delay, duration, 1, "60"));
+			Edit(delay, duration, 1, "999999");
+			Assert.Equal("10", duration.SubItems[1].Text);
+			Edit(delay, duration, 1, "60");
+			Assert.Equal("TimeDly(1,60,Time Delay)", delay.ActionScript);
+
+			ActionUI deposition = (ActionUI)db.Actions[2];
+			ListViewItem potential = Lists(deposition)[0].Items[0];
+			Assert.False(CheckLimits(deposition, potential, 1, "1000"));
+			Assert.True(CheckLimits(deposition, potential, 1, "-0.5"));
+		}
+
+		/// <summary>
+		/// Steps inside a loop: the loop jumps back over every command of its body, counting the
+		/// open circuit measurement added before each measuring step when Common asks for it.
+		/// </summary>
+		[Fact]
+		public void LoopsJumpBackOverTheirBodyAndReopen()
+		{
+			DataBrowser db = RoundTrip(new string[] { "Loop" }, delegate(DataBrowser d, PARFile2 f)
+			{
+				d.AddNewAction("Deposition", null, "Loop #1", 0, f);		// 3 commands
+				d.AddNewAction("Time Delay", null, "Loop #1", 0, f);		// 1 command
+				d.AddNewAction("Chronoamperometry", null, "Loop #1", 0, f);	// measuring step
+				ActionUICommon common = (ActionUICommon)d.Actions[0];
+				ListViewItem remeasure = Lists(common)[0].Items.Cast<ListViewItem>().First(i => i.Text == Strings.RemeasureOCPerAction);
+				remeasure.SubItems[1].Text = "Yes";
+			});
+
+			string strSeq = db.GetSequence();
+			ActionUI ca = db.Actions.Cast<ActionUI>().First(a => a.ActionName == "Chronoamperometry");
+			int iBack = 3 + 1 + 1 + ca.GetNumberOfInternalScriptParts();
+			Assert.Contains("MEASROC()" + ca.ActionScript, strSeq);
+			Assert.Contains("LoopBak(" + iBack + ",", strSeq);
+			Assert.Equal(new string[] { "Common@Common", "Loop #1@Common", "Deposition@Loop #1", "Time Delay@Loop #1", "Chronoamperometry@Loop #1" },
+						 Names(db));
+		}
+
+		/// <summary>
+		/// Recurrent pulses ask how many loops and pulses, and come in as a loop holding that many
+		/// pulse steps; with 0 loops the pulses go straight into the experiment.
+		/// </summary>
+		[Fact]
+		public void RecurrentPulsesAskForLoopsAndPulses()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = Use(dev, new DataBrowser(dev));
+
+			AnswerRecurrentQuestions("3", "4");
+			db.AddNewAction("Recurrent Potential Pulses", null, dev.Experiment.PARFile);
+			Assert.Equal("Loop #1", ((ActionUI)db.Actions[1]).ActionName);
+			Assert.Equal(4, db.Actions.Cast<ActionUI>().Count(a => a.ActionName == "Recurrent Potential Pulses" && a.ParentNode == "Loop #1"));
+			Assert.Contains(",2,", ((ActionUI)db.Actions[1]).ActionScript);	// LoopBak(back, loops - 1, seconds)
+
+			AnswerRecurrentQuestions("0", "2");
+			db.AddNewAction("Recurrent Galvanic Pulses", null, dev.Experiment.PARFile);
+			Assert.Equal(2, db.Actions.Cast<ActionUI>().Count(a => a.ActionName == "Recurrent Galvanic Pulses" && a.ParentNode == "Common"));
+		}
+
+		/// <summary>
+		/// Answers the next RecurrentQuestions dialog: types the counts and presses OK.
+		/// </summary>
+		private static void AnswerRecurrentQuestions(string strLoops, string strPulses)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				RecurrentQuestions rq = Application.OpenForms.OfType<RecurrentQuestions>().FirstOrDefault();
+				if (rq == null)
+					return;
+				timer.Stop();
+				rq.Controls["tbNumLoops"].Text = strLoops;
+				rq.Controls["tbNumPulses"].Text = strPulses;
+				((Button)rq.Controls["OKBtn"]).PerformClick();
+			};
+			timer.Start();
+		}
+	}
+}

@@ -1,0 +1,411 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PowerSTAT;
+using PowerSTAT.Export;
+using PowerSTAT.Languages;
+using Xunit;
+
+namespace PowerSTAT.Tests
+{
+	/// <summary>
+	/// The experiment's windows and files: graph settings, graph templates, the data view's
+	/// columns, and the export, import and extract forms, each driven as a user drives it (file
+	/// dialogs are answered by a timer; message boxes are closed and recorded).
+	/// </summary>
+	[Collection("Forms")]
+	public class DataWindowsTests
+	{
+		private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+		private static string TempDir()
+		{
+			string strDir = Path.Combine(Path.GetTempPath(), "datawin_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strDir);
+			return strDir;
+		}
+
+		/// <summary>
+		/// A new experiment file with these steps, made and reopened as the program does: the
+		/// main form writes the file's header, the device opens it, the steps are added to a data
+		/// browser and saved, and the device opens the file again.
+		/// </summary>
+		private static Device NewExperiment(string strPath, params string[] steps)
+		{
+			frmMain main = new frmMain();
+			Device dev = new Device(Strings.NoInstrument, main, 1, null);
+			using (StreamWriter sw = File.CreateText(strPath))
+				main.WriteDefaultFileData(sw);
+			dev.CreateExperiment(strPath, true);
+			DataBrowser db = new DataBrowser(dev);
+			foreach (string strStep in steps)
+				db.AddNewAction(strStep, null, dev.Experiment.PARFile);
+			db.SaveToFile(dev.Experiment.PARFile);
+			dev.Experiment.PARFile.Write();
+			dev.CreateExperiment(strPath, true);
+			return dev;
+		}
+
+		/// <summary>
+		/// Segment 0 (the first step): E 0.1/0.2/0.3 V, I 1/2/3 mA at 0/1/2 s. Segment 1: two points
+		/// at -0.5 V; with bAC they are impedance points at 1000 and 100 Hz.
+		/// </summary>
+		private static void AddPoints(Device dev, bool bAC)
+		{
+			ArrayList al = new ArrayList();
+			for (uint i = 0; i < 3; i++)
+				al.Add(new CoreVersaSTATData(0, i, 0.1f * (i + 1), 0.001f * (i + 1), i, 0, 0, 0, 0));
+			for (uint i = 0; i < 2; i++)
+			{
+				if (bAC)
+					al.Add(new CoreVersaSTATData(1, i, -0.5f, 0f, 3 + i, 0, 0, 0, 0, (i == 0) ? 1000f : 100f, 0, 0, 0, 0, 10f * (i + 1), -5f * (i + 1)));
+				else
+					al.Add(new CoreVersaSTATData(1, i, -0.5f, 0f, 3 + i, 0, 0, 0, 0));
+			}
+			dev.Data.ProcessNewData(al);
+		}
+
+		/// <summary>
+		/// While a modal loop runs, answers the file dialogs with the given paths in turn, closes
+		/// message boxes (keeping their text in Messages) and offers any other form to onForm.
+		/// </summary>
+		private sealed class UserAtTheKeyboard : IDisposable
+		{
+			private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
+			private readonly Queue<string> m_Files;
+			private readonly Func<Form, bool> m_OnForm;
+			public readonly List<string> Messages = new List<string>();
+
+			public UserAtTheKeyboard(Func<Form, bool> onForm, params string[] files)
+			{
+				m_Files = new Queue<string>(files);
+				m_OnForm = onForm;
+				m_Timer.Interval = 100;
+				m_Timer.Tick += Tick;
+				m_Timer.Start();
+			}
+
+			private static IEnumerable<Control> All(Control c)
+			{
+				foreach (Control k in c.Controls)
+				{
+					yield return k;
+					foreach (Control kk in All(k))
+						yield return kk;
+				}
+			}
+
+			private void Tick(object sender, EventArgs e)
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible).Reverse().ToList())
+				{
+					string strType = f.GetType().FullName;
+					if (strType.Contains("MessageBox"))
+					{
+						FieldInfo fi = f.GetType().GetField("msgbox_text", Any);
+						Messages.Add(f.Text + ": " + (fi != null ? fi.GetValue(f) : ""));
+						f.Close();
+						return;
+					}
+					if (strType.EndsWith("DialogForm") && m_Files.Count > 0)
+					{
+						ComboBox cbName = All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+						cbName.Text = m_Files.Dequeue();
+						((Button)f.AcceptButton ?? All(f).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open")).PerformClick();
+						return;
+					}
+					if (m_OnForm != null && m_OnForm(f))
+						return;
+				}
+			}
+
+			public void Dispose()
+			{
+				m_Timer.Stop();
+				m_Timer.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Shows an export form, presses its export button and names the file in the save dialog.
+		/// </summary>
+		private static List<string> Export(Form form, string strHandler, string strPath)
+		{
+			using (UserAtTheKeyboard user = new UserAtTheKeyboard(null, strPath))
+			{
+				form.Show();
+				Application.DoEvents();
+				form.GetType().GetMethod(strHandler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
+				return user.Messages;
+			}
+		}
+
+		/// <summary>
+		/// The data rows after the header line strLastHeader.
+		/// </summary>
+		private static string[] Rows(string strPath, string strLastHeader)
+		{
+			string[] lines = File.ReadAllLines(strPath).Select(l => l.TrimEnd('\r')).Where(l => l != "").ToArray();
+			return lines.Skip(Array.IndexOf(lines, strLastHeader) + 1).ToArray();
+		}
+
+		private static double[] Numbers(string strRow, char cSeparator)
+		{
+			return strRow.Split(new char[] { cSeparator }, StringSplitOptions.RemoveEmptyEntries)
+				.Select(s => double.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
+		}
+
+		[Fact]
+		public void GraphPropertiesSurviveTheirGraphSection()
+		{
+			string strPath = Path.Combine(TempDir(), "graphs.par");
+			GraphProperties gp = new GraphProperties("", 2, VersaSTATData.strStaticDataTypes);
+			gp.XAxisType = "Potential (V)";
+			gp.XAxisName = "E vs Ref (V)";
+			gp.YAxisType = "Current (A)";
+			gp.YAxisLog = true;
+			gp.YAxisSmoothing = 8;
+			gp.YAxisMath = "N*2+1";
+			gp.Y2Axis = true;
+			gp.Y2AxisManualAdjustment = true;
+			gp.Y2AxisManualAdjustScaleMin = -0.125;
+			gp.Y2AxisManualAdjustScaleMax = 2.5e-7;
+			gp.DataSymbolType = Strings.Diamond;
+			gp.DataLineColor = Color.FromArgb(255, 12, 34, 56);
+			gp.SizeX = 640;
+			gp.SetExternalData(Graph.eAxis.eY2Axis, "VersaSTAT (42)", "ring.par");
+			PARFile2 file = new PARFile2();
+			file.FilePath = strPath;
+			gp.SaveToFile(2, file);
+			file.Write();
+
+			PARFile2 reopened = new PARFile2();
+			reopened.FilePath = strPath;
+			GraphProperties back = new GraphProperties(2, VersaSTATData.strStaticDataTypes, reopened, null);
+			Assert.Equal("E vs Ref (V)", back.XAxisName);
+			Assert.True(back.YAxisLog);
+			Assert.Equal(8, back.YAxisSmoothing);
+			Assert.Equal("N*2+1", back.YAxisMath);
+			Assert.True(back.Y2AxisManualAdjustment);
+			Assert.Equal(-0.125, back.Y2AxisManualAdjustScaleMin);
+			Assert.Equal(2.5e-7, back.Y2AxisManualAdjustScaleMax);
+			Assert.Equal(Strings.Diamond, back.DataSymbolType);
+			Assert.Equal(gp.DataLineColor.ToArgb(), back.DataLineColor.ToArgb());
+			Assert.Equal(640, back.SizeX);
+			Assert.Equal(Graph.eAxis.eY2Axis, back.ExternalData_Axis);
+			Assert.Equal("ring.par", back.ExternalDataFilePath);
+			// The section also holds the keys that graph templates use.
+			reopened.Tag = "Graph2";
+			Assert.Equal("640", reopened.GetKeyValue("Width"));
+			Assert.Equal("True", reopened.GetKeyValue("YAxisLog"));
+		}
+
+		[Fact]
+		public void AGraphTemplateSavedByAddGraphLoadsIntoAGraph()
+		{
+			string strPath = Path.Combine(TempDir(), "My template.par");
+			AddGraph add = new AddGraph(1);
+			add.LoadDefaultProperties();		// as New does with no template selected: current against time
+			add.Properties.YAxisLog = true;
+			add.Properties.GraphTitle = "Decay";
+			typeof(AddGraph).GetMethod("SaveProperties", Any).Invoke(add, new object[] { strPath });
+
+			AddGraph other = new AddGraph(1);
+			other.LoadProperties(strPath);
+			Assert.Equal("Current (A)", other.Properties.YAxisType);
+			Assert.Equal("Elapsed Time (s)", other.Properties.XAxisType);
+			Assert.True(other.Properties.YAxisLog);
+			Assert.Equal("Decay", other.Properties.GraphTitle);
+
+			// A template is a Graph1 section, which is also how a graph of an experiment loads.
+			PARFile2 file = new PARFile2();
+			file.FilePath = strPath;
+			GraphProperties asGraph = new GraphProperties(1, VersaSTATData.strStaticDataTypes, file, null);
+			Assert.Equal("Decay", asGraph.GraphTitle);
+			Assert.Equal(550, asGraph.SizeX);
+		}
+
+		[Fact]
+		public void TheDataViewShowsTheColumnsChosen()
+		{
+			RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\PAR\BRILAVEL\DataViewColumns");
+			Dictionary<string, object> saved = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+			try
+			{
+				Device dev = new Device(Strings.NoInstrument, null, 1, null);
+				CustomizeColumns cc = new CustomizeColumns(dev);
+				CheckedListBox clb = (CheckedListBox)typeof(CustomizeColumns).GetField("clbColumns", Any).GetValue(cc);
+				for (int i = 0; i < clb.Items.Count; i++)
+					clb.SetItemChecked(i, (string)clb.Items[i] == "Elapsed Time (s)" || (string)clb.Items[i] == "Current (A)" || (string)clb.Items[i] == "Comment");
+				typeof(CustomizeColumns).GetMethod("btnOK_Click", Any).Invoke(cc, new object[] { null, EventArgs.Empty });
+				Assert.Equal(DialogResult.OK, cc.DialogResult);
+
+				DataView view = new DataView(dev, new PARFile2());
+				typeof(DataView).GetMethod("BuildColumns", Any).Invoke(view, null);
+				ListView lv = (ListView)typeof(DataView).GetField("listView2", Any).GetValue(view);
+				// In the data's own order, Comment last.
+				Assert.Equal(new[] { "Current (A)", "Elapsed Time (s)", "Comment" }, lv.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray());
+				Assert.False(Convert.ToBoolean(key.GetValue("Potential (V)")));
+			}
+			finally
+			{
+				foreach (string strName in key.GetValueNames())
+					key.DeleteValue(strName);
+				foreach (KeyValuePair<string, object> kv in saved)
+					key.SetValue(kv.Key, kv.Value);
+				key.Close();
+			}
+		}
+
+		[Fact]
+		public void ExportToAsciiWritesTheStepsAndThePoints()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			string strOut = Path.Combine(strDir, "run ascii.par");
+			dev.Experiment.ExportToASCII(strOut);
+
+			PARFile2 file = new PARFile2();
+			file.FilePath = strOut;
+			file.Tag = "Action2";
+			Assert.Equal("Open Circuit", file.GetKeyValue("Name"));
+			file.Tag = "Segment1";
+			string[] first = file.GetSegment(3).Split(',');
+			Assert.Equal(new[] { "0", "0" }, first.Take(2).ToArray());
+			Assert.Equal(0.1, double.Parse(first[2], CultureInfo.InvariantCulture), 6);
+			Assert.Equal(0.001, double.Parse(first[3], CultureInfo.InvariantCulture), 6);
+			Assert.StartsWith("1,1,", file.GetSegment(7));
+			Assert.Null(file.GetSegment(8));
+		}
+
+		[Fact]
+		public void ExportAs352WritesOneFilePerStepWithItsPoints()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			Assert.Empty(Export(new ExportAs352(dev), "button1_Click", Path.Combine(strDir, "out.dat")));
+
+			string[] rows = Rows(Path.Combine(strDir, "out.dat"), "END");
+			Assert.Equal("PN  Model 352 Corrosion Analysis Software", File.ReadLines(Path.Combine(strDir, "out.dat")).First());
+			Assert.Equal(3, rows.Length);
+			Assert.Equal(new[] { 0.002, 0.2, 1.0 }, Numbers(rows[1], ' '));		// I E T
+			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.dat"), "END").Length);
+		}
+
+		[Fact]
+		public void ExportAsCorrViewWritesOneFilePerStep()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			Assert.Empty(Export(new ExportAsCorrView(dev), "button1_Click", Path.Combine(strDir, "out.cor")));
+
+			// The Common step counts in the numbering, so the first step's file is out_1.
+			string strFirst = Path.Combine(strDir, "out_1.cor");
+			Assert.Equal(new[] { "CORRW ASCII" }, File.ReadLines(strFirst).Take(1).ToArray());
+			Assert.Equal("Potentiostatic", File.ReadLines(strFirst).ElementAt(2));
+			string[] rows = Rows(strFirst, "End Comments");
+			Assert.Equal(3, rows.Length);
+			Assert.Equal(new[] { 0.3, 0.003, 2.0 }, Numbers(rows[2], '\t'));	// E I T
+			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.cor"), "End Comments").Length);
+		}
+
+		[Fact]
+		public void ExportAsZViewWritesTheImpedanceSegment()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Potentiostatic", "Potentiostatic EIS");
+			AddPoints(dev, true);
+			Assert.Empty(Export(new ExportAsZView(dev), "button1_Click", Path.Combine(strDir, "out.z")));
+
+			string strOut = Path.Combine(strDir, "out.z");
+			Assert.Equal("ZPLOT2 ASCII", File.ReadLines(strOut).First());
+			Assert.Contains("  Data Points:                2", File.ReadLines(strOut));
+			string[] rows = Rows(strOut, "End Comments");
+			Assert.Equal(2, rows.Length);
+			Assert.Equal(1000.0, Numbers(rows[0], '\t')[0]);
+			Assert.Equal(100.0, Numbers(rows[1], '\t')[0]);
+			Assert.False(File.Exists(Path.Combine(strDir, "out_2.z")));
+		}
+
+		[Fact]
+		public void ExportAsBViewWritesSixteenColumnsPerPoint()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			Assert.Empty(Export(new ExportAsBView(dev), "btnExport_Click", Path.Combine(strDir, "out.bdat")));
+
+			string strOut = Path.Combine(strDir, "out.bdat");
+			string[] rows = Rows(strOut, File.ReadLines(strOut).ElementAt(3));
+			Assert.Equal(16, File.ReadLines(strOut).ElementAt(3).Split('\t').Length);
+			Assert.Equal(5, rows.Length);
+			double[] second = Numbers(rows[1], '\t');
+			Assert.Equal(16, second.Length);
+			Assert.Equal(new[] { 1.0, 0.002, 0.2 }, new[] { second[5], second[7], second[8] });	// time, I, E
+		}
+
+		[Fact]
+		public void ImportEITReadsATextFileIntoTheExperiment()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Open Circuit");
+			string strText = Path.Combine(strDir, "eit.txt");
+			File.WriteAllLines(strText, new[] { "0.25,0.0015,0", "0.5,0.003,0.5", "bad", "0.75,0.0045,1" });
+
+			ImportEIT import = new ImportEIT(dev);
+			using (UserAtTheKeyboard user = new UserAtTheKeyboard(f => { if (f == import) import.AcceptButton.PerformClick(); return f == import; }, strText))
+			{
+				import.Import();
+				Assert.Empty(user.Messages);
+			}
+
+			Assert.Equal(3, dev.Data.NumPointsReady);
+			Assert.Equal(new[] { 0.25, 0.5, 0.75 }, dev.Data.GetData("Potential (V)", 0, 3, false, false, "", false));
+			Assert.Equal(0.5, dev.Data.GetData("Elapsed Time (s)", 1, 1, false, false, "", false)[0]);
+			// Saved with the experiment.
+			PARFile2 file = new PARFile2();
+			file.FilePath = Path.Combine(strDir, "run.par");
+			file.Tag = "Segment1";
+			Assert.StartsWith("0,2,0.75,", file.GetSegment(5));
+		}
+
+		[Fact]
+		public void ExtractDataMakesAFileOfOneStep()
+		{
+			string strDir = TempDir();
+			string strPath = Path.Combine(strDir, "run.par");
+			Device dev = NewExperiment(strPath, "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			dev.Experiment.SaveToFile(true);
+
+			ExtractData extract = new ExtractData(strPath);
+			ListView lv = (ListView)typeof(ExtractData).GetField("lvAvailableActions", Any).GetValue(extract);
+			Assert.Equal(new[] { "Potentiostatic", "Open Circuit" }, lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+			lv.Items[0].Checked = false;
+			typeof(ExtractData).GetMethod("btnExtract_Click", Any).Invoke(extract, new object[] { null, EventArgs.Empty });
+
+			PARFile2 file = new PARFile2();
+			file.FilePath = Path.Combine(strDir, "run_Open Circuit_2.par");
+			file.Tag = "Action1";
+			Assert.Equal("Open Circuit", file.GetKeyValue("Name"));
+			Assert.Throws<ArgumentException>(() => file.Tag = "Action2");
+			file.Tag = "Segment1";
+			List<string> rows = new List<string>();
+			for (int i = 0; file.GetSegment(i) != null; i++)
+				if (!file.GetSegment(i).Contains("="))
+					rows.Add(file.GetSegment(i));
+			Assert.Equal(2, rows.Count);
+			Assert.All(rows, r => Assert.StartsWith("1,", r));
+		}
+	}
+}
