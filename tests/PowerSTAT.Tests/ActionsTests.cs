@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -13,10 +12,12 @@ using Xunit;
 namespace PowerSTAT.Tests
 {
 	/// <summary>
-	/// Experiments built the way the program builds them: a DataBrowser on the no-instrument
-	/// device, steps added by name, edited through the steps' own edit and limits code, saved with
-	/// DataBrowser.SaveToFile + PARFile2.Write and reopened with the file constructor.
+	/// Experiments built the way the program builds them: the no-instrument device opens a new
+	/// experiment file, a DataBrowser takes steps by name, the steps are edited through their own
+	/// edit and limits code, saved with DataBrowser.SaveToFile + PARFile2.Write, and the device
+	/// opens the file again.
 	/// </summary>
+	[Collection("Forms")]
 	public class ActionsTests
 	{
 		private const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
@@ -27,25 +28,17 @@ namespace PowerSTAT.Tests
 		}
 
 		/// <summary>
-		/// The no-instrument device with an experiment whose file is at strPath. The experiment is
-		/// set in place of the main window's experiment creation, which needs the docking window.
+		/// The no-instrument device with a new experiment file at strPath, as the main window
+		/// makes it (the file's header, then the device opens the file).
 		/// </summary>
 		private static Device NewDevice(string strPath)
 		{
-			Device dev = new Device(Strings.NoInstrument, null, 1, null);
-			Experiment exp = new Experiment(dev);
-			typeof(Device).GetField("m_Experiment", Any).SetValue(dev, exp);
-			exp.PARFile.FilePath = strPath;
+			frmMain main = new frmMain(false);
+			Device dev = new Device(Strings.NoInstrument, main, 1, null);
+			using (StreamWriter sw = File.CreateText(strPath))
+				main.WriteDefaultFileData(sw);
+			dev.CreateExperiment(strPath, true);
 			return dev;
-		}
-
-		/// <summary>
-		/// Makes db the experiment's properties, as the experiment does when it opens them.
-		/// </summary>
-		private static DataBrowser Use(Device dev, DataBrowser db)
-		{
-			typeof(Experiment).GetField("m_DataBrowser", Any).SetValue(dev.Experiment, db);
-			return db;
 		}
 
 		private static List<ListView> Lists(ActionUI aui)
@@ -77,7 +70,7 @@ namespace PowerSTAT.Tests
 		/// </summary>
 		private static void EditOneValuePerList(DataBrowser db)
 		{
-			string[] candidates = { "0.5", "2", "3", "0.25", "20", "-0.5" };
+			string[] candidates = new double[] { 0.5, 2, 3, 0.25, 20, -0.5 }.Select(c => c.ToString(CultureInfo.CurrentCulture)).ToArray();
 			foreach (ActionUI aui in db.Actions)
 			{
 				foreach (ListView lv in Lists(aui))
@@ -114,7 +107,7 @@ namespace PowerSTAT.Tests
 			try
 			{
 				Device dev = NewDevice(strPath);
-				DataBrowser db = Use(dev, new DataBrowser(dev));
+				DataBrowser db = new DataBrowser(dev);
 				foreach (string strStep in steps)
 				{
 					db.AddNewAction(strStep, null, dev.Experiment.PARFile);
@@ -122,19 +115,16 @@ namespace PowerSTAT.Tests
 				EditOneValuePerList(db);
 				if (edit != null)
 					edit(db, dev.Experiment.PARFile);
-				string strSequence = db.GetSequence();
 				string strValues = db.GetProperties();
 
 				db.SaveToFile(dev.Experiment.PARFile);
 				dev.Experiment.PARFile.Write();
-
-				PARFile2 file = new PARFile2();
-				file.FilePath = strPath;
-				DataBrowser reopened = Use(dev, new DataBrowser(strPath, dev, file));
+				dev.CreateExperiment(strPath, true);
+				DataBrowser reopened = dev.Experiment.Properties;
 
 				Assert.Equal(Names(db), Names(reopened));
 				Assert.Equal(strValues, reopened.GetProperties());
-				Assert.Equal(strSequence, reopened.GetSequence());
+				Assert.Equal(db.GetSequence(), reopened.GetSequence());
 				return reopened;
 			}
 			finally
@@ -225,7 +215,7 @@ namespace PowerSTAT.Tests
 		{
 			string strPath = TempPath();
 			Device dev = NewDevice(strPath);
-			DataBrowser db = Use(dev, new DataBrowser(dev));
+			DataBrowser db = new DataBrowser(dev);
 			db.AddNewAction("Time Delay", null, dev.Experiment.PARFile);
 			db.AddNewAction("Deposition", null, dev.Experiment.PARFile);
 
@@ -286,7 +276,7 @@ namespace PowerSTAT.Tests
 		{
 			string strPath = TempPath();
 			Device dev = NewDevice(strPath);
-			DataBrowser db = Use(dev, new DataBrowser(dev));
+			DataBrowser db = new DataBrowser(dev);
 
 			AnswerRecurrentQuestions("3", "4");
 			db.AddNewAction("Recurrent Potential Pulses", null, dev.Experiment.PARFile);

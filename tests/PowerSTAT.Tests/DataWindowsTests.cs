@@ -235,8 +235,10 @@ namespace PowerSTAT.Tests
 		[Fact]
 		public void TheDataViewShowsTheColumnsChosen()
 		{
-			RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\PAR\BRILAVEL\DataViewColumns");
-			Dictionary<string, object> saved = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+			const string cstrKey = @"Software\PAR\BRILAVEL\DataViewColumns";
+			Dictionary<string, object> saved;
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(cstrKey))
+				saved = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
 			try
 			{
 				Device dev = new Device(Strings.NoInstrument, null, 1, null);
@@ -252,15 +254,18 @@ namespace PowerSTAT.Tests
 				ListView lv = (ListView)typeof(DataView).GetField("listView2", Any).GetValue(view);
 				// In the data's own order, Comment last.
 				Assert.Equal(new[] { "Current (A)", "Elapsed Time (s)", "Comment" }, lv.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray());
-				Assert.False(Convert.ToBoolean(key.GetValue("Potential (V)")));
+				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(cstrKey))
+					Assert.Equal("False", key.GetValue("Potential (V)"));
 			}
 			finally
 			{
-				foreach (string strName in key.GetValueNames())
-					key.DeleteValue(strName);
-				foreach (KeyValuePair<string, object> kv in saved)
-					key.SetValue(kv.Key, kv.Value);
-				key.Close();
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(cstrKey))
+				{
+					foreach (string strName in key.GetValueNames())
+						key.DeleteValue(strName);
+					foreach (KeyValuePair<string, object> kv in saved)
+						key.SetValue(kv.Key, kv.Value);
+				}
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace PowerSTAT.Tests
             Device dev = new Device("Simulator Test", main, 1, null);
             try
             {
-                dev.Data.BinaryData = false;
+                dev.Data.IsNewDataFormatBinary = false;
                 test(dev);
             }
             finally

@@ -299,6 +299,14 @@ namespace PowerSTAT
             }
         }
 
+        /// <summary>
+        /// Must match the number of commands built in ActionScript (DIGIAUX and DCStatc).
+        /// </summary>
+        public override int GetNumberOfInternalScriptParts()
+        {
+            return 2;
+        }
+
         public override bool AcqInProgress
         {
             set

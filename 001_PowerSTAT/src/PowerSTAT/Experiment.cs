@@ -1305,7 +1305,7 @@ namespace PowerSTAT
 
 		public void Skip()
 		{
-
+			m_ParentDevice.Skip();
 		}
 
 		public void Pause()
@@ -1315,7 +1315,7 @@ namespace PowerSTAT
 
 		public void Continue()
 		{
-
+			m_ParentDevice.Continue();
 		}
 		#endregion
 

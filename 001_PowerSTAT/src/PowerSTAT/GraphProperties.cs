@@ -746,8 +746,8 @@ namespace PowerSTAT
 			}
 			AddLabel(tp, Strings.Type + ":", 12, y + 3);
 			c.cbType.DropDownStyle = ComboBoxStyle.DropDownList;
-			c.cbType.Location = new Point(120, y);
-			c.cbType.Size = new Size(280, 21);
+			c.cbType.Location = new Point(140, y);
+			c.cbType.Size = new Size(264, 21);
 			c.cbType.MaxDropDownItems = 20;
 			foreach (string s in m_strDataTypes)
 			{
@@ -759,8 +759,8 @@ namespace PowerSTAT
 			tp.Controls.Add(c.cbType);
 			y += 28;
 			AddLabel(tp, Strings.Name + ":", 12, y + 3);
-			c.tbName.Location = new Point(120, y);
-			c.tbName.Size = new Size(280, 20);
+			c.tbName.Location = new Point(140, y);
+			c.tbName.Size = new Size(264, 20);
 			tp.Controls.Add(c.tbName);
 			y += 30;
 
@@ -777,33 +777,34 @@ namespace PowerSTAT
 			y += 30;
 
 			AddLabel(tp, Strings.Math + ":", 12, y + 3);
-			c.tbMath.Location = new Point(120, y);
-			c.tbMath.Size = new Size(280, 20);
+			c.tbMath.Location = new Point(140, y);
+			c.tbMath.Size = new Size(264, 20);
 			tp.Controls.Add(c.tbMath);
 			y += 28;
 			AddLabel(tp, Strings.Smoothing + ":", 12, y + 3);
 			c.cbSmoothing.DropDownStyle = ComboBoxStyle.DropDownList;
-			c.cbSmoothing.Location = new Point(120, y);
-			c.cbSmoothing.Size = new Size(280, 21);
+			c.cbSmoothing.Location = new Point(140, y);
+			c.cbSmoothing.Size = new Size(264, 21);
 			c.cbSmoothing.Items.AddRange(s_strSmoothing);
 			tp.Controls.Add(c.cbSmoothing);
 			y += 28;
 			AddLabel(tp, Strings.ReferenceElectrode + ":", 12, y + 3);
 			c.cbReferenceElectrode.DropDownStyle = ComboBoxStyle.DropDownList;
-			c.cbReferenceElectrode.Location = new Point(120, y);
-			c.cbReferenceElectrode.Size = new Size(280, 21);
+			c.cbReferenceElectrode.Location = new Point(140, y);
+			c.cbReferenceElectrode.Size = new Size(264, 21);
 			tp.Controls.Add(c.cbReferenceElectrode);
 			y += 32;
 
 			PlaceCheck(tp, c.chkManual, Strings.Manual, 12, y);
+			c.chkManual.Width = 110;
 			c.chkManual.CheckedChanged += new EventHandler(this.Control_CheckedChanged);
-			AddLabel(tp, "Min:", 120, y + 3);
-			c.tbMin.Location = new Point(152, y);
-			c.tbMin.Size = new Size(90, 20);
+			AddLabel(tp, "Min:", 140, y + 3);
+			c.tbMin.Location = new Point(176, y);
+			c.tbMin.Size = new Size(84, 20);
 			tp.Controls.Add(c.tbMin);
-			AddLabel(tp, "Max:", 260, y + 3);
-			c.tbMax.Location = new Point(294, y);
-			c.tbMax.Size = new Size(90, 20);
+			AddLabel(tp, "Max:", 282, y + 3);
+			c.tbMax.Location = new Point(320, y);
+			c.tbMax.Size = new Size(84, 20);
 			tp.Controls.Add(c.tbMax);
 
 			tabControl1.TabPages.Add(tp);

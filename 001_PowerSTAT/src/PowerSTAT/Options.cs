@@ -201,7 +201,7 @@ namespace PowerSTAT
 			pairs.Add("BinaryData:" + Convert.ToBoolean(rk.GetValue("BinaryData", true)).ToString());
 			pairs.Add("AnodicBeta:" + Convert.ToString(rk.GetValue("AnodicBeta", "100")));
 			pairs.Add("CathodicBeta:" + Convert.ToString(rk.GetValue("CathodicBeta", "100")));
-			pairs.Add("CorrosionRateUnits:" + (Convert.ToBoolean(rk.GetValue("CorrosionRateUnits", false)) ? "mm/y" : "mpy"));
+			pairs.Add("CorrosionRateUnits:" + (Convert.ToBoolean(rk.GetValue("CorrosionRateUnits", false)) ? "mmpy" : "mpy"));
 			pairs.Add("AutoSmoothingForTafelFit:" + Convert.ToBoolean(rk.GetValue("AutoSmoothingForTafelFit", true)).ToString());
 			rk.Close();
 			return string.Join(bMultiLine ? Environment.NewLine : ", ", pairs.ToArray());
@@ -498,7 +498,7 @@ namespace PowerSTAT
 			// cbCorrosionRateUnits
 			//
 			this.cbCorrosionRateUnits.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.cbCorrosionRateUnits.Items.AddRange(new object[] { "mpy", "mm/y" });
+			this.cbCorrosionRateUnits.Items.AddRange(new object[] { "mpy", "mmpy" });
 			this.cbCorrosionRateUnits.Location = new System.Drawing.Point(224, 76);
 			this.cbCorrosionRateUnits.Name = "cbCorrosionRateUnits";
 			this.cbCorrosionRateUnits.Size = new System.Drawing.Size(120, 21);

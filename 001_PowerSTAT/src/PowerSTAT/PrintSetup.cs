@@ -425,7 +425,7 @@ namespace PowerSTAT
 					item.Type = PARFile.GetKeyValue("Type");
 					if(item.Type == "Text")
 					{
-						item.Text = PARFile.GetKeyValue("Text");
+						item.Text = ReadText(PARFile);
 					}
 					items.Add(item);
 				}
@@ -434,6 +434,27 @@ namespace PowerSTAT
 				}
 			}
 			return items;
+		}
+
+		/// <summary>
+		/// The Text key's value. A text of several lines is written as several lines, so the lines
+		/// after the key, up to the Type key written next, belong to it.
+		/// </summary>
+		private static string ReadText(PARFile2 PARFile)
+		{
+			string strText = PARFile.GetKeyValue("Text");
+			for(int i = 0; PARFile.GetSegment(i) != null; i++)
+			{
+				if(PARFile.GetSegment(i).StartsWith("Text="))
+				{
+					for(int j = i + 1; PARFile.GetSegment(j) != null && !PARFile.GetSegment(j).StartsWith("Type="); j++)
+					{
+						strText += Environment.NewLine + PARFile.GetSegment(j);
+					}
+					break;
+				}
+			}
+			return strText;
 		}
 
 		private void miNew_Click(object sender, System.EventArgs e)

@@ -223,6 +223,9 @@ namespace PowerSTAT
 				for (int i = 0; i <= ciTicks; i++)
 				{
 					double dValue = dMin + (dMax - dMin) * i / ciTicks;
+					// A tick that should read zero may miss it by rounding.
+					if (Math.Abs(dValue) < (dMax - dMin) * 1e-9)
+						dValue = 0;
 					string strLabel = dValue.ToString("G4", CultureInfo.CurrentCulture);
 					if (iAxis == 0)
 					{
