@@ -156,6 +156,15 @@ namespace PowerSTAT.Tests
 			return lines.Skip(Array.IndexOf(lines, strLastHeader) + 1).ToArray();
 		}
 
+		/// <summary>
+		/// A point's value as the data shows it (current with the user's sign convention), to
+		/// the four digits the exports write.
+		/// </summary>
+		private static double Shown(Device dev, string strType, int iPoint)
+		{
+			return double.Parse(dev.Data.GetData(strType, iPoint, 1, false, false, "", false)[0].ToString("0.0000E+00", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
+		}
+
 		private static double[] Numbers(string strRow, char cSeparator)
 		{
 			return strRow.Split(new char[] { cSeparator }, StringSplitOptions.RemoveEmptyEntries)
@@ -302,7 +311,7 @@ namespace PowerSTAT.Tests
 			string[] rows = Rows(Path.Combine(strDir, "out.dat"), "END");
 			Assert.Equal("PN  Model 352 Corrosion Analysis Software", File.ReadLines(Path.Combine(strDir, "out.dat")).First());
 			Assert.Equal(3, rows.Length);
-			Assert.Equal(new[] { 0.002, 0.2, 1.0 }, Numbers(rows[1], ' '));		// I E T
+			Assert.Equal(new[] { Shown(dev, "Current (A)", 1), 0.2, 1.0 }, Numbers(rows[1], ' '));		// I E T
 			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.dat"), "END").Length);
 		}
 
@@ -320,7 +329,7 @@ namespace PowerSTAT.Tests
 			Assert.Equal("Potentiostatic", File.ReadLines(strFirst).ElementAt(2));
 			string[] rows = Rows(strFirst, "End Comments");
 			Assert.Equal(3, rows.Length);
-			Assert.Equal(new[] { 0.3, 0.003, 2.0 }, Numbers(rows[2], '\t'));	// E I T
+			Assert.Equal(new[] { 0.3, Shown(dev, "Current (A)", 2), 2.0 }, Numbers(rows[2], '\t'));	// E I T
 			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.cor"), "End Comments").Length);
 		}
 
@@ -356,7 +365,7 @@ namespace PowerSTAT.Tests
 			Assert.Equal(5, rows.Length);
 			double[] second = Numbers(rows[1], '\t');
 			Assert.Equal(16, second.Length);
-			Assert.Equal(new[] { 1.0, 0.002, 0.2 }, new[] { second[5], second[7], second[8] });	// time, I, E
+			Assert.Equal(new[] { 1.0, Shown(dev, "Current (A)", 1), 0.2 }, new[] { second[5], second[7], second[8] });	// time, I, E
 		}
 
 		[Fact]
@@ -409,8 +418,8 @@ namespace PowerSTAT.Tests
 			for (int i = 0; file.GetSegment(i) != null; i++)
 				if (!file.GetSegment(i).Contains("="))
 					rows.Add(file.GetSegment(i));
-			Assert.Equal(2, rows.Count);
-			Assert.All(rows, r => Assert.StartsWith("1,", r));
+			// Only the second step's points (E -0.5 V); the extract renumbers them from segment 0.
+			Assert.Equal(new[] { "0,0,-0.5,", "0,1,-0.5," }, rows.Select(r => string.Join(",", r.Split(',').Take(3)) + ",").ToArray());
 		}
 	}
 }

@@ -402,32 +402,46 @@ namespace PowerSTAT.Tests
 		[Fact]
 		public void APrintedPageHoldsTheExperimentsValues()
 		{
+			// An experiment with one step and its default graph, made as the program makes it.
+			string strPath = Path.Combine(Path.GetTempPath(), "print_" + Guid.NewGuid().ToString("N") + ".par");
+			frmMain main = new frmMain();
+			Device dev = new Device(Strings.NoInstrument, main, 1, null);
+			using (StreamWriter sw = File.CreateText(strPath))
+				main.WriteDefaultFileData(sw);
+			dev.CreateExperiment(strPath, true);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Potentiostatic", null, dev.Experiment.PARFile);
+			db.SaveToFile(dev.Experiment.PARFile);
+			dev.Experiment.PARFile.Write();
+			dev.CreateExperiment(strPath, true);
+			dev.Experiment.CreateDefaultWindows();
+
+			PrintValues values = PrintValues.FromDevice(dev);
+			Assert.Equal(Path.GetFileNameWithoutExtension(strPath), values.ExperimentName);
+			Assert.Contains("Potentiostatic:", values.Parameters);
+			Assert.Equal(dev.Experiment.m_TheGraphs.Count, values.Graphs.Count);
+
 			List<PrintItem> items = new List<PrintItem>();
 			items.Add(new PrintItem("Name", new Rectangle(50, 50, 500, 40), null));
-			items.Add(new PrintItem(Strings.Graph, new Rectangle(50, 100, 300, 200), null));
-			items.Add(new PrintItem(Strings.Parameters, new Rectangle(50, 320, 700, 28), null));
-			items.Add(new PrintItem(Strings.Parameters, new Rectangle(50, 400, 700, 200), null));
-
-			PrintValues values = new PrintValues();
-			values.ExperimentName = "Steel in brine";
-			values.Parameters = "Common:\n  Area = 1\nLinear Polarization:\n  Initial Potential = -0.02\n  Final Potential = 0.02\n";
-			Bitmap graph = new Bitmap(30, 20);
-			using (Graphics g = Graphics.FromImage(graph))
-				g.Clear(Color.Red);
-			values.Graphs.Add(graph);
-
+			items.Add(new PrintItem(Strings.Graph, new Rectangle(50, 100, 700, 300), null));
+			items.Add(new PrintItem(Strings.Parameters, new Rectangle(50, 420, 700, 28), null));
+			items.Add(new PrintItem(Strings.Parameters, new Rectangle(50, 500, 700, 500), null));
 			List<Bitmap> pages = new ExperimentPrintDocument(items, values).RenderPages();
 			Assert.Single(pages);
-			Bitmap page = pages[0];
-			Assert.Equal(Color.Red.ToArgb(), page.GetPixel(200, 200).ToArgb());
-			Assert.True(Inked(page, new Rectangle(50, 50, 500, 40)));
-			// two lines fit the first parameters box, the other three run on into the next
-			Assert.True(Inked(page, new Rectangle(50, 320, 700, 28)));
-			Assert.True(Inked(page, new Rectangle(50, 400, 700, 40)));
-			Assert.False(Inked(page, new Rectangle(50, 460, 700, 140)));
+			Assert.True(Inked(pages[0], new Rectangle(50, 50, 500, 40)));
+			Assert.True(Inked(pages[0], new Rectangle(50, 100, 700, 300)));
+			// the parameters run on from the first box, which holds two lines, into the next
+			Assert.True(Inked(pages[0], new Rectangle(50, 420, 700, 28)));
+			Assert.True(Inked(pages[0], new Rectangle(50, 500, 700, 40)));
 
+			// nothing is printed where the experiment has no value
 			values.ExperimentName = "";
-			Assert.False(Inked(new ExperimentPrintDocument(items, values).RenderPages()[0], new Rectangle(50, 50, 500, 40)));
+			values.Graphs.Clear();
+			Bitmap empty = new ExperimentPrintDocument(items, values).RenderPages()[0];
+			Assert.False(Inked(empty, new Rectangle(50, 50, 500, 40)));
+			Assert.False(Inked(empty, new Rectangle(50, 100, 700, 300)));
+			dev.Dispose();
+			main.Dispose();
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ namespace PowerSTAT.Tests
     /// values must be those of the simulator's cell: R1 = 1 kOhm in series with R2 = 10 kOhm
     /// parallel to C = 10 uF, starting discharged.
     /// </summary>
+    [Collection("Forms")]
     public class SimulatorTests
     {
         private const double R1 = 1000.0;

@@ -15,8 +15,16 @@ namespace PowerSTAT
     public class ActionUI : UserControl
     {
         #region DLLImports
-        [DllImport("user32.dll", CharSet = CharSet.Auto)]
-        static extern bool MessageBeep(UInt32 type);
+        [DllImport("user32.dll", EntryPoint = "MessageBeep", CharSet = CharSet.Auto)]
+        static extern bool MessageBeepNative(UInt32 type);
+
+        // user32 is absent where the program runs without Windows (Mono): the beep is then skipped.
+        static bool MessageBeep(UInt32 type)
+        {
+            try { return MessageBeepNative(type); }
+            catch (EntryPointNotFoundException) { return false; }
+            catch (DllNotFoundException) { return false; }
+        }
         #endregion
 
         #region Delegates

@@ -20,8 +20,16 @@ namespace PowerSTAT
         private System.Windows.Forms.Label lbWarning;
         private int m_iLoopBackAmount;
 
-        [System.Runtime.InteropServices.DllImport("user32.dll")]
-        private static extern bool MessageBeep(UInt32 type);
+        [System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "MessageBeep")]
+        private static extern bool MessageBeepNative(UInt32 type);
+
+        // user32 is absent where the program runs without Windows (Mono): the beep is then skipped.
+        private static bool MessageBeep(UInt32 type)
+        {
+            try { return MessageBeepNative(type); }
+            catch (EntryPointNotFoundException) { return false; }
+            catch (DllNotFoundException) { return false; }
+        }
 
 		public ActionUILoop( Device _Device, int iLoopCnt, string strParentNode, int iNumLoops, PARFile2 PARFile )
             : base( _Device, null, strParentNode, PARFile )

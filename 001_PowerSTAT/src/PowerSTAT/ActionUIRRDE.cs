@@ -1322,6 +1322,14 @@ namespace PowerSTAT
         }
         
         [DllImport("user32.dll", EntryPoint = "MessageBeep", CharSet = CharSet.Auto)]
-        private static extern bool MessageBeep(uint type);
+        private static extern bool MessageBeepNative(uint type);
+
+        // user32 is absent where the program runs without Windows (Mono): the beep is then skipped.
+        private static bool MessageBeep(UInt32 type)
+        {
+            try { return MessageBeepNative(type); }
+            catch (EntryPointNotFoundException) { return false; }
+            catch (DllNotFoundException) { return false; }
+        }
     }
 }

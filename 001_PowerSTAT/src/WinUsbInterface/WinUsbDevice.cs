@@ -269,7 +269,8 @@ namespace WinUsbInterface
 
         /// <summary>
         /// Copies up to bytesToRead bytes of the reply into buffer, receiving further transfers
-        /// when the held one runs out. Returns true only when all bytesToRead bytes were read.
+        /// when the held one runs out. Returns false only when nothing could be read because the
+        /// pipe failed or timed out.
         /// </summary>
         public override bool ReadViaBulkTransfer(ref byte[] buffer, uint bytesToRead, ref uint bytesRead)
         {
@@ -296,7 +297,7 @@ namespace WinUsbInterface
                 bytesRead += (uint)count;
             }
 
-            return (bytesRead == bytesToRead);
+            return (bytesRead > 0) || (wanted == 0);
         }
 
         private bool ReceiveTransfer()

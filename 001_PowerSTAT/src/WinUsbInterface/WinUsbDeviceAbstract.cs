@@ -75,7 +75,8 @@ namespace WinUsbInterface
 
         /// <summary>
         /// Reads up to bytesToRead waiting bytes into buffer (which must hold them); bytesRead
-        /// gives the count actually read.
+        /// gives the count actually read, which may be less (0 when nothing is waiting). False
+        /// only when the link failed.
         /// </summary>
         public abstract bool ReadViaBulkTransfer(ref byte[] buffer, uint bytesToRead, ref uint bytesRead);
 

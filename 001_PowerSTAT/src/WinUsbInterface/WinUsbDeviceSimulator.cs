@@ -348,7 +348,7 @@ namespace WinUsbInterface
                 Array.Copy(m_Reply, m_iReplyOffset, buffer, 0, iCount);
                 m_iReplyOffset += iCount;
                 bytesRead = (uint)iCount;
-                return (bytesRead == bytesToRead);
+                return true;
             }
         }
 
