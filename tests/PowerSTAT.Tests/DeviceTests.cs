@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -222,6 +224,47 @@ namespace PowerSTAT.Tests
                 Assert.InRange(iPoints, 11, 300);
                 Assert.Equal(0u, Flags(dev) & 0x1u);
                 Assert.Equal(8 + iPoints * DCRecordLength, new FileInfo(path + ".psbd").Length);
+            });
+        }
+
+        [Fact]
+        public void MessagePromptIsShownAndTheRunGoesOnAfterIt()
+        {
+            WithSimulator((dev, path) =>
+            {
+                DataBrowser db = new DataBrowser(dev);
+                db.AddNewAction("Message Prompt", null, dev.Experiment.PARFile);
+                dev.Experiment.m_DataBrowser = db;
+                IntPtr handle = dev.Handle;     // the window the message is shown from
+
+                // The user answers each message box; until then the instrument waits, cell off.
+                List<string> shown = new List<string>();
+                bool bHeld = false;
+                System.Windows.Forms.Timer user = new System.Windows.Forms.Timer();
+                user.Interval = 100;
+                user.Tick += delegate
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && x.GetType().Name.Contains("MessageBox")).ToList())
+                    {
+                        bHeld = dev.AcquisitionRunning && (Flags(dev) & 0x200004u) == 0x4u;
+                        shown.Add((string)f.GetType().GetField("msgbox_text", Any).GetValue(f));
+                        f.Close();
+                    }
+                };
+                user.Start();
+                try
+                {
+                    Start(dev, db.GetSequence() + Step(2, 0.2, 0.3));
+                    WaitFor(() => !dev.AcquisitionRunning, 20, "the experiment did not end");
+                }
+                finally
+                {
+                    user.Dispose();
+                }
+
+                Assert.Equal(new string[] { "Enter Message Here" }, shown);
+                Assert.True(bHeld);
+                Assert.Equal(30, Points(dev));
             });
         }
 

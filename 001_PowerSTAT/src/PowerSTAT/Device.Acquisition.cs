@@ -47,6 +47,7 @@ namespace PowerSTAT
         // Status flag bits of the STAT reply.
         private const uint m_cuiStatusSequenceRunning = 0x00000001;
         private const uint m_cuiStatusPaused = 0x00000002;
+        private const uint m_cuiStatusMessageWaiting = 0x00000004;   // a step's text waits for GMSG / AMSG
 
         private const int m_ciStatusPollIntervalMS = 250;
         private const int m_ciDataPollIntervalMS = 100;
@@ -66,6 +67,7 @@ namespace PowerSTAT
         private int m_iLastHighlightRealTime = -2;
         private int m_iLastHighlightDataTransfer = -2;
         private long m_lDataMeterLastReportMS = 0;
+        private volatile bool m_bHandlingMessage = false;
 
         #endregion
 
@@ -599,7 +601,12 @@ namespace PowerSTAT
             {
                 try
                 {
-                    RequestStatus();
+                    uint uiFlags = RequestStatus();
+
+                    if ((uiFlags & m_cuiStatusMessageWaiting) != 0)
+                    {
+                        PostInstrumentMessage();
+                    }
 
                     if (m_bWaitingForAcqToStop)
                     {
@@ -694,6 +701,92 @@ namespace PowerSTAT
                 m_iLastHighlightRealTime = iRealTime;
                 m_iLastHighlightDataTransfer = iDataTransfer;
                 browser.BeginInvoke(new MethodInvoker(delegate { browser.HighlightExperimentStepNumber(iRealTime, iDataTransfer); }));
+            }
+        }
+
+        /// <summary>
+        /// A step (Message Prompt, Run Application, E-mail) waits with its text for this program.
+        /// It is handled on the UI thread, one at a time, without holding up the poll; while an
+        /// application started by a Run Application step runs, its exit acknowledges instead.
+        /// </summary>
+        private void PostInstrumentMessage()
+        {
+            if (m_bHandlingMessage || WaitingForExtAppExit)
+            {
+                return;
+            }
+
+            Control target = null;
+            if (m_MainForm != null && m_MainForm.IsHandleCreated && !m_MainForm.IsDisposed)
+            {
+                target = m_MainForm;
+            }
+            else if (IsHandleCreated && !IsDisposed)
+            {
+                target = this;
+            }
+            if (target == null)
+            {
+                return;
+            }
+
+            m_bHandlingMessage = true;
+            int iStep = m_ExperimentStepNumberRealTime;
+            try
+            {
+                target.BeginInvoke(new MethodInvoker(delegate { HandleInstrumentMessage(iStep); }));
+            }
+            catch (Exception)
+            {
+                m_bHandlingMessage = false;
+            }
+        }
+
+        /// <summary>
+        /// Fetches the text (GMSG) and acts on it by the kind of the running step iStep: a
+        /// Message Prompt is shown, a Run Application step starts its program ("path,args,Yes"),
+        /// an E-mail step sends its mail; then the instrument is told to go on (AMSG).
+        /// </summary>
+        private void HandleInstrumentMessage(int iStep)
+        {
+            try
+            {
+                string strMessage = GetMessage();
+                if (strMessage.Length == 0 || strMessage == "NONE")
+                {
+                    return;
+                }
+
+                ActionUI action = null;
+                Experiment experiment = m_Experiment;
+                if (experiment != null && experiment.Properties != null && iStep >= 0 && iStep < experiment.Properties.Actions.Count)
+                {
+                    action = experiment.Properties.Actions[iStep] as ActionUI;
+                }
+
+                if (action != null && action.ActionId == VersaStatCommonDefinitions.ACTIONID.MESSAGEPROMPT)
+                {
+                    IWin32Window owner = (m_MainForm != null && m_MainForm.Visible) ? m_MainForm : null;
+                    MessageBox.Show(owner, strMessage, m_strModel + " - " + m_strSerialNumber, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                else if (action != null && action.ActionId == VersaStatCommonDefinitions.ACTIONID.RUNAPP)
+                {
+                    RunApplication(strMessage);
+                }
+                else if (action != null && action.ActionId == VersaStatCommonDefinitions.ACTIONID.EMAIL)
+                {
+                    SendEmail(strMessage);
+                }
+
+                // Does nothing while a started application is waited for; its exit acknowledges.
+                Acknowledge();
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                m_bHandlingMessage = false;
             }
         }
 

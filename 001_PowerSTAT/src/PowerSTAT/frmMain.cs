@@ -404,7 +404,6 @@ namespace PowerSTAT
 			// 
 			// frmMain
 			// 
-			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(1024, 720);
 			this.Controls.Add(this.m_DockPanel);
 			this.Menu = this.mainMenu1;
@@ -1292,8 +1291,9 @@ namespace PowerSTAT
 
 		/// <summary>
 		/// A new experiment file at strFilePath on dev, with the action(s) chosen in nb: the file's
-		/// header is written, the instrument takes the (empty) file as its experiment and selects
-		/// it, then the experiment takes its actions from nb and shows its default windows.
+		/// header is written, the instrument takes the file as its experiment (windows hidden: it
+		/// holds no step yet), the experiment takes its steps from nb, and the instrument, selected,
+		/// shows the default windows.
 		/// </summary>
 		public void CreateNewExperiment(Device dev, NewBlock nb, string strFilePath)
 		{
@@ -1307,11 +1307,20 @@ namespace PowerSTAT
 				WriteDefaultFileData(sw);
 			}
 			dev.CreateExperiment(strFilePath, true);
-			if(m_SelectedDevice != dev)
-				SelectDevice(dev);
 			dev.Experiment.CreateExperimentProperties(nb, dev, strFilePath);
-			dev.Experiment.DefaultWindowsToBeCreated = false;
-			dev.Experiment.CreateDefaultWindows();
+			if(!dev.Selected)
+			{
+				// Selecting builds the default windows (Device.Selected).
+				dev.Experiment.DefaultWindowsToBeCreated = true;
+				SelectDevice(dev);
+			}
+			else
+			{
+				dev.Experiment.DefaultWindowsToBeCreated = false;
+				dev.Experiment.CreateDefaultWindows();
+				if(m_SelectedDevice != dev)
+					SelectDevice(dev);
+			}
 			dev.Experiment.SaveToFile(true);
 			RememberFile(strFilePath);
 			UpdateCaption();

@@ -52,6 +52,7 @@ namespace WinUsbInterface
         // STAT flags (shared decision).
         private const uint cuiStatusRunning = 0x00000001;
         private const uint cuiStatusPaused = 0x00000002;
+        private const uint cuiStatusMessageWaiting = 0x00000004;
         private const uint cuiStatusCellOn = 0x00200000;
         private const uint cuiStatusDataPresent = 0x08000000;
 
@@ -219,6 +220,8 @@ namespace WinUsbInterface
         private int m_iAutoRangeHighest = ciFirstRangeIndex;
         private int m_iAutoRangeLowest = ciLastRangeIndex;
         private string m_strPendingMessage = null;
+        // A step that hands its text to the program (GMSG) waits for the acknowledgement (AMSG).
+        private bool m_bMessageHold = false;
 
         // The cell: the capacitor voltage and the time it is valid at.
         private double m_dVc = 0;
@@ -228,6 +231,7 @@ namespace WinUsbInterface
         // Script upload.
         private StringBuilder m_sbScript = new StringBuilder();
         private int m_iScriptBytesExpected = 0;
+        private int m_iFirmwareBytesExpected = 0;
         private string m_strScript = "";
 
         // Sequence run.
@@ -318,6 +322,16 @@ namespace WinUsbInterface
                         m_strScript = m_sbScript.ToString();
                         Log("Script received, " + m_strScript.Length + " bytes");
                     }
+                    m_Reply = Encoding.ASCII.GetBytes("OK");
+                    return true;
+                }
+
+                if (m_iFirmwareBytesExpected > 0)
+                {
+                    // The image after FWLD: taken and dropped, a simulator has no firmware.
+                    m_iFirmwareBytesExpected -= Math.Min(iLength, m_iFirmwareBytesExpected);
+                    if (m_iFirmwareBytesExpected == 0)
+                        Log("Firmware image received, not loaded");
                     m_Reply = Encoding.ASCII.GetBytes("OK");
                     return true;
                 }
@@ -451,6 +465,10 @@ namespace WinUsbInterface
                     m_strScript = "";
                     m_iScriptBytesExpected = Math.Max(0, ParseInt(strArg, 0));
                     return Text("OK");
+                case "FWLD":
+                    // FWLD~size~, then size bytes of image.
+                    m_iFirmwareBytesExpected = Math.Max(0, ParseInt(strArg, 0));
+                    return Text("OK");
                 case "EFCR":
                     ClearData();
                     return Text("OK");
@@ -574,7 +592,7 @@ namespace WinUsbInterface
                 case "GMSG":
                     return Text(m_strPendingMessage ?? "NONE");
                 case "AMSG":
-                    m_strPendingMessage = null;
+                    AcknowledgeMessage();
                     return Text("OK");
                 case "GLS":
                     {
@@ -591,10 +609,11 @@ namespace WinUsbInterface
                     else
                     {
                         m_bLogFileSent = false;
-                        byte[] abEnd = new byte[65];
-                        Encoding.ASCII.GetBytes("end of file").CopyTo(abEnd, 0);
-                        return abEnd;
+                        return EndOfFileBlock();
                     }
+                case "GETFILE":
+                    // GETFILE ~path~: the simulator holds no files, so every file is empty.
+                    return EndOfFileBlock();
 
                 // Options are bought: an upgrade code is accepted only when valid, and the
                 // licence check grants none here, so the capabilities stay as they are.
@@ -608,6 +627,16 @@ namespace WinUsbInterface
         private static byte[] Text(string str)
         {
             return Encoding.ASCII.GetBytes(str);
+        }
+
+        /// <summary>
+        /// The 65-byte block that ends a file transfer (GETLOGFILE, GETFILE).
+        /// </summary>
+        private static byte[] EndOfFileBlock()
+        {
+            byte[] abEnd = new byte[65];
+            Encoding.ASCII.GetBytes("end of file").CopyTo(abEnd, 0);
+            return abEnd;
         }
 
         private string Status()
@@ -624,6 +653,8 @@ namespace WinUsbInterface
                 uiFlags |= cuiStatusCellOn;
             if (m_bDataPresent)
                 uiFlags |= cuiStatusDataPresent;
+            if (m_strPendingMessage != null)
+                uiFlags |= cuiStatusMessageWaiting;
 
             int iPercent = 0;
             if (m_bRunning)
@@ -661,6 +692,7 @@ namespace WinUsbInterface
             m_CurrentPart = null;
             m_CurrentPlan = null;
             m_iScriptBytesExpected = 0;
+            m_iFirmwareBytesExpected = 0;
             ClearData();
             m_bDataPresent = false;
             m_bCellOn = false;
@@ -675,6 +707,7 @@ namespace WinUsbInterface
             m_iAutoRangeHighest = ciFirstRangeIndex;
             m_iAutoRangeLowest = ciLastRangeIndex;
             m_strPendingMessage = null;
+            m_bMessageHold = false;
         }
 
         private void SetCell(bool bOn)
@@ -767,7 +800,7 @@ namespace WinUsbInterface
         private void Update()
         {
             double dNow = Now();
-            if (m_bRunning && !m_bPaused)
+            if (m_bRunning && !m_bPaused && !m_bMessageHold)
             {
                 // Until a delayed start (STR2) begins, the cell stays under its front panel
                 // control.
@@ -779,13 +812,14 @@ namespace WinUsbInterface
                     return;
 
                 RunUntil(dExperimentTime);
-                if (m_bRunning)
+                if (m_bRunning && !m_bMessageHold)
                 {
                     m_dCellPhysicalTime = dNow;
                 }
                 else
                 {
-                    // The sequence ended before now: the rest of the time is idle.
+                    // The sequence ended, or began waiting for an acknowledgement, before now:
+                    // the rest of the time is idle.
                     m_dCellPhysicalTime = Math.Min(dNow, m_dExperimentStart + m_dPausedTotal + m_dCellExperimentTime);
                     IdleIntegrate(dNow);
                 }
@@ -801,9 +835,9 @@ namespace WinUsbInterface
 
         private void IdleControl(out ControlKind kind, out double dValue)
         {
-            if (m_bRunning && m_bPaused)
+            if (m_bRunning && (m_bPaused || m_bMessageHold) && m_bCellOn)
             {
-                // Paused: the instrument holds what it applied when it paused.
+                // Paused or waiting for an acknowledgement: the instrument holds what it applied.
                 CurrentControl(out kind, out dValue);
                 return;
             }
@@ -939,7 +973,7 @@ namespace WinUsbInterface
         {
             ControlKind kind;
             double dValue;
-            if (m_bRunning && !m_bPaused && m_CurrentPlan != null)
+            if (m_bRunning && !m_bPaused && !m_bMessageHold && m_CurrentPlan != null)
                 CurrentControl(out kind, out dValue);
             else
                 IdleControl(out kind, out dValue);
@@ -956,6 +990,8 @@ namespace WinUsbInterface
             ClearData();
             m_bRunning = true;
             m_bPaused = false;
+            m_bMessageHold = false;
+            m_strPendingMessage = null;
             m_bDataPresent = true;
             m_dExperimentStart = Now() + Math.Max(0, dDelay);
             m_dPausedTotal = 0;
@@ -989,6 +1025,8 @@ namespace WinUsbInterface
         {
             m_bRunning = false;
             m_bPaused = false;
+            m_bMessageHold = false;
+            m_strPendingMessage = null;
             m_CurrentPart = null;
             m_CurrentPlan = null;
             m_bCellOn = false;
@@ -1000,6 +1038,7 @@ namespace WinUsbInterface
             if (!m_bRunning || m_CurrentPlan == null)
                 return;
 
+            AcknowledgeMessage();
             double dNow = m_dCellExperimentTime;
             if (m_iLeg < m_CurrentPlan.Legs.Count)
                 NoteApplied(m_Context, m_CurrentPlan.Legs[m_iLeg], LegValue(m_CurrentPlan.Legs[m_iLeg], dNow - m_dLegStart));
@@ -1008,6 +1047,36 @@ namespace WinUsbInterface
             m_dPlannedTotal = dNow + PlannedDuration(m_iNextPart, new Dictionary<int, int>(m_LoopCounters),
                                                      new Dictionary<int, double>(m_LoopBegin), dNow, m_Context.Clone());
             Log("Step skipped");
+        }
+
+        /// <summary>
+        /// Holds the sequence at the step now starting until AMSG; the program fetches strText
+        /// with GMSG. bCellOff: the step switches the cell off while it waits.
+        /// </summary>
+        private void HoldForMessage(string strText, bool bCellOff)
+        {
+            m_strPendingMessage = strText;
+            m_bMessageHold = true;
+            if (bCellOff)
+                m_bCellOn = false;
+            Log("Message waiting: " + strText);
+        }
+
+        /// <summary>
+        /// AMSG: the message is taken and a sequence held for it goes on from where the step
+        /// began waiting, with the cell on again.
+        /// </summary>
+        private void AcknowledgeMessage()
+        {
+            m_strPendingMessage = null;
+            if (!m_bMessageHold)
+                return;
+            m_bMessageHold = false;
+            m_bCellOn = true;
+            m_dPausedTotal = Now() - m_dExperimentStart - m_dCellExperimentTime;
+            if (m_bPaused)
+                m_dPauseStart = Now();
+            Log("Message acknowledged");
         }
 
         /// <summary>
@@ -1074,6 +1143,10 @@ namespace WinUsbInterface
                     }
                     continue;
                 }
+
+                // The step waits for its message to be acknowledged; it stays the step running.
+                if (m_bMessageHold)
+                    return;
 
                 if (m_iLeg >= m_CurrentPlan.Legs.Count)
                 {
@@ -1669,8 +1742,16 @@ namespace WinUsbInterface
                     }
                 case "TIMEDLY":
                     {
-                        // (0, seconds, name): the applied value is held, no points.
-                        AddHold(plan, context, Math.Max(0, ArgDouble(part, 1, cdUnmodelledStepDuration)));
+                        // (1, seconds, name): the applied value is held, no points. (0, 1, text):
+                        // a message prompt, the cell off until the text is acknowledged.
+                        if (Arg(part, 0) != "0")
+                            AddHold(plan, context, Math.Max(0, ArgDouble(part, 1, cdUnmodelledStepDuration)));
+                        else if (!bDry)
+                        {
+                            int iFirst = part.Text.IndexOf(',');
+                            int iSecond = (iFirst < 0) ? -1 : part.Text.IndexOf(',', iFirst + 1);
+                            HoldForMessage((iSecond < 0) ? "" : part.Text.Substring(iSecond + 1), true);
+                        }
                         break;
                     }
                 case "MEASROC":
@@ -1694,12 +1775,18 @@ namespace WinUsbInterface
                     }
                     break;
                 case "MESSAGE":
+                    // Text for the instrument's own display, which the simulator shows in its
+                    // log; the program is not asked for anything.
                     if (!bDry)
-                        m_strPendingMessage = part.Text.TrimEnd();
+                        Log("Display: " + part.Text.TrimEnd());
                     break;
                 case "RUNAPPL":
+                case "EMAIL__":
+                    // "path,arguments,Yes|No" for Device.RunApplication and
+                    // "to~subject~body~attach~server~user~password" for Device.SendEmail; the
+                    // sequence goes on when the program acknowledges.
                     if (!bDry)
-                        m_strPendingMessage = part.Text;
+                        HoldForMessage(part.Text, false);
                     break;
                 case "AUTOCRS":
                     if (!bDry)
