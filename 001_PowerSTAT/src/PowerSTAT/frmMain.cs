@@ -409,7 +409,7 @@ namespace PowerSTAT
 			this.Menu = this.mainMenu1;
 			this.Name = "frmMain";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Text = "VersaStudio";
+			this.Text = Strings.VersaStudio;
 			this.Load += new System.EventHandler(this.frmMain_Load);
 			this.Shown += new System.EventHandler(this.frmMain_Shown);
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmMain_FormClosing);
