@@ -491,6 +491,84 @@ namespace PowerSTAT.Tests
 			}
 		}
 
+		/// <summary>
+		/// Presses a tool bar button as a click on it does.
+		/// </summary>
+		private static void Press(frmMain main, string strText)
+		{
+			ToolBar bar = main.Controls.OfType<ToolBar>().Single();
+			typeof(ToolBar).GetMethod("OnButtonClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(Button(main, strText)) });
+		}
+
+		private static ToolBarButton Button(frmMain main, string strText)
+		{
+			return main.Controls.OfType<ToolBar>().Single().Buttons.Cast<ToolBarButton>().First(b => b.Text == strText);
+		}
+
+		/// <summary>
+		/// Pumps the window's messages (the run hands its data over through them) until the
+		/// condition holds; false when dSeconds pass first.
+		/// </summary>
+		private static bool PumpUntil(Func<bool> condition, double dSeconds)
+		{
+			DateTime limit = DateTime.Now.AddSeconds(dSeconds);
+			while (!condition())
+			{
+				if (DateTime.Now > limit)
+					return false;
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			return true;
+		}
+
+		[Fact]
+		public void RunAndStopOnTheToolBarDriveTheSelectedInstrument()
+		{
+			string strDir = TempDir();
+			frmMain main = OpenMain();
+			try
+			{
+				foreach (double dSeconds in new[] { 0.5, 20.0 })
+				{
+					// A simulator of its own, selected, with one open-circuit step of a point every 10 ms.
+					Device sim = main.AddSimulator();
+					main.SelectDevice(sim);
+					NewExperiment(main, sim, Path.Combine(strDir, "run" + dSeconds + ".par"));
+					DataBrowser db = sim.Experiment.Properties;
+					db.AddNewAction("Open Circuit", null, sim.Experiment.PARFile);
+					((ActionUI)db.Actions[db.Actions.Count - 1]).SetParameters(0.01, (int)(dSeconds * 100), 1);
+
+					DateTime start = DateTime.Now;
+					Assert.True(PumpUntil(() => Button(main, Strings.Run).Enabled, 3), "Run stayed disabled");
+					Assert.False(Button(main, Strings.Stop).Enabled);
+					Press(main, Strings.Run);
+					Assert.True(sim.AcquisitionRunning);
+					Assert.False(Button(main, Strings.Run).Enabled);
+					Assert.True(Button(main, Strings.Stop).Enabled);
+					if (dSeconds > 1)
+					{
+						Assert.True(PumpUntil(() => sim.Data.NumPointsTransferredToPc2() > 0, 10), "no point arrived");
+						Press(main, Strings.Stop);
+					}
+					Assert.True(PumpUntil(() => !sim.AcquisitionRunning, 15), "the run did not end");
+					Assert.True(sim.Data.NumPointsTransferredToPc2() > 0);
+					if (dSeconds > 1)
+						Assert.True((DateTime.Now - start).TotalSeconds < dSeconds / 2, "stop did not end the run early");
+					else
+						Assert.Equal(50, sim.Data.NumPointsTransferredToPc2());
+					// Once the instrument is idle again it may run, not stop.
+					Assert.True(PumpUntil(() => Button(main, Strings.Run).Enabled, 3), "Run stayed disabled after the run");
+					Assert.False(Button(main, Strings.Stop).Enabled);
+				}
+			}
+			finally
+			{
+				CloseMain(main);
+			}
+		}
+
 		[Fact]
 		public void ASecondStartIsRefused()
 		{

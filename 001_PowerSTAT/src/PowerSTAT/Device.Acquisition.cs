@@ -1082,15 +1082,15 @@ namespace PowerSTAT
         {
             if (m_Experiment != null)
             {
-                Experiment old = m_Experiment;
-                m_Experiment = null;
+                // The windows close first: their Closed handlers still reach this experiment.
                 try
                 {
-                    old.CloseExperimentWindows();
+                    m_Experiment.CloseExperimentWindows();
                 }
                 catch (Exception)
                 {
                 }
+                m_Experiment = null;
             }
         }
 

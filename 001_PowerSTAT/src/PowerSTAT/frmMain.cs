@@ -85,6 +85,15 @@ namespace PowerSTAT
 		private System.Windows.Forms.MenuItem mnuTileVertically;
 		private System.Windows.Forms.MenuItem mnuHelp;
 		private System.Windows.Forms.MenuItem mnuAbout;
+		private System.Windows.Forms.ToolBar tbMain;
+		private System.Windows.Forms.ToolBarButton tbbRun;
+		private System.Windows.Forms.ToolBarButton tbbStop;
+		private System.Windows.Forms.ToolBarButton tbbPause;
+		private System.Windows.Forms.ToolBarButton tbbSkip;
+		private System.Windows.Forms.ToolBarButton tbbSeparator1;
+		private System.Windows.Forms.ToolBarButton tbbStartAll;
+		private System.Windows.Forms.ToolBarButton tbbStopGroup;
+		private System.Windows.Forms.Timer timerToolBar;
 
 		private GlobalView m_GlobalView = null;
 		private bool m_bPreviousSelectInstrumentOnly = false;
@@ -203,6 +212,15 @@ namespace PowerSTAT
 			this.mnuTileVertically = new System.Windows.Forms.MenuItem();
 			this.mnuHelp = new System.Windows.Forms.MenuItem();
 			this.mnuAbout = new System.Windows.Forms.MenuItem();
+			this.tbMain = new System.Windows.Forms.ToolBar();
+			this.tbbRun = new System.Windows.Forms.ToolBarButton();
+			this.tbbStop = new System.Windows.Forms.ToolBarButton();
+			this.tbbPause = new System.Windows.Forms.ToolBarButton();
+			this.tbbSkip = new System.Windows.Forms.ToolBarButton();
+			this.tbbSeparator1 = new System.Windows.Forms.ToolBarButton();
+			this.tbbStartAll = new System.Windows.Forms.ToolBarButton();
+			this.tbbStopGroup = new System.Windows.Forms.ToolBarButton();
+			this.timerToolBar = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// m_DockPanel
@@ -402,10 +420,37 @@ namespace PowerSTAT
 			this.mnuAbout.Index = 0;
 			this.mnuAbout.Click += new System.EventHandler(this.mnuAbout_Click);
 			// 
+			// tbMain
+			// 
+			this.tbMain.Appearance = System.Windows.Forms.ToolBarAppearance.Flat;
+			this.tbMain.Buttons.AddRange(new System.Windows.Forms.ToolBarButton[] {
+																					this.tbbRun,
+																					this.tbbStop,
+																					this.tbbPause,
+																					this.tbbSkip,
+																					this.tbbSeparator1,
+																					this.tbbStartAll,
+																					this.tbbStopGroup});
+			this.tbMain.Dock = System.Windows.Forms.DockStyle.Top;
+			this.tbMain.DropDownArrows = false;
+			this.tbMain.Name = "tbMain";
+			this.tbMain.ShowToolTips = true;
+			this.tbMain.TextAlign = System.Windows.Forms.ToolBarTextAlign.Right;
+			this.tbMain.Wrappable = false;
+			this.tbMain.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.tbMain_ButtonClick);
+			this.tbbSeparator1.Style = System.Windows.Forms.ToolBarButtonStyle.Separator;
+			// 
+			// timerToolBar
+			// 
+			this.timerToolBar.Interval = 500;
+			this.timerToolBar.Tick += new System.EventHandler(this.timerToolBar_Tick);
+			this.timerToolBar.Enabled = true;
+			// 
 			// frmMain
 			// 
 			this.ClientSize = new System.Drawing.Size(1024, 720);
 			this.Controls.Add(this.m_DockPanel);
+			this.Controls.Add(this.tbMain);
 			this.Menu = this.mainMenu1;
 			this.Name = "frmMain";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
@@ -463,6 +508,14 @@ namespace PowerSTAT
 			mnuTileVertically.Text = Strings.TileVertically;
 			mnuHelp.Text = Strings.Help;
 			mnuAbout.Text = Strings.AboutDotDotDot;
+			tbbRun.Text = Strings.Run;
+			tbbStop.Text = Strings.Stop;
+			tbbPause.Text = Strings.Pause;
+			tbbSkip.Text = Strings.Skip;
+			tbbStartAll.Text = Strings.StartAll;
+			tbbStartAll.ToolTipText = Strings.StartAllSelectedExperimentsSimultaneously;
+			tbbStopGroup.Text = Strings.StopGroup;
+			tbbStopGroup.ToolTipText = Strings.StopsAllSelectedExperimentsSimultaneously;
 		}
 
 		#region Start and end
@@ -790,6 +843,7 @@ namespace PowerSTAT
 			m_SelectedDevice = dev;
 			dev.Selected = true;
 			UpdateCaption();
+			UpdateToolBar();
 		}
 
 		private void UpdateCaption()
@@ -1763,6 +1817,72 @@ namespace PowerSTAT
 
 		#endregion
 
+		#region Tool bar
+
+		/// <summary>
+		/// Run, Stop, Pause and Skip act on the selected instrument: Run while it has an experiment
+		/// and runs none, the others while it runs one (Pause and Skip as the rights allow).
+		/// </summary>
+		private void UpdateToolBar()
+		{
+			Device dev = m_SelectedDevice;
+			bool bCan = dev != null && dev.HardwareAttached && dev.Experiment != null;
+			bool bRunning = false;
+			if(bCan)
+			{
+				// The tile's data flag is what its CanStart and CanStop read.
+				StatusItem item = m_GlobalView != null ? m_GlobalView.GetStatusItem(dev) : null;
+				bRunning = dev.AcquisitionRunning || (item != null && item.DataReady);
+			}
+			tbbRun.Enabled = bCan && !bRunning;
+			tbbStop.Enabled = bCan && bRunning;
+			tbbPause.Enabled = bCan && bRunning && Administration.CanPause();
+			tbbSkip.Enabled = bCan && bRunning && Administration.CanSkip();
+		}
+
+		private void timerToolBar_Tick(object sender, System.EventArgs e)
+		{
+			UpdateToolBar();
+		}
+
+		private void tbMain_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
+		{
+			if(e.Button == tbbStartAll)
+			{
+				mnuStartAll_Click(sender, e);
+			}
+			else if(e.Button == tbbStopGroup)
+			{
+				mnuStopGroup_Click(sender, e);
+			}
+			else if(m_SelectedDevice != null && m_SelectedDevice.Experiment != null)
+			{
+				Experiment exp = m_SelectedDevice.Experiment;
+				if(e.Button == tbbRun)
+				{
+					exp.Start();
+				}
+				else if(e.Button == tbbStop)
+				{
+					m_SelectedDevice.Stop();
+				}
+				else if(e.Button == tbbPause)
+				{
+					// The instrument waits until the message is answered.
+					exp.Pause();
+					MessageBox.Show(this, Strings.PausedPressOK, Strings.Paused, MessageBoxButtons.OK, MessageBoxIcon.Information);
+					exp.Continue();
+				}
+				else if(e.Button == tbbSkip)
+				{
+					exp.Skip();
+				}
+			}
+			UpdateToolBar();
+		}
+
+		#endregion
+
 		#region Tools
 
 		private void mnuOptions_Click(object sender, System.EventArgs e)
@@ -1857,6 +1977,7 @@ namespace PowerSTAT
 			mnuVirtualPotentiostat.Enabled = Administration.CanManualControl();
 			mnuSelectInstrument.Enabled = Administration.CanChangeInstruments();
 			mnuMultiChannelGroups.Enabled = Administration.CanChangeInstruments();
+			UpdateToolBar();
 		}
 
 		private void mnuSelectInstrument_Click(object sender, System.EventArgs e)
