@@ -1207,6 +1207,7 @@ namespace WinUsbInterface
 
                 m_CurrentPart = part;
                 m_bPotentialOverride = false;
+                Log("Step " + part.StepNum.ToString(CultureInfo.InvariantCulture) + ": " + part.Name);
                 m_CurrentPlan = BuildPlan(part, m_Context, false);
                 m_iLeg = 0;
                 m_dLegStart = dTime;
@@ -1638,6 +1639,11 @@ namespace WinUsbInterface
                         else if (bGalvanostatic && dLoad > 0)
                         {
                             AddConstant(plan, ControlKind.Load, dLoad, dDuration, dTimePerPoint, true);
+                        }
+                        else if (string.Equals(Arg(part, 2), "NONE", StringComparison.OrdinalIgnoreCase))
+                        {
+                            // vs NONE: open circuit, as for DCSTATC.
+                            AddConstant(plan, ControlKind.Open, 0, dDuration, dTimePerPoint, true);
                         }
                         else
                         {
