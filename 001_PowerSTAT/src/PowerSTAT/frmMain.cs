@@ -533,8 +533,29 @@ namespace PowerSTAT
 				oMutex.Close();
 				return null;
 			}
+			// Under Mono a named mutex holds only inside one process; a lock on a file in the
+			// temp folder holds across processes there too. It is kept until the program ends.
+			if(m_oInstanceLock == null)
+			{
+				FileStream fs = new FileStream(Path.Combine(Path.GetTempPath(), m_cInstanceMutexName + ".lock"),
+					FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+				try
+				{
+					fs.Lock(0, 1);
+					m_oInstanceLock = fs;
+				}
+				catch(IOException)
+				{
+					fs.Close();
+					oMutex.ReleaseMutex();
+					oMutex.Close();
+					return null;
+				}
+			}
 			return oMutex;
 		}
+
+		private static FileStream m_oInstanceLock;
 
 		private void frmMain_Load(object sender, System.EventArgs e)
 		{
