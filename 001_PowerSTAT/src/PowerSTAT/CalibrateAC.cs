@@ -3,24 +3,20 @@ using System;
 namespace PowerSTAT
 {
 	/// <summary>
-	/// An impedance point (magnitude, phase in degrees) with the frequency, current range and
-	/// status it was measured at, handed to one instrument family's AC correction.
+	/// An impedance point (magnitude, phase in degrees) handed to one instrument family's AC
+	/// correction, with the frequency, current range and status it was measured at.
 	/// The correction tables of these families are in no file of the program, so each family's
 	/// class keeps the magnitude and the phase as measured.
 	/// </summary>
 	internal abstract class ACPointCalibration
 	{
-		protected double m_dMagnitude;
-		protected double m_dPhase;
-		protected double m_dFrequency;
-		protected uint m_uiStatus;
+		private double m_dMagnitude;
+		private double m_dPhase;
 
-		protected ACPointCalibration(double dMagnitude, double dPhase, double dFrequency, uint uiStatus)
+		protected ACPointCalibration(double dMagnitude, double dPhase)
 		{
 			m_dMagnitude = dMagnitude;
 			m_dPhase = dPhase;
-			m_dFrequency = dFrequency;
-			m_uiStatus = uiStatus;
 		}
 
 		/// <summary>
@@ -62,12 +58,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class Calibrate4000HF : ACPointCalibration
 	{
-		private int m_iIRange;
-
 		public Calibrate4000HF(double dMagnitude, double dPhase, double dFrequency, int iIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_iIRange = iIRange;
 		}
 	}
 
@@ -77,12 +70,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibrateLCI : ACPointCalibration
 	{
-		private int m_iIRange;
-
 		public CalibrateLCI(double dMagnitude, double dPhase, double dFrequency, int iIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_iIRange = iIRange;
 		}
 	}
 
@@ -92,12 +82,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibratePMC1000 : ACPointCalibration
 	{
-		private int m_iIRange;
-
 		public CalibratePMC1000(double dMagnitude, double dPhase, double dFrequency, int iIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_iIRange = iIRange;
 		}
 	}
 
@@ -107,12 +94,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibrateV3V4 : ACPointCalibration
 	{
-		private double m_dIRange;
-
 		public CalibrateV3V4(double dMagnitude, double dPhase, double dFrequency, double dIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_dIRange = dIRange;
 		}
 	}
 
@@ -122,12 +106,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibrateV3V42A : ACPointCalibration
 	{
-		private double m_dIRange;
-
 		public CalibrateV3V42A(double dMagnitude, double dPhase, double dFrequency, double dIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_dIRange = dIRange;
 		}
 	}
 
@@ -138,12 +119,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibrateV3V42ALCI : ACPointCalibration
 	{
-		private double m_dIRange;
-
 		public CalibrateV3V42ALCI(double dMagnitude, double dPhase, double dFrequency, double dIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_dIRange = dIRange;
 		}
 	}
 
@@ -153,12 +131,9 @@ namespace PowerSTAT
 	/// </summary>
 	internal class CalibrateV3V4R3 : ACPointCalibration
 	{
-		private double m_dIRange;
-
 		public CalibrateV3V4R3(double dMagnitude, double dPhase, double dFrequency, double dIRange, uint uiStatus)
-			: base(dMagnitude, dPhase, dFrequency, uiStatus)
+			: base(dMagnitude, dPhase)
 		{
-			m_dIRange = dIRange;
 		}
 	}
 }
