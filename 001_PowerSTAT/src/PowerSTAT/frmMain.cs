@@ -132,6 +132,13 @@ namespace PowerSTAT
 			rk.Close();
 			UpdatePolarityMenu();
 
+			// A new profile's data view shows potential, current and time.
+			RegistryKey rkColumns = Registry.CurrentUser.CreateSubKey(@"Software\PAR\BRILAVEL\DataViewColumns");
+			if (rkColumns.ValueCount == 0)
+				foreach (string strType in new string[] { "Potential (V)", "Current (A)", "Elapsed Time (s)" })
+					rkColumns.SetValue(strType, true);
+			rkColumns.Close();
+
 			m_AllBoosters = LoadBoosters(VersaStatCommonDefinitions.BoostersConfigurationFile);
 
 			Options.ChangeEvent += new Options.ChangeEventHandler(Options_ChangeEvent);
