@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -241,6 +242,45 @@ namespace PowerSTAT.Tests
 			ListViewItem potential = Lists(deposition)[0].Items[0];
 			Assert.False(CheckLimits(deposition, potential, 1, "1000"));
 			Assert.True(CheckLimits(deposition, potential, 1, "-0.5"));
+		}
+
+		/// <summary>
+		/// A value picked from a step's list with the mouse goes into the cell and the saved file,
+		/// the list opened by a click on the cell and closed by the release on an item.
+		/// </summary>
+		[Fact]
+		public void AValuePickedFromAListGoesIntoTheCellAndTheFile()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Potentiostatic", null, dev.Experiment.PARFile);
+			ActionUI aui = (ActionUI)db.Actions[1];
+			using (Form form = new Form())
+			{
+				form.Controls.Add(aui);
+				form.Show();
+				Application.DoEvents();
+				ListView lv = Lists(aui)[0];
+				Rectangle rect = lv.Items[0].SubItems[2].Bounds;
+				Raise(lv, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, rect.X + 2, rect.Y + 2, 0));
+				Raise(lv, "OnClick", EventArgs.Empty);
+				ListBox lb = aui.Controls.OfType<ListBox>().Single();
+				lb.SelectedItem = "vs OC";
+				Raise(lb, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+				Application.DoEvents();
+				Assert.True(lb.IsDisposed);
+				Assert.Equal("vs OC", lv.Items[0].SubItems[2].Text);
+			}
+			db.SaveToFile(dev.Experiment.PARFile);
+			dev.Experiment.PARFile.Write();
+			Assert.Contains("Versus=vs OC", File.ReadAllText(strPath));
+			File.Delete(strPath);
+		}
+
+		private static void Raise(Control c, string strMethod, EventArgs e)
+		{
+			c.GetType().GetMethod(strMethod, Any).Invoke(c, new object[] { e });
 		}
 
 		/// <summary>

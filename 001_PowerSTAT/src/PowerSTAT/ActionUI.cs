@@ -185,13 +185,13 @@ namespace PowerSTAT
 
         /// <summary>
         /// m_lviSelItem must still be set here; it is cleared only after the derived class has been
-        /// notified.
+        /// notified. The list is disposed later: under Mono destroying it loses the focus again.
         /// </summary>
         protected void List_LostFocus(object sender, EventArgs e)
         {
             ListBoxLostFocus(m_lviSelItem.Text, ((ListBox)sender));
             ((ListBox)sender).Hide();
-            ((ListBox)sender).Dispose();
+            BeginInvoke(new MethodInvoker(((ListBox)sender).Dispose));
             m_iSelSubItemIndex = -1;
             m_lviSelItem = null;
         }
