@@ -39,8 +39,12 @@ namespace PowerSTAT.Tests
 		/// </summary>
 		private static Device NewExperiment(string strPath, params string[] steps)
 		{
-			frmMain main = new frmMain();
-			Device dev = new Device(Strings.NoInstrument, main, 1, null);
+			return NewExperiment(new Device(Strings.NoInstrument, new frmMain(), 1, null), strPath, steps);
+		}
+
+		private static Device NewExperiment(Device dev, string strPath, params string[] steps)
+		{
+			frmMain main = dev.MainForm;
 			using (StreamWriter sw = File.CreateText(strPath))
 				main.WriteDefaultFileData(sw);
 			dev.CreateExperiment(strPath, true);
@@ -331,6 +335,59 @@ namespace PowerSTAT.Tests
 			Assert.Equal(3, rows.Length);
 			Assert.Equal(new[] { 0.3, Shown(dev, "Current (A)", 2), 2.0 }, Numbers(rows[2], '\t'));	// E I T
 			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.cor"), "End Comments").Length);
+		}
+
+		[Fact]
+		public void TheExportsOfASimulatorRunPutEachStepsPointsInItsOwnFile()
+		{
+			string strDir = TempDir();
+			string strPath = Path.Combine(strDir, "run.par");
+			frmMain main = new frmMain(false);
+			main.Show();		// the run's data come in on the window's thread, as in the program
+			Device dev = NewExperiment(new Device("Simulator DataWindowsTests " + Guid.NewGuid().ToString("N"), main, 1, null), strPath, "Open Circuit", "Linear Scan Voltammetry");
+			try
+			{
+				// Open circuit: 20 points in 0.2 s, then a fast scan. The points are kept in the file
+				// itself, where Extract reads them.
+				dev.Data.IsNewDataFormatBinary = false;
+				((ActionUI)dev.Experiment.Properties.Actions[1]).SetParameters(0.01, 20, 1);
+				((ActionUI)dev.Experiment.Properties.Actions[2]).SetParameters(0.001, 500, 1);
+				Assert.True(dev.Experiment.Start());
+				for (DateTime limit = DateTime.Now.AddSeconds(20); dev.AcquisitionRunning; System.Threading.Thread.Sleep(20))
+				{
+					Assert.True(DateTime.Now < limit, "the run did not end");
+					Application.DoEvents();
+				}
+				int iScan = dev.Data.NumPointsReady - 20;
+				Assert.True(iScan > 100);
+
+				Assert.Empty(Export(new ExportAs352(dev), "button1_Click", Path.Combine(strDir, "out.dat")));
+				Assert.Equal(20, Rows(Path.Combine(strDir, "out.dat"), "END").Length);
+				Assert.Equal(iScan, Rows(Path.Combine(strDir, "out_2.dat"), "END").Length);
+				Assert.Empty(Export(new ExportAsCorrView(dev), "button1_Click", Path.Combine(strDir, "out.cor")));
+				Assert.Equal(20, Rows(Path.Combine(strDir, "out_1.cor"), "End Comments").Length);
+				Assert.Equal(iScan, Rows(Path.Combine(strDir, "out_2.cor"), "End Comments").Length);
+
+				ExtractData extract = new ExtractData(strPath);
+				typeof(ExtractData).GetMethod("btnExtract_Click", Any).Invoke(extract, new object[] { null, EventArgs.Empty });
+				foreach (string strFile in new[] { "run_Open Circuit_1.par", "run_Linear Scan Voltammetry_2.par" })
+				{
+					PARFile2 file = new PARFile2();
+					file.FilePath = Path.Combine(strDir, strFile);
+					file.Tag = "Segment1";
+					int iRows = 0;
+					for (int i = 0; file.GetSegment(i) != null; i++)
+						if (file.GetSegment(i).StartsWith("0,"))
+							iRows++;
+					Assert.Equal(strFile.Contains("Open") ? 20 : iScan, iRows);
+				}
+			}
+			finally
+			{
+				dev.CloseDevice();
+				dev.Dispose();
+				main.Dispose();
+			}
 		}
 
 		[Fact]

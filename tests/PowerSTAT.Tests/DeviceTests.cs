@@ -156,7 +156,8 @@ namespace PowerSTAT.Tests
                 WaitFor(() => !dev.AcquisitionRunning, 20, "the experiment did not end");
 
                 Assert.Equal(60, Points(dev));
-                Assert.Equal(2u, dev.Data.SegmentsAvailable());
+                // The last point's segment: the steps are segments 0 and 1.
+                Assert.Equal(1u, dev.Data.SegmentsAvailable());
                 // Drained: the instrument holds no data any more and runs nothing.
                 Assert.True(dev.SendIOCommand("STAT", true));
                 uint flags = Convert.ToUInt32(dev.GetResponse().Split('~')[2]);
@@ -205,7 +206,7 @@ namespace PowerSTAT.Tests
 
                 int iPoints = Points(dev);
                 Assert.InRange(iPoints, 101, 199);
-                Assert.Equal(2u, dev.Data.SegmentsAvailable());
+                Assert.Equal(1u, dev.Data.SegmentsAvailable());
             });
         }
 

@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using PowerSTAT;
 using Xunit;
 
@@ -81,7 +84,9 @@ namespace PowerSTAT.Tests
                 Assert.Equal(30, dev.Data.NumPointsReady);
                 double[] t = Values(dev, "Elapsed Time (s)");
                 double[] e = Values(dev, "Potential (V)");
-                double[] i = Values(dev, "|Current| (A)");
+                // Signed as the status reply (the tile) shows it with the default convention,
+                // cathodic negative: anodic, so positive.
+                double[] i = Values(dev, "Current (A)");
                 for (int n = 0; n < t.Length; n++)
                 {
                     Assert.Equal(0.01 * (n + 1), t[n], 6);
@@ -113,6 +118,23 @@ namespace PowerSTAT.Tests
                     // Once the start transient has gone: I = E/(R1+R2) + K^2 C dE/dt.
                     double expected = e[n] / (R1 + R2) + K * K * C * 1.0;
                     Assert.InRange(i[n], expected * 0.99, expected * 1.01);
+                }
+            });
+        }
+
+        [Fact]
+        public void TheVirtualPotentiostatsSelfCheckPassesEveryRow()
+        {
+            WithSimulator(dev =>
+            {
+                using (VirtualPotentiostat vp = new VirtualPotentiostat(dev.MainForm))
+                {
+                    vp.Device = dev;
+                    typeof(VirtualPotentiostat).GetMethod("btnSelfCheck_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vp, new object[] { null, EventArgs.Empty });
+                    ListView lv = (ListView)typeof(VirtualPotentiostat).GetField("lvCheck", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vp);
+                    // The supply rails and, last, the AuxOut output at 0 V.
+                    Assert.Equal(18, lv.Items.Count);
+                    Assert.All(lv.Items.Cast<ListViewItem>(), i => Assert.Equal(PowerSTAT.Languages.Strings.Passed, i.SubItems[3].Text));
                 }
             });
         }

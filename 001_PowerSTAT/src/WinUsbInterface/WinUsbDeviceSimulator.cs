@@ -99,13 +99,14 @@ namespace WinUsbInterface
                                            VersaStatCommonDefinitions.CAPABILITIES_DAI;
 
         /// <summary>
-        /// Nominal supply rails of the simulated board, by self-test channel (CCOV ~n~).
+        /// Nominal supply rails of the simulated board and its AuxOut output at zero (22), by
+        /// self-test channel (CCOV ~n~).
         /// </summary>
         private static readonly Dictionary<int, double> cdRails = new Dictionary<int, double>
         {
             { 0, 15.0 }, { 1, -15.0 }, { 2, 5.0 }, { 3, 3.3 }, { 4, 3.3 }, { 5, 3.3 }, { 6, 1.5 },
             { 7, 1.216 }, { 8, 11.0 }, { 9, -11.0 }, { 12, 2.5 }, { 13, -2.5 }, { 14, 36.0 },
-            { 15, -36.0 }, { 16, 3.3 }, { 17, -5.0 }, { 18, 12.0 }, { 19, -12.0 }, { 20, 5.0 }
+            { 15, -36.0 }, { 16, 3.3 }, { 17, -5.0 }, { 18, 12.0 }, { 19, -12.0 }, { 20, 5.0 }, { 22, 0.0 }
         };
 
         private static readonly CultureInfo EnUs = CultureInfo.GetCultureInfo("en-US");
@@ -1158,7 +1159,8 @@ namespace WinUsbInterface
                 if (!m_bLegStarted)
                 {
                     m_bLegStarted = true;
-                    if (leg.NewSegment || m_uiSegment == 0)
+                    // The first points are segment 0; a new segment after them counts on.
+                    if (leg.NewSegment && m_uiPoint > 0)
                         m_uiSegment++;
                 }
 
@@ -1334,6 +1336,8 @@ namespace WinUsbInterface
             bool bGalvanostatic = (leg.Kind == ControlKind.Current || leg.Kind == ControlKind.Power || leg.Kind == ControlKind.Load);
             m_uiPoint++;
 
+            // Both records carry the DC current cathodic positive, opposite to STAT's reply; the
+            // program turns it round under its default convention (cathodic negative).
             if (leg.Impedance)
             {
                 // Z = R1 + R2 / (1 + j w R2 C)
@@ -1379,7 +1383,7 @@ namespace WinUsbInterface
                 WriteFloat(w, 0);      // Z2
                 WriteFloat(w, 0);
                 WriteFloat(w, leg.Frequency);
-                WriteFloat(w, dI);
+                WriteFloat(w, -dI);
                 WriteFloat(w, dIre);
                 WriteFloat(w, dIim);
                 WriteFloat(w, leg.Amplitude);
@@ -1403,7 +1407,7 @@ namespace WinUsbInterface
                 w.Write(ByteSwap.swap(uiStatus));
                 w.Write(ByteSwap.swap(ToCounts(-dE / cdADCConst)));
                 w.Write(ByteSwap.swap(0));           // E2: no second electrometer
-                w.Write(ByteSwap.swap(ToCounts(-dI / (cdADCConst * cdRanges[iRange]))));
+                w.Write(ByteSwap.swap(ToCounts(dI / (cdADCConst * cdRanges[iRange]))));
                 WriteFloat(w, (leg.Kind == ControlKind.Potential || leg.Kind == ControlKind.Current) ? dValue : 0);
                 w.Write(ByteSwap.swap(0));           // aux input
                 w.Write(ByteSwap.swap(uiActionId));
