@@ -250,19 +250,32 @@ namespace PowerSTAT.Tests
 				saved = key.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
 			try
 			{
-				Device dev = new Device(Strings.NoInstrument, null, 1, null);
-				CustomizeColumns cc = new CustomizeColumns(dev);
-				CheckedListBox clb = (CheckedListBox)typeof(CustomizeColumns).GetField("clbColumns", Any).GetValue(cc);
-				for (int i = 0; i < clb.Items.Count; i++)
-					clb.SetItemChecked(i, (string)clb.Items[i] == "Elapsed Time (s)" || (string)clb.Items[i] == "Current (A)" || (string)clb.Items[i] == "Comment");
-				typeof(CustomizeColumns).GetMethod("btnOK_Click", Any).Invoke(cc, new object[] { null, EventArgs.Empty });
-				Assert.Equal(DialogResult.OK, cc.DialogResult);
-
-				DataView view = new DataView(dev, new PARFile2());
-				typeof(DataView).GetMethod("BuildColumns", Any).Invoke(view, null);
+				Device dev = NewExperiment(Path.Combine(TempDir(), "columns.par"), "Potentiostatic", "Open Circuit");
+				AddPoints(dev, false);
+				DataView view = dev.Experiment.DataView;
+				view.AddData();
+				// The data view's Customize Columns button, its dialog answered with OK.
+				using (UserAtTheKeyboard user = new UserAtTheKeyboard(f =>
+				{
+					if (!(f is CustomizeColumns))
+						return false;
+					CheckedListBox clb = (CheckedListBox)typeof(CustomizeColumns).GetField("clbColumns", Any).GetValue(f);
+					for (int i = 0; i < clb.Items.Count; i++)
+						clb.SetItemChecked(i, (string)clb.Items[i] == "Elapsed Time (s)" || (string)clb.Items[i] == "Current (A)" || (string)clb.Items[i] == "Comment");
+					((Button)f.AcceptButton).PerformClick();
+					return true;
+				}))
+				{
+					typeof(ToolBar).GetMethod("OnButtonClick", Any).Invoke(typeof(DataView).GetField("toolBar1", Any).GetValue(view),
+						new object[] { new ToolBarButtonClickEventArgs((ToolBarButton)typeof(DataView).GetField("toolBarButton2", Any).GetValue(view)) });
+					Assert.Empty(user.Messages);
+				}
 				ListView lv = (ListView)typeof(DataView).GetField("listView2", Any).GetValue(view);
-				// In the data's own order, Comment last.
+				// At once, in the data's own order, Comment last, with the points' rows.
 				Assert.Equal(new[] { "Current (A)", "Elapsed Time (s)", "Comment" }, lv.Columns.Cast<ColumnHeader>().Select(c => c.Text).ToArray());
+				Assert.Equal(5, lv.VirtualListSize);
+				Assert.Equal("1", lv.Items[1].SubItems[1].Text);
+				view.Dispose();
 				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(cstrKey))
 					Assert.Equal("False", key.GetValue("Potential (V)"));
 			}

@@ -570,6 +570,37 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void ANewProfilesDataViewShowsARunsPoints()
+		{
+			// A new user's profile: no data view columns chosen yet (the main window sets them).
+			Registry.CurrentUser.DeleteSubKeyTree(@"Software\PAR\BRILAVEL\DataViewColumns", false);
+			frmMain main = OpenMain();
+			try
+			{
+				Device sim = main.AddSimulator();
+				main.SelectDevice(sim);
+				NewExperiment(main, sim, Path.Combine(TempDir(), "new.par"));
+				DataBrowser db = sim.Experiment.Properties;
+				db.AddNewAction("Open Circuit", null, sim.Experiment.PARFile);
+				((ActionUI)db.Actions[db.Actions.Count - 1]).SetParameters(0.01, 20, 1);
+				ListView lv = (ListView)typeof(DataView).GetField("listView2", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(sim.Experiment.DataView);
+				using (FormCloser user = new FormCloser(main))
+				{
+					Assert.True(PumpUntil(() => Button(main, Strings.Run).Enabled, 3), "Run stayed disabled");
+					Press(main, Strings.Run);
+					Assert.True(PumpUntil(() => !sim.AcquisitionRunning && lv.VirtualListSize == 20, 15), "the points did not arrive");
+					Assert.Empty(user.Opened);
+				}
+				Assert.Equal(new[] { "Potential (V)", "Current (A)", "Elapsed Time (s)" }, lv.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+				Assert.Equal(0.2.ToString(), lv.Items[19].SubItems[2].Text);
+			}
+			finally
+			{
+				CloseMain(main);
+			}
+		}
+
+		[Fact]
 		public void ASecondStartIsRefused()
 		{
 			Mutex first = frmMain.TakeInstanceMutex();

@@ -1438,10 +1438,10 @@ namespace PowerSTAT
                 if (cc.ShowDialog() == DialogResult.OK)
                 {
                     listView2.BeginUpdate();
-                    listView2.Items.Clear();
-                    BuildColumns();
                     listView2.SetVirtualListSize(0);
                     myCache = null;
+                    BuildColumns();
+                    listView2.SetVirtualListSize(m_Device.Data.NumPointsReady);
                     listView2.EndUpdate();
                     Hide();
                     Show();
@@ -1591,13 +1591,13 @@ namespace PowerSTAT
                     if (cc.ShowDialog() == DialogResult.OK)
                     {
                         listView2.BeginUpdate();
-                        listView2.Items.Clear();
-                        BuildColumns();
                         listView2.SetVirtualListSize(0);
                         myCache = null;
+                        BuildColumns();
+                        listView2.SetVirtualListSize(m_Device.Data.NumPointsReady);
                         listView2.EndUpdate();
                         // Hiding and showing the window again makes the rebuilt columns and the
-                        // empty list take effect.
+                        // refetched rows take effect.
                         Hide();
                         Show();
                     }
