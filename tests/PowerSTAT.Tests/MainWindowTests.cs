@@ -570,6 +570,53 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void AnRRDERunStartsTheRingAndPlotsBothCurrents()
+		{
+			System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+			frmMain main = OpenMain();
+			try
+			{
+				// The disk floats (capabilities 0x201); the ring is the other simulator.
+				Device disk = main.AddSimulator();
+				((WinUsbInterface.WinUsbDeviceSimulator)disk.VersaSTATDevice).SetCapabilities(0x201);
+				typeof(Device).GetMethod("Initialize", Any).Invoke(disk, null);
+				Device ring = main.AddSimulator();
+				main.SelectDevice(disk);
+				NewExperiment(main, disk, Path.Combine(TempDir(), "rrde.par"));
+				disk.Experiment.Properties.AddNewAction("RRDE", null, disk.Experiment.PARFile);
+				ActionUIRRDE rrde = (ActionUIRRDE)disk.Experiment.Properties.Actions[1];
+				foreach (string strSide in new[] { "Disk", "Ring" })
+				{
+					typeof(ActionUIRRDE).GetMethod("cbPot" + strSide + "_DropDown", Any).Invoke(rrde, new object[] { null, EventArgs.Empty });
+					((ComboBox)typeof(ActionUIRRDE).GetField("cbPot" + strSide, Any).GetValue(rrde)).SelectedIndex = 0;
+				}
+				// Disk: a linear scan 0 to 1 V at 1 V/s; ring: chronoamperometry at 0.2 V, 1 s.
+				((ComboBox)typeof(ActionUIRRDE).GetField("cbDiskTechnique", Any).GetValue(rrde)).SelectedItem = "Linear Scan Voltammetry";
+				((ComboBox)typeof(ActionUIRRDE).GetField("cbRingTechnique", Any).GetValue(rrde)).SelectedItem = "Chronoamperometry";
+				rrde.RRDEInfo.SelectedRingTechnique.Controls.OfType<ListView>().SelectMany(lv => lv.Items.Cast<ListViewItem>())
+					.First(i => i.Text == "Potential (V)").SubItems[1].Text = "0.2";
+
+				Press(main, Strings.Run);
+				Assert.True(PumpUntil(() => !disk.AcquisitionRunning && !ring.AcquisitionRunning && ring.Data.NumPointsReady > 0, 20), "the ring did not run to its end");
+
+				// The ring's points, 0.2 V on 11 kOhm, in its own file; the disk's graph has both currents.
+				Assert.Equal(1000, ring.Data.NumPointsReady);
+				Assert.InRange(Math.Abs(ring.Data.GetData("Current (A)", 999, 1, false, false, "", false)[0]), 18.0e-6, 18.4e-6);
+				Assert.Equal(8 + 1000 * 48, new FileInfo(Path.Combine(Path.GetDirectoryName(disk.ExperimentFileName), "rrde_Ring.par.psbd")).Length);
+				Graph graph = disk.Experiment.Graphs.Cast<Graph>().Single(g => g.IsRRDEType);
+				Assert.Equal(new[] { 1000, 1000 }, graph.Chart.Series.Cast<Steema.TeeChart.Styles.Series>().Select(s => s.Count));
+
+				// Selecting the ring's tile builds its windows with the points it has.
+				main.GlobalView.SelectInstrument(ring.SerialNumber);
+				Assert.Equal(1000, ((Graph)ring.Experiment.Graphs[0]).Chart.Series[1].Count);
+			}
+			finally
+			{
+				CloseMain(main);
+			}
+		}
+
+		[Fact]
 		public void ASecondStartIsRefused()
 		{
 			Mutex first = frmMain.TakeInstanceMutex();

@@ -1476,6 +1476,7 @@ namespace PowerSTAT
                             if (this.Experiment.DefaultWindowsToBeCreated)
                             {
                                 this.Experiment.CreateDefaultWindows();
+                                this.Experiment.TransferDataToUser(false);
                                 this.Experiment.DefaultWindowsToBeCreated = false;
                             }
                             else

@@ -705,9 +705,10 @@ namespace PowerSTAT
         }
 
         /// <summary>
-        /// A step (Message Prompt, Run Application, E-mail) waits with its text for this program.
-        /// It is handled on the UI thread, one at a time, without holding up the poll; while an
-        /// application started by a Run Application step runs, its exit acknowledges instead.
+        /// A step (Message Prompt, Run Application, E-mail, RRDE) waits with its text for this
+        /// program. It is handled on the UI thread, one at a time, without holding up the poll;
+        /// while an application started by a Run Application step runs, its exit acknowledges
+        /// instead.
         /// </summary>
         private void PostInstrumentMessage()
         {
@@ -745,7 +746,8 @@ namespace PowerSTAT
         /// <summary>
         /// Fetches the text (GMSG) and acts on it by the kind of the running step iStep: a
         /// Message Prompt is shown, a Run Application step starts its program ("path,args,Yes"),
-        /// an E-mail step sends its mail; then the instrument is told to go on (AMSG).
+        /// an E-mail step sends its mail, an RRDE step (its id) starts the partner instrument;
+        /// then the instrument is told to go on (AMSG).
         /// </summary>
         private void HandleInstrumentMessage(int iStep)
         {
@@ -776,6 +778,10 @@ namespace PowerSTAT
                 else if (action != null && action.ActionId == VersaStatCommonDefinitions.ACTIONID.EMAIL)
                 {
                     SendEmail(strMessage);
+                }
+                else if (action != null && action.ActionId == VersaStatCommonDefinitions.ACTIONID.RRDE)
+                {
+                    IssueStartToOtherInst(strMessage);
                 }
 
                 // Does nothing while a started application is waited for; its exit acknowledges.

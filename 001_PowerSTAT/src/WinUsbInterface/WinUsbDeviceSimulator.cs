@@ -1808,6 +1808,12 @@ namespace WinUsbInterface
                         }
                     }
                     break;
+                case "RRDE___":
+                    // (1, 0, id) on the disk, without hardware sync: the program is given the id
+                    // and starts the ring before it acknowledges.
+                    if (!bDry && Arg(part, 0) == "1" && Arg(part, 1) == "0")
+                        HoldForMessage(Arg(part, 2), false);
+                    break;
                 default:
                     // Not modelled: the step still takes time, holding what is applied.
                     AddHold(plan, context, cdUnmodelledStepDuration);
