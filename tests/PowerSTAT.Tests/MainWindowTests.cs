@@ -102,6 +102,8 @@ namespace PowerSTAT.Tests
 			private readonly System.Windows.Forms.Timer m_Timer = new System.Windows.Forms.Timer();
 			private readonly Form m_Main;
 			public readonly List<string> Opened = new List<string>();
+			// What a dialog is answered with; Cancel closes it.
+			public DialogResult Answer = DialogResult.Cancel;
 
 			public FormCloser(Form main)
 			{
@@ -118,7 +120,10 @@ namespace PowerSTAT.Tests
 					if (f == m_Main || !f.Visible || !f.TopLevel || f is DockContent || f is Device)
 						continue;
 					Opened.Add(f.GetType().Name);
-					f.Close();
+					if (Answer == DialogResult.Cancel)
+						f.Close();
+					else
+						f.DialogResult = Answer;
 					return;
 				}
 			}
@@ -143,6 +148,17 @@ namespace PowerSTAT.Tests
 		private static MenuItem Entry(frmMain main, string strText)
 		{
 			return Entries(main.Menu).First(m => m.Text == strText);
+		}
+
+		private const System.Reflection.BindingFlags Hidden = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+
+		/// <summary>
+		/// The entry strText after its menu strMenu opened (which sets what it enables).
+		/// </summary>
+		private static MenuItem Popped(frmMain main, string strMenu, string strText)
+		{
+			typeof(MenuItem).GetMethod("OnPopup", Hidden).Invoke(Entry(main, strMenu), new object[] { EventArgs.Empty });
+			return Entry(main, strText);
 		}
 
 		[Fact]
@@ -243,6 +259,7 @@ namespace PowerSTAT.Tests
 					main.ActOnStartResult(3, strGone);
 					Assert.Contains(user.Opened, s => s.Contains("MessageBox"));
 					Assert.DoesNotContain(strGone, new MRUs().Cast<string>());
+					Assert.Equal(new MRUs().Cast<string>().Distinct(), new MRUs().Cast<string>());
 					Assert.Equal(strFirst, dev.ExperimentFileName);
 
 					// New asks for the technique; More Files asks for the file.
@@ -285,6 +302,12 @@ namespace PowerSTAT.Tests
 				Assert.True(Docked(main, none.Experiment.Properties));
 				Assert.False(Docked(main, sim.Experiment.Properties));
 				Assert.True(Docked(main, main.GlobalView));
+
+				// A group's start opens its copy hidden; selecting the instrument again shows it.
+				none.CreateExperiment(Path.Combine(strDir, "none.par"), true);
+				Assert.False(Docked(main, none.Experiment.Properties));
+				main.GlobalView.SelectInstrument(none.SerialNumber);
+				Assert.True(Docked(main, none.Experiment.Properties));
 			}
 			finally
 			{
@@ -562,6 +585,72 @@ namespace PowerSTAT.Tests
 					Assert.True(PumpUntil(() => Button(main, Strings.Run).Enabled, 3), "Run stayed disabled after the run");
 					Assert.False(Button(main, Strings.Stop).Enabled);
 				}
+			}
+			finally
+			{
+				CloseMain(main);
+			}
+		}
+
+		[Fact]
+		public void AddGraphInTheViewMenuDocksANewGraph()
+		{
+			frmMain main = OpenMain();
+			try
+			{
+				Device dev = main.SelectedDevice;
+				Assert.False(Popped(main, Strings.View, Strings.AddGraph).Enabled);
+				NewExperiment(main, dev, Path.Combine(TempDir(), "graph.par"));
+				int iGraphs = dev.Experiment.Graphs.Count;
+				Assert.True(Popped(main, Strings.View, Strings.AddGraph).Enabled);
+				using (FormCloser user = new FormCloser(main) { Answer = DialogResult.OK })
+				{
+					Entry(main, Strings.AddGraph).PerformClick();
+					Assert.Equal(new[] { "AddGraph" }, user.Opened);
+				}
+				Assert.Equal(iGraphs + 1, dev.Experiment.Graphs.Count);
+				Assert.True(Docked(main, (Graph)dev.Experiment.Graphs[iGraphs]));
+			}
+			finally
+			{
+				CloseMain(main);
+			}
+		}
+
+		[Fact]
+		public void DeleteDataInTheFileMenuDeletesPointsFromDataAndGraph()
+		{
+			frmMain main = OpenMain();
+			try
+			{
+				Device sim = main.AddSimulator();
+				main.SelectDevice(sim);
+				NewExperiment(main, sim, Path.Combine(TempDir(), "delete.par"));
+				DataBrowser db = sim.Experiment.Properties;
+				db.AddNewAction("Open Circuit", null, sim.Experiment.PARFile);
+				((ActionUI)db.Actions[db.Actions.Count - 1]).SetParameters(0.01, 20, 1);
+				Assert.False(Popped(main, "&File", Strings.DeleteData).Enabled);
+				sim.Experiment.Start();
+				Func<int> plotted = () => ((Graph)sim.Experiment.Graphs[0]).Chart.Series[1].Count;
+				Func<int> listed = () => ((ListView)typeof(DataView).GetField("listView2", Hidden).GetValue(sim.Experiment.DataView)).VirtualListSize;
+				Assert.True(PumpUntil(() => !sim.AcquisitionRunning && plotted() == 20, 15), "the run did not end");
+				Assert.True(Popped(main, "&File", Strings.DeleteData).Enabled);
+
+				sim.Data.DataPointSelection(3, true);
+				sim.Data.DataPointSelection(4, true);
+				Entry(main, Strings.DeleteSelectedOnly).PerformClick();
+				Assert.Equal(18, sim.Data.NumPointsReady);
+				Assert.Equal(18, plotted());
+				Assert.Equal(18, listed());
+				((IList<uint>)typeof(VersaSTATData).GetField("m_RawStatus", Hidden).GetValue(sim.Data))[0] |= 0x0200;	// front end overload
+				Entry(main, Strings.DeleteAllOverloaded).PerformClick();
+				Assert.Equal(17, plotted());
+				Assert.Equal(17, listed());
+				Entry(main, Strings.DeleteAll).PerformClick();
+				Assert.Equal(0, sim.Data.NumPointsTransferredToPc2());
+				Assert.Equal(0, plotted());
+				Assert.Equal(0, listed());
+				Assert.False(Popped(main, "&File", Strings.DeleteData).Enabled);
 			}
 			finally
 			{

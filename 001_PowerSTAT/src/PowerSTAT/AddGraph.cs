@@ -282,8 +282,10 @@ namespace PowerSTAT
 		private void LoadFiles()
 		{
 			lvAvailableGraphs.Items.Clear();
-			// The folder is fixed and must exist; GetFiles throws for a missing directory.
+			// The folder is fixed; a new profile has none yet, and GetFiles throws for a missing one.
+			// It is made by this system's separators, the path Mono's mapping reads it by too.
 			DirectoryInfo dir = new DirectoryInfo("C:\\My Data\\VersaStudio\\Graphs");
+			Directory.CreateDirectory(dir.FullName.Replace('\\', Path.DirectorySeparatorChar));
 			FileInfo[] fi = dir.GetFiles("*.par");
 			foreach (FileInfo s in fi)
 			{

@@ -279,6 +279,8 @@ namespace PowerSTAT
 				rkey.SetValue(strtemp, str);
 				i++;
 			}
+			// The reader stops at the first missing value; a shorter list leaves none after it.
+			rkey.DeleteValue("MRU" + i.ToString(), false);
 			rkey.Close();
 		}
 	}

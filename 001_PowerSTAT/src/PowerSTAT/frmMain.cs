@@ -50,6 +50,10 @@ namespace PowerSTAT
 		private System.Windows.Forms.MenuItem mnuExportASCII;
 		private System.Windows.Forms.MenuItem mnuExportBinary;
 		private System.Windows.Forms.MenuItem mnuExtract;
+		private System.Windows.Forms.MenuItem mnuDeleteData;
+		private System.Windows.Forms.MenuItem mnuDeleteAll;
+		private System.Windows.Forms.MenuItem mnuDeleteSelectedOnly;
+		private System.Windows.Forms.MenuItem mnuDeleteAllOverloaded;
 		private System.Windows.Forms.MenuItem mnuSeparator2;
 		private System.Windows.Forms.MenuItem mnuPrintSetup;
 		private System.Windows.Forms.MenuItem mnuPrint;
@@ -59,6 +63,7 @@ namespace PowerSTAT
 		private System.Windows.Forms.MenuItem mnuShowDataView;
 		private System.Windows.Forms.MenuItem mnuShowStripChart;
 		private System.Windows.Forms.MenuItem mnuShowOverlays;
+		private System.Windows.Forms.MenuItem mnuAddGraph;
 		private System.Windows.Forms.MenuItem mnuRun;
 		private System.Windows.Forms.MenuItem mnuStartAll;
 		private System.Windows.Forms.MenuItem mnuStartGroup;
@@ -184,6 +189,10 @@ namespace PowerSTAT
 			this.mnuExportASCII = new System.Windows.Forms.MenuItem();
 			this.mnuExportBinary = new System.Windows.Forms.MenuItem();
 			this.mnuExtract = new System.Windows.Forms.MenuItem();
+			this.mnuDeleteData = new System.Windows.Forms.MenuItem();
+			this.mnuDeleteAll = new System.Windows.Forms.MenuItem();
+			this.mnuDeleteSelectedOnly = new System.Windows.Forms.MenuItem();
+			this.mnuDeleteAllOverloaded = new System.Windows.Forms.MenuItem();
 			this.mnuSeparator2 = new System.Windows.Forms.MenuItem();
 			this.mnuPrintSetup = new System.Windows.Forms.MenuItem();
 			this.mnuPrint = new System.Windows.Forms.MenuItem();
@@ -193,6 +202,7 @@ namespace PowerSTAT
 			this.mnuShowDataView = new System.Windows.Forms.MenuItem();
 			this.mnuShowStripChart = new System.Windows.Forms.MenuItem();
 			this.mnuShowOverlays = new System.Windows.Forms.MenuItem();
+			this.mnuAddGraph = new System.Windows.Forms.MenuItem();
 			this.mnuRun = new System.Windows.Forms.MenuItem();
 			this.mnuStartAll = new System.Windows.Forms.MenuItem();
 			this.mnuStartGroup = new System.Windows.Forms.MenuItem();
@@ -260,6 +270,7 @@ namespace PowerSTAT
 																					this.mnuImportFrom,
 																					this.mnuExportTo,
 																					this.mnuExtract,
+																					this.mnuDeleteData,
 																					this.mnuSeparator2,
 																					this.mnuPrintSetup,
 																					this.mnuPrint,
@@ -312,16 +323,27 @@ namespace PowerSTAT
 			this.mnuExportBinary.Click += new System.EventHandler(this.mnuExportBinary_Click);
 			this.mnuExtract.Index = 8;
 			this.mnuExtract.Click += new System.EventHandler(this.mnuExtract_Click);
-			this.mnuSeparator2.Index = 9;
+			this.mnuDeleteData.Index = 9;
+			this.mnuDeleteData.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																						  this.mnuDeleteAll,
+																						  this.mnuDeleteSelectedOnly,
+																						  this.mnuDeleteAllOverloaded});
+			this.mnuDeleteAll.Index = 0;
+			this.mnuDeleteAll.Click += new System.EventHandler(this.mnuDeleteAll_Click);
+			this.mnuDeleteSelectedOnly.Index = 1;
+			this.mnuDeleteSelectedOnly.Click += new System.EventHandler(this.mnuDeleteSelectedOnly_Click);
+			this.mnuDeleteAllOverloaded.Index = 2;
+			this.mnuDeleteAllOverloaded.Click += new System.EventHandler(this.mnuDeleteAllOverloaded_Click);
+			this.mnuSeparator2.Index = 10;
 			this.mnuSeparator2.Text = "-";
-			this.mnuPrintSetup.Index = 10;
+			this.mnuPrintSetup.Index = 11;
 			this.mnuPrintSetup.Click += new System.EventHandler(this.mnuPrintSetup_Click);
-			this.mnuPrint.Index = 11;
+			this.mnuPrint.Index = 12;
 			this.mnuPrint.Shortcut = System.Windows.Forms.Shortcut.CtrlP;
 			this.mnuPrint.Click += new System.EventHandler(this.mnuPrint_Click);
-			this.mnuSeparator3.Index = 12;
+			this.mnuSeparator3.Index = 13;
 			this.mnuSeparator3.Text = "-";
-			this.mnuExit.Index = 13;
+			this.mnuExit.Index = 14;
 			this.mnuExit.Click += new System.EventHandler(this.mnuExit_Click);
 			// 
 			// mnuView
@@ -330,7 +352,8 @@ namespace PowerSTAT
 			this.mnuView.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					this.mnuShowDataView,
 																					this.mnuShowStripChart,
-																					this.mnuShowOverlays});
+																					this.mnuShowOverlays,
+																					this.mnuAddGraph});
 			this.mnuView.Popup += new System.EventHandler(this.mnuView_Popup);
 			this.mnuShowDataView.Index = 0;
 			this.mnuShowDataView.Click += new System.EventHandler(this.mnuShowDataView_Click);
@@ -338,6 +361,8 @@ namespace PowerSTAT
 			this.mnuShowStripChart.Click += new System.EventHandler(this.mnuShowStripChart_Click);
 			this.mnuShowOverlays.Index = 2;
 			this.mnuShowOverlays.Click += new System.EventHandler(this.mnuShowOverlays_Click);
+			this.mnuAddGraph.Index = 3;
+			this.mnuAddGraph.Click += new System.EventHandler(this.mnuAddGraph_Click);
 			// 
 			// mnuRun
 			// 
@@ -483,6 +508,10 @@ namespace PowerSTAT
 			mnuExportCorrView.Text = Strings.CorrView + "...";
 			mnuExportZView.Text = Strings.ZView + "...";
 			mnuExtract.Text = Strings.Extraction;
+			mnuDeleteData.Text = Strings.DeleteData;
+			mnuDeleteAll.Text = Strings.DeleteAll;
+			mnuDeleteSelectedOnly.Text = Strings.DeleteSelectedOnly;
+			mnuDeleteAllOverloaded.Text = Strings.DeleteAllOverloaded;
 			mnuPrintSetup.Text = Strings.PrintSetupDotDotDot;
 			mnuPrint.Text = Strings.Print;
 			mnuExit.Text = Strings.Exit;
@@ -490,6 +519,7 @@ namespace PowerSTAT
 			mnuShowDataView.Text = Strings.ShowDataView;
 			mnuShowStripChart.Text = Strings.ShowStripChart;
 			mnuShowOverlays.Text = Strings.ShowOverlays;
+			mnuAddGraph.Text = Strings.AddGraph;
 			mnuRun.Text = Strings.Run;
 			mnuStartAll.Text = Strings.StartAll;
 			mnuStartGroup.Text = Strings.StartGroup;
@@ -855,7 +885,8 @@ namespace PowerSTAT
 
 		/// <summary>
 		/// Makes dev the selected instrument: the others' windows undock, its experiment's windows
-		/// dock (Device.Selected).
+		/// dock (Device.Selected), also when it was selected already and they are not shown (a
+		/// group's copy opens hidden).
 		/// </summary>
 		public void SelectDevice(Device dev)
 		{
@@ -869,6 +900,8 @@ namespace PowerSTAT
 				}
 			}
 			m_SelectedDevice = dev;
+			if(dev.Selected && dev.Experiment != null && !IsShown(dev.Experiment.Properties))
+				dev.Experiment.ShowWindows();
 			dev.Selected = true;
 			UpdateCaption();
 			UpdateToolBar();
@@ -1498,6 +1531,8 @@ namespace PowerSTAT
 				item.Enabled = false;
 				mnuRecentFiles.MenuItems.Add(item);
 			}
+			mnuDeleteData.Enabled = m_SelectedDevice != null && m_SelectedDevice.Experiment != null
+				&& m_SelectedDevice.Data.NumPointsTransferredToPc2() > 0 && Administration.CanDeletePoints();
 		}
 
 		private void mnuRecentFile_Click(object sender, System.EventArgs e)
@@ -1615,6 +1650,37 @@ namespace PowerSTAT
 			new ExtractData(strFile).ShowDialog(this);
 		}
 
+		// After a deletion the graphs and data view are filled again with the points left.
+		private void mnuDeleteAll_Click(object sender, System.EventArgs e)
+		{
+			Experiment exp = CurrentExperiment();
+			if(exp == null)
+				return;
+			m_SelectedDevice.DeletePoints();
+			exp.TransferDataToUser(false);
+		}
+
+		private void mnuDeleteSelectedOnly_Click(object sender, System.EventArgs e)
+		{
+			Experiment exp = CurrentExperiment();
+			if(exp == null)
+				return;
+			exp.DeleteSelectedPoints();
+			exp.TransferDataToUser(false);
+		}
+
+		// As DeleteSelectedPoints does for the selected points.
+		private void mnuDeleteAllOverloaded_Click(object sender, System.EventArgs e)
+		{
+			Experiment exp = CurrentExperiment();
+			if(exp == null)
+				return;
+			exp.ResetData();
+			exp.RemoveAnalysis();
+			m_SelectedDevice.Data.ClearOverloaded();
+			exp.TransferDataToUser(false);
+		}
+
 		private void mnuPrintSetup_Click(object sender, System.EventArgs e)
 		{
 			new PrintSetup(this).ShowDialog(this);
@@ -1650,6 +1716,7 @@ namespace PowerSTAT
 			mnuShowDataView.Checked = exp != null && IsShown(exp.DataView);
 			mnuShowStripChart.Checked = exp != null && IsShown(exp.StripChart);
 			mnuShowOverlays.Checked = exp != null && IsShown(exp.Overlays);
+			mnuAddGraph.Enabled = exp != null && Administration.CanAddGraphs();
 		}
 
 		// The Experiment's *Visible properties act only on a change of their own flag, which the
@@ -1685,6 +1752,13 @@ namespace PowerSTAT
 			exp.OverlaysVisible = bShown;
 			exp.OverlaysVisible = !bShown;
 			m_SelectedDevice.OverlayWindowState = !bShown;
+		}
+
+		private void mnuAddGraph_Click(object sender, System.EventArgs e)
+		{
+			Experiment exp = CurrentExperiment();
+			if(exp != null)
+				exp.AddNewGraph();
 		}
 
 		#endregion
@@ -1793,6 +1867,8 @@ namespace PowerSTAT
 			{
 				item.SendDefinition();
 			}
+			// The copies open hidden; the selected instrument shows its own.
+			SelectDevice(m_SelectedDevice);
 			StartItems(items);
 		}
 
