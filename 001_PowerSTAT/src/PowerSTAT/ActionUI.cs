@@ -52,11 +52,11 @@ namespace PowerSTAT
                         //instrument ranges are sorted in descending order from high to low
                         VoltageRange = m_Limits.VoltageRanges[0];
 
-                        // The lowest range is the last entry; its magnitude becomes the symmetric
+                        // The highest range is the first entry; its magnitude becomes the symmetric
                         // "highest range" bounds, e.g. "+/-10V" trims to "10" giving -10..10. Trim
                         // removes only leading and trailing '+', '/', '-' and 'V', so any other
                         // text makes the conversion fail and leaves the bounds unchanged.
-                        string strTmp = m_Limits.VoltageRanges[m_Limits.VoltageRanges.Length - 1].Trim(new char[] { '+', '/', '-', 'V' });
+                        string strTmp = m_Limits.VoltageRanges[0].Trim(new char[] { '+', '/', '-', 'V' });
                         double dConvert = Double.NaN;
                         try
                         {
