@@ -1120,11 +1120,10 @@ namespace PowerSTAT
                         lb2nA.ForeColor = System.Drawing.Color.White;
                     }
                 }
-                else
+                else if (strRange == "2nA")
                 {
-                    // This branch runs for every range string other than "4nA", so the label text
-                    // is put back to "2nA" on each such pass. The label ends up reading "4nA" only
-                    // if "4nA" is the last matching pass in the loop.
+                    // This branch runs only for a "2nA" range string, so the label text is put
+                    // back to "2nA" only when the instrument reports that range.
                     lb2nA.Text = "2nA";
                     // The check compares against the label text just set above, so it matches only
                     // the literal "2nA".
