@@ -139,6 +139,8 @@ namespace PowerSTAT
 				}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
 				try
 				{
@@ -148,6 +150,7 @@ namespace PowerSTAT
 				{
 				}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
 				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
 
@@ -1174,7 +1177,7 @@ namespace PowerSTAT
 				// above MinStepWidth. For example, 1 s with a 0.01 s minimum allows at most 100.
 				if(dblTimePerPoint/dblMaxTotalPoints < InstrumentLimts.MinStepWidth)
 				{
-					dblMaxTotalPoints = dblTimePerPoint/InstrumentLimts.MinStepWidth;
+					dblMaxTotalPoints = Math.Floor(dblTimePerPoint/InstrumentLimts.MinStepWidth);
 					ScanProperties.Items[2].SubItems[1].Text = dblMaxTotalPoints.ToString();
 				}
 			}
