@@ -44,8 +44,9 @@ namespace PowerSTAT
 
 			try
 			{
-				// These defaults apply only to PMC200 devices. The reads further down overwrite
-				// them whenever the file holds the keys.
+				// These defaults apply only to PMC200 devices. The filter reads further down are
+				// skipped for them, as they offer only the default filter;
+				// the bandwidth is read from the file.
 				if(m_ParentDevice.PMC200)
 				{
 					InstrumentProperties.Items[2].SubItems[1].Text
@@ -112,6 +113,8 @@ namespace PowerSTAT
 				}
 				InstrumentProperties.Items[1].SubItems[1].Text
 					= PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[2].SubItems[1].Text
 					= PARFile.GetKeyValue(Strings.EFilter);
 				try
@@ -124,6 +127,7 @@ namespace PowerSTAT
 				}
 				InstrumentProperties.Items[4].SubItems[1].Text
 					= PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[5].SubItems[1].Text
 					= PARFile.GetKeyValue(Strings.BandwidthLimit);
 				CellProperties.Items[0].SubItems[1].Text
@@ -743,12 +747,30 @@ namespace PowerSTAT
 					}
 				}
 				// This runs for every accepted edit, so the point count follows changes to time
-				// per point and duration. Parse or overflow errors are swallowed and the edit is
-				// still accepted.
+				// per point and duration. Parse or overflow errors are swallowed here, as this
+				// also runs on each key of an unfinished number; CheckLimitsOnEditLeave puts such
+				// an edit back when the cell is left.
 				MakeAnyCalculations();
 			}
 			catch(Exception) {}
 			return(true);
+		}
+
+		/// <summary>
+		/// Text that is not a number, or a time per point of zero, leaves no point count, so the
+		/// cell gets back the text shown before the edit.
+		/// </summary>
+		protected override void CheckLimitsOnEditLeave(ListViewItem lviSelectedItem, int iSelSubItemIndex, string strNewValue)
+		{
+			try
+			{
+				Convert.ToDouble(lviSelectedItem.SubItems[iSelSubItemIndex].Text);
+				MakeAnyCalculations();
+			}
+			catch(Exception)
+			{
+				lviSelectedItem.SubItems[iSelSubItemIndex].Text = strLastText;
+			}
 		}
 
 		public override bool AcqInProgress
