@@ -562,6 +562,10 @@ namespace PowerSTAT
         }
         protected override void CheckLimitsOnEditLeave(ListViewItem lviSelectedItem, int iSelSubItemIndex, string strNewValue)
         {
+            // A frequency left at zero has no period, so the cell gets back the text shown before
+            // the edit.
+            if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.FrequencyHz) && Convert.ToDouble(lviSelectedItem.SubItems[1].Text) == 0)
+                lviSelectedItem.SubItems[1].Text = strLastText;
             // This is only acted on for the frequency or duration rows. It always reads the pulse
             // list, even when the edit came from the static-voltage Properties list.
             if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.FrequencyHz) || lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.DurationS)) 
