@@ -59,7 +59,8 @@ namespace PowerSTAT
                 if (m_ParentDevice.PMC200)
                 {
                     // For PMC200 the filter and bandwidth rows start from the instrument's default
-                    // entries, before the file values are read.
+                    // entries. The file's filter reads below are skipped for it, as it offers only its
+                    // default filter; the bandwidth value is read from the file.
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
                     InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
                     InstrumentProperties.Items[6].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -119,6 +120,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
                 // E2 Filter is optional in the file, in the same way.
                 try
@@ -130,6 +133,7 @@ namespace PowerSTAT
 
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+                }
                 InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.BandwidthLimit);
                 InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.LCIBandwidthLimit);
                 InstrumentProperties.Items[9].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IRCompensation);
@@ -1060,7 +1064,7 @@ namespace PowerSTAT
             // the resolution at 100.
             if (dblDeltaResolution > 1.0 && dblStepWidth / dblDeltaResolution < InstrumentLimts.MinStepWidth)
             {
-                dblDeltaResolution = dblStepWidth / InstrumentLimts.MinStepWidth;
+                dblDeltaResolution = Math.Max(1.0, Math.Floor(dblStepWidth / InstrumentLimts.MinStepWidth));
                 ScanProperties.Items[2].SubItems[1].Text = dblDeltaResolution.ToString();
             }
             if (dblDeltaResolution > 1 && (dblDeltaI > 0 || dblDeltaQ > 0))
