@@ -55,8 +55,9 @@ namespace PowerSTAT
 				//Set the filter and bandwidth limit defaults for a PMC-200
 				if(m_ParentDevice.PMC200)
 				{
-					// The PMC-200 defaults are written before the file is read, so any filter or
-					// bandwidth values present in the file still override them.
+					// The PMC-200 defaults are written before the file is read. The filter reads below
+					// are skipped for it, as it offers only its default filter; a bandwidth value present
+					// in the file still overrides its default.
 					InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[6].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -97,6 +98,8 @@ namespace PowerSTAT
 				catch(Exception){}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.AcquisitionMode);
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);				
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
 				try
 				{
@@ -106,6 +109,7 @@ namespace PowerSTAT
 				}
 				catch(Exception){}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+				}
 				try
 				{
 					// A missing I/E Stability key leaves the designer default "Fast".
@@ -652,6 +656,7 @@ namespace PowerSTAT
 			get
 			{
 				string strTemp = "";
+				iScriptParts = 0;
 
 				// With iR compensation enabled, an AC iR determination step and a 1 s delay are
 				// put ahead of the ramps.
@@ -759,9 +764,9 @@ namespace PowerSTAT
 						doubleTemp = doubleTemp - (System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000);
 					strTemp += ConvertNDStoEnglishCulture(doubleTemp.ToString())+ ",";
 					strTemp += EndPointProperties.Items[1].SubItems[2].Text + ",";
-					// The final potential is sent as typed, without the scale factor or polarity
-					// applied to the other potentials.
-					strTemp += ConvertNDStoEnglishCulture(EndPointProperties.Items[2].SubItems[1].Text) + ",";
+					// The final potential gets the same scale factor and polarity as the other
+					// potentials.
+					strTemp += ConvertNDStoEnglishCulture(doubletempFinal.ToString()) + ",";
 					strTemp += EndPointProperties.Items[2].SubItems[2].Text + ",";
 					strTemp += ConvertNDStoEnglishCulture((((System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0)/InstrumentLimts.AppliedVoltageScaleFactor)*InstrumentLimts.VoltagePolarityMultiplier).ToString())
                         + ",";
