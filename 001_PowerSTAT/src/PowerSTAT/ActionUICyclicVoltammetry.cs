@@ -56,7 +56,8 @@ namespace PowerSTAT
             try
             {
                 // On PMC200 the filter and bandwidth rows are first set to the device defaults.
-                // Saved values read below overwrite them when those keys exist.
+                // The filter reads below are skipped for that device, which offers only its default filter;
+                // a saved bandwidth value overwrites its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[(int)limits.FiltersDefaultIndex].ToString();
@@ -92,12 +93,13 @@ namespace PowerSTAT
                 // remaining loads. The same applies to E2 Filter below.
                 try
                 {
-                    // This reads "Voltage Range", while SaveToFile writes "VoltageRange", so a
-                    // saved voltage range is not found under this key.
-                    InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue("Voltage Range");
+                    // This reads "VoltageRange", the same key that SaveToFile writes.
+                    InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue("VoltageRange");
                 }
                 catch { }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 try
                 {
@@ -105,6 +107,7 @@ namespace PowerSTAT
                 }
                 catch { }
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
                 InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.IRCompensation);
 
@@ -759,7 +762,7 @@ namespace PowerSTAT
 					strRet += PFIR.Items[1].SubItems[1].Text + ",";
 	
 					strRet += CellProperties.Items[1].SubItems[1].Text + ",";
-					strRet += "Yes,";
+					strRet += CellProperties.Items[0].SubItems[1].Text + ",";
 					strRet += InstrumentProperties.Items[6].SubItems[1].Text + ",";
 					strRet += InstrumentProperties.Items[7].SubItems[1].Text + ",";
 					strRet += this.InstrumentProperties.Items[1].SubItems[1].Text + ",";
