@@ -963,14 +963,14 @@ namespace PowerSTAT
             {
                 if (dVal < InstrumentLimts.MinFrequency)
                 {
-                    ACProperties.Items[0].SubItems[1].Text = ConvertNDStoEnglishCulture((InstrumentLimts.MinFrequency).ToString());
+                    ACProperties.Items[0].SubItems[1].Text = (InstrumentLimts.MinFrequency).ToString();
                 }
             }
             if (lviSelectedItem.Text == Strings.EndFrequencyHz)
             {
                 if (dVal < InstrumentLimts.MinFrequency)
                 {
-                    ACProperties.Items[1].SubItems[1].Text = ConvertNDStoEnglishCulture((InstrumentLimts.MinFrequency).ToString());
+                    ACProperties.Items[1].SubItems[1].Text = (InstrumentLimts.MinFrequency).ToString();
                 }
             }
         }
