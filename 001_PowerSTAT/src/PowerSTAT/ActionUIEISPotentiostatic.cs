@@ -809,7 +809,7 @@ private System.Windows.Forms.ListView InstrumentProperties;
 							DCProperties.Items[2].SubItems[1].Text = dMax.ToString(System.Globalization.CultureInfo.CurrentCulture);
 						if(dTemp < dMin)
 							DCProperties.Items[2].SubItems[1].Text = dMin.ToString(System.Globalization.CultureInfo.CurrentCulture);
-					}else if((strProperty == Strings.PotentialV) || (strProperty == Strings.FinalPotentialV))
+					}else if((strProperty == Strings.PotentialV) || (strProperty == Strings.InitialPotentialV) || (strProperty == Strings.FinalPotentialV))
 						{
 							//DC Potential, Init E and Final E.
 							//could be vs OC, vs. Ref or vs Prev -- Corrosion scans can use Prev
@@ -818,7 +818,7 @@ private System.Windows.Forms.ListView InstrumentProperties;
 							double dMax = str == "vs Ref" ? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
 							double dMin = str == "vs Ref" ? MinAppliedPotential : HighestRangeMinAppliedPotential;
 							ListViewItem lvi = null;
-							if(strProperty == Strings.PotentialV)
+							if((strProperty == Strings.PotentialV) || (strProperty == Strings.InitialPotentialV))
 								lvi = DCProperties.Items[1];
 							else if(strProperty == Strings.FinalPotentialV)
 								lvi = DCProperties.Items[2];
@@ -994,13 +994,13 @@ private System.Windows.Forms.ListView InstrumentProperties;
 			{
 				if(dChk < InstrumentLimts.MinFrequency)
 				{
-					ACProperties.Items[0].SubItems[1].Text = ConvertNDStoEnglishCulture(InstrumentLimts.MinFrequency.ToString());
+					ACProperties.Items[0].SubItems[1].Text = InstrumentLimts.MinFrequency.ToString(System.Globalization.CultureInfo.CurrentCulture);
 				}
 			}else if(lviSelectedItem.Text == Strings.EndFrequencyHz)
 				{
 					if(dChk < InstrumentLimts.MinFrequency)
 					{
-						ACProperties.Items[1].SubItems[1].Text = ConvertNDStoEnglishCulture(InstrumentLimts.MinFrequency.ToString());
+						ACProperties.Items[1].SubItems[1].Text = InstrumentLimts.MinFrequency.ToString(System.Globalization.CultureInfo.CurrentCulture);
 					}
 				}else if(lviSelectedItem.Text == Strings.AmplitudeMVRMS)//AC
 					{
