@@ -76,6 +76,8 @@ namespace PowerSTAT
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Strings.EResolution);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 // This read is kept separate for the same reason as the voltage range read.
                 try
@@ -86,6 +88,7 @@ namespace PowerSTAT
                 {
                 }
                 InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
                 InstrumentProperties.Items[9].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
 
@@ -378,7 +381,7 @@ namespace PowerSTAT
             if (dResolution > 1 && dTimePerPoint / dResolution < InstrumentLimts.MinStepWidth)
             {
                 //adjust dStepResolution
-                dResolution =dTimePerPoint / InstrumentLimts.MinStepWidth;
+                dResolution = Math.Floor(dTimePerPoint / InstrumentLimts.MinStepWidth);
                 ScanProperties.Items[3].SubItems[1].Text = dResolution.ToString();
             }
 
@@ -518,7 +521,7 @@ namespace PowerSTAT
                 double newDeltaEValue = Convert.ToDouble(ScanProperties.Items[4].SubItems[1].Text);
                 if ((newDeltaEValue / 1000.0) > (Math.Abs(MinAppliedPotential) + MaxAppliedPotential))
                 {
-                    ScanProperties.Items[4].SubItems[1].Text = (Math.Abs(MinAppliedPotential) + MaxAppliedPotential).ToString(CultureInfo.CurrentCulture);
+                    ScanProperties.Items[4].SubItems[1].Text = ((Math.Abs(MinAppliedPotential) + MaxAppliedPotential) * 1000.0).ToString(CultureInfo.CurrentCulture);
                 }
             }
         }
