@@ -364,7 +364,7 @@ namespace PowerSTAT
 
                 // Duration must lie from 1 to 10000 seconds inclusive; CanBeNegative also rejects
                 // negative entries for this row.
-                if (lviSelectedItem.Text == "Duration (s)")
+                if (lviSelectedItem.Text == Languages.Strings.DurationS)
                 {
                     if ((dblNewValue < 1) || (dblNewValue > 10000))
                     {
