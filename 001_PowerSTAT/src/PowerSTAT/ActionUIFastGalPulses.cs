@@ -1088,7 +1088,7 @@ namespace PowerSTAT {
                 
                 if (lviSelectedItem.Text == Strings.CurrentA1 ||
                     lviSelectedItem.Text == Strings.CurrentA2 || lviSelectedItem.Text == Strings.CurrentA3 ||
-                    lviSelectedItem.Text == Strings.CurrentA4 ){
+                    lviSelectedItem.Text == Strings.CurrentA4 || lviSelectedItem.Text == "Current (A) 5"){
                     // Sub-item 1 is the current, checked against the applied current limits. Any
                     // other sub-item is a width.
                     if (iSelSubItemIndex == 1) {
