@@ -66,6 +66,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.AcquisitionMode);
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
 				try
 				{
@@ -75,6 +77,7 @@ namespace PowerSTAT
                 {
                 }
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+                }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.BandwidthLimit);
 
                 CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.LeaveCellON);
@@ -604,7 +607,7 @@ namespace PowerSTAT
                 action = action + ConvertNDStoEnglishCulture((System.Convert.ToDouble(final) / InstrumentLimts.AppliedCurrentScaleFactor).ToString()) + ",";
                 action = action + "vs Ref,";
                 dCurrent = System.Math.Max(System.Math.Abs(System.Convert.ToDouble(initial) / InstrumentLimts.AppliedCurrentScaleFactor),
-                                                                            System.Math.Abs(System.Convert.ToDouble(final)));
+                                                                            System.Math.Abs(System.Convert.ToDouble(final) / InstrumentLimts.AppliedCurrentScaleFactor));
                 action = action + ConvertNDStoEnglishCulture(
                             (System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text) / 1000 / InstrumentLimts.AppliedCurrentScaleFactor).ToString())
                                     + ",";
