@@ -20,8 +20,8 @@ namespace PowerSTAT
       Languages.Strings.Culture = CultureInfo.CreateSpecificCulture("en-US");
       try
       {
-        // These defaults are overwritten by the file reads further down. They remain only if a
-        // read before the matching row throws and the outer catch skips the rest.
+        // The file's filter reads further down are skipped for a PMC200, which offers only its
+        // default filter. The bandwidth default is overwritten by the file's value.
         if (m_ParentDevice.PMC200)
         {
           InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -59,6 +59,8 @@ namespace PowerSTAT
         catch(Exception){}
         InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
         InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+        if (!m_ParentDevice.PMC200)
+        {
         InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
         try
         {
@@ -66,6 +68,7 @@ namespace PowerSTAT
         }
         catch(Exception){}
         InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+        }
         InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.BandwidthLimit);
 
         CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.LeaveCellON);
@@ -636,7 +639,7 @@ namespace PowerSTAT
         strScript += "vs Ref,";
         // The largest magnitude of the endpoints. It is used to choose the current range further
         // down.
-        dApplyMaxValue = Math.Max(Math.Abs(Convert.ToDouble(strApplyStart) / InstrumentLimts.AppliedCurrentScaleFactor), Math.Abs(Convert.ToDouble(strApplyEnd)));
+        dApplyMaxValue = Math.Max(Math.Abs(Convert.ToDouble(strApplyStart) / InstrumentLimts.AppliedCurrentScaleFactor), Math.Abs(Convert.ToDouble(strApplyEnd) / InstrumentLimts.AppliedCurrentScaleFactor));
 
         strScript += ConvertNDStoEnglishCulture((Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/ 1000/ InstrumentLimts.AppliedCurrentScaleFactor).ToString()) + ",";
         // Step time is already in seconds, so it only needs its decimal separator converted.
