@@ -277,7 +277,10 @@ namespace PowerSTAT
                 strAction = @"LoopBak(";
                 strAction += m_iLoopBackAmount + ",";
 
-                strAction += (Convert.ToInt32( Properties.Items[0].SubItems[1].Text) - 1).ToString() + ",";
+                int iIterations;
+                if (!Int32.TryParse(Properties.Items[0].SubItems[1].Text, out iIterations))
+                    iIterations = 1;
+                strAction += (iIterations - 1).ToString() + ",";
                 // An unchecked time row and a time that fails to parse both emit 0 seconds.
                 if (Properties.Items[1].Checked)
                 {
@@ -322,7 +325,7 @@ namespace PowerSTAT
                 if (lviSelectedItem.Text == Languages.Strings.NumberOfIterations)
                 {
                     // A colon belongs to a time value, not a count.
-                    if (strNewValue.IndexOf(':') > 0)
+                    if (strNewValue.IndexOf(':') >= 0)
                         return false;
 
                     double dNum = Convert.ToDouble(strNewValue);
