@@ -629,9 +629,8 @@ namespace PowerSTAT
 				// becomes 0.5. The value is the one MakeCalculations wrote, so it must be current
 				// before the script is built.
 				double dStepHeight = Convert.ToDouble(StepProperties.Items[5].SubItems[1].Text) / 1000.0;
-				// Formatted with the current culture and not passed through
-				// ConvertNDStoEnglishCulture, unlike the other numbers in the script.
-				String strStepHeight = dStepHeight.ToString();
+				// Passed through ConvertNDStoEnglishCulture, like the other numbers in the script.
+				String strStepHeight = ConvertNDStoEnglishCulture(dStepHeight.ToString());
 				int iNumberOfSteps = Convert.ToInt32(DCProperties.Items[2].SubItems[1].Text);
 
 				iScriptParts++;
@@ -1070,12 +1069,12 @@ namespace PowerSTAT
 			//Starting Frequency
 			if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.StartFrequencyHz && dNewValue < InstrumentLimts.MinFrequency)
 			{
-				ACProperties.Items[0].SubItems[1].Text = ConvertNDStoEnglishCulture(InstrumentLimts.MinFrequency.ToString());
+				ACProperties.Items[0].SubItems[1].Text = ConvertNDStoCurrentCulture(InstrumentLimts.MinFrequency.ToString());
 			}
 			//Ending Frequency
 			if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.EndFrequencyHz && dNewValue < InstrumentLimts.MinFrequency)
 			{
-				ACProperties.Items[1].SubItems[1].Text = ConvertNDStoEnglishCulture(InstrumentLimts.MinFrequency.ToString());
+				ACProperties.Items[1].SubItems[1].Text = ConvertNDStoCurrentCulture(InstrumentLimts.MinFrequency.ToString());
 			}
 			//Amplitude
 			if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.AmplitudeMVRMS && dNewValue < InstrumentLimts.MinACRMSVolts)
