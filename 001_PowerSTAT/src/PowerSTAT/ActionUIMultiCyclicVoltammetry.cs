@@ -1360,7 +1360,7 @@ namespace PowerSTAT
 					EndPointProperties.Items[3].SubItems[1].Text = dMinAppliedPotential.ToString(CultureInfo.CurrentCulture);
 				}
 			}
-			else if ((strProperty == PowerSTAT.Languages.Strings.Vertex1PotentialV) || (strProperty == PowerSTAT.Languages.Strings.Vertex2PotentialV ) || (strProperty == "Initial Potential(V)") || (strProperty == "Final Potential(V)" ) || (strProperty == "Not Used" ))
+			else if ((strProperty == PowerSTAT.Languages.Strings.Vertex1PotentialV) || (strProperty == PowerSTAT.Languages.Strings.Vertex2PotentialV ) || (strProperty == "Initial Potential (V)") || (strProperty == "Final Potential (V)" ) || (strProperty == "Not Used" ))
 			{
 				string strVersus;
 				double dMaxAppliedPotential;
@@ -1374,7 +1374,7 @@ namespace PowerSTAT
 
 				ListViewItem lvi = null;
 
-				if (strProperty == "Initial Potential(V)")
+				if (strProperty == "Initial Potential (V)")
 				{
 					lvi = EndPointProperties.Items[0];
 				}
@@ -1386,7 +1386,7 @@ namespace PowerSTAT
 				{
 					lvi = EndPointProperties.Items[2];
 				}
-				else if (strProperty == "Final Potential(V)")
+				else if (strProperty == "Final Potential (V)")
 				{
 					lvi = EndPointProperties.Items[3];
 				}
