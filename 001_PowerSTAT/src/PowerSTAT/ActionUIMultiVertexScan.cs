@@ -102,6 +102,8 @@ namespace PowerSTAT
 				catch(Exception){}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode); 
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode); 
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
 				try
 				{
@@ -109,8 +111,15 @@ namespace PowerSTAT
 				}
 				catch(Exception){}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter); 
+				}
 				InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit); 
-				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit); 
+				// A missing LCI bandwidth key, as in older files, keeps the default and the rows
+				// below still load.
+				try
+				{
+					InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit); 
+				}
+				catch(Exception){}
 				InstrumentProperties.Items[9].SubItems[1].Text = PARFile.GetKeyValue(Strings.IRCompensation); 
 			
 				CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.LeaveCellON);  
@@ -1789,9 +1798,9 @@ namespace PowerSTAT
 					InstrumentLimts.VoltagePolarityMultiplier;
 				// If previous point < endpoint, push it up one step, else push it down one step
 				if(dprevpoint < dEndPoint)
-					dprevpoint += System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0;
+					dprevpoint += System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 				else
-					dprevpoint -= System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0;
+					dprevpoint -= System.Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 	
 				strReturn += ConvertNDStoEnglishCulture(dprevpoint.ToString() )+ ",";
 			}
@@ -1852,9 +1861,9 @@ namespace PowerSTAT
 			strReturn += szLeaveCellOn + ",";
 			strReturn += CellProperties.Items[1].SubItems[1].Text + ",";
 			strReturn += "NO" + ",";
-			// The ramp command ends with the LCI bandwidth limit (item 8), while the static
-			// command ends with the voltage range (item 1).
-			strReturn += InstrumentProperties.Items[8].SubItems[1].Text;
+			// The ramp command ends with the voltage range (item 1), as does the static
+			// command.
+			strReturn += InstrumentProperties.Items[1].SubItems[1].Text;
 
 			strReturn += ")";
 			return strReturn;
