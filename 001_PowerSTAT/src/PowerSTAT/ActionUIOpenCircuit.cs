@@ -343,9 +343,9 @@ namespace PowerSTAT
             try
             {
 
-                // Device defaults from the limits file are applied first so that they take effect
-                // whenever the parameter file lacks a key; every read below overwrites them when
-                // the key exists.
+                // Device defaults from the limits file are applied first. The filter reads below are
+                // skipped for a PMC200, which offers only its default filter; the bandwidth read
+                // overwrites its default when the key exists.
                 if (m_ParentDevice.PMC200)
                 {
                     this.InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -382,6 +382,8 @@ namespace PowerSTAT
 
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
 
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 // A missing E2 filter key is ignored so that the remaining values still load; the
                 // designer or device default is kept.
@@ -391,9 +393,16 @@ namespace PowerSTAT
                 }
                 catch (Exception) { }
                 InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
 
                 InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
-                InstrumentProperties.Items[9].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                // A missing LCI bandwidth key, as in older files, is ignored so that the cell,
+                // limits, resolution and acquisition mode below still load.
+                try
+                {
+                    InstrumentProperties.Items[9].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                }
+                catch (Exception) { }
 
                 CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.CellToUse);
 
