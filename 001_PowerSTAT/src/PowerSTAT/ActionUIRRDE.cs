@@ -755,6 +755,7 @@ namespace PowerSTAT
                 if (!DoNotDisposeOldTechnique)
                 {
                     RRDEInfo.SelectedDiskTechnique.Dispose();
+                    RRDEInfo.SelectedDiskTechnique = null;
                 }
             }
 
@@ -992,6 +993,7 @@ namespace PowerSTAT
                 if (!DoNotDisposeOldTechnique)
                 {
                     RRDEInfo.SelectedRingTechnique.Dispose();
+                    RRDEInfo.SelectedRingTechnique = null;
                 }
             }
 
