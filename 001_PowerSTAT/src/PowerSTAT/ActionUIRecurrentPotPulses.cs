@@ -54,7 +54,8 @@ namespace PowerSTAT
 			try
 			{
 				// PMC200 defaults for the filter and bandwidth rows are set before the file is
-				// read. File values found later overwrite them.
+				// read. The filter reads are skipped for that device, which offers only its default filter;
+				// the bandwidth value found later overwrites its default.
 				if(m_ParentDevice.PMC200)
 				{
 					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -93,6 +94,8 @@ namespace PowerSTAT
 				{
 				}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
 				// This key also gets its own try, so a missing E2 filter key does not abort the
 				// rest of the load.
@@ -104,6 +107,7 @@ namespace PowerSTAT
 				{
 				}
 				InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);		
 				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Strings.IRCompensation);
 
@@ -887,7 +891,7 @@ namespace PowerSTAT
 
 				if(lviSelectedItem.Text == Strings.TimePerPointS)
 				{
-					if(dValue < 0)
+					if(dValue <= 0)
 					{
 						return false;
 					}
@@ -895,7 +899,7 @@ namespace PowerSTAT
 
 				if(lviSelectedItem.Text == Strings.DurationS)
 				{
-					// Durations below 0.1 s are rejected. Time Per Point only has to be 0 or more.
+					// Durations below 0.1 s are rejected. Time Per Point only has to be above 0.
 					if(dValue < .1)
 					{
 						return false;
