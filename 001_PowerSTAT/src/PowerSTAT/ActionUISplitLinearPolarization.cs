@@ -60,8 +60,8 @@ namespace PowerSTAT
 			// skipped without stopping the rest.
 			try
 			{
-				// These PMC200 defaults stay only if the file reads below fail before reaching
-				// these rows.
+				// The file's filter reads below are skipped for a PMC200, which offers only these
+				// default filters. The bandwidth default stays only if the file read fails.
 				if (m_ParentDevice.PMC200)
 				{
 					this.InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];// "100kHz";
@@ -108,6 +108,8 @@ namespace PowerSTAT
 
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.AcquisitionMode);
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
                 
                 //The try catch is necessary for older versions of the project files
@@ -115,6 +117,7 @@ namespace PowerSTAT
                 catch (Exception) { }
 
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+				}
 
                 //The try catch is necessary for older versions of the project files
                 try { InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability"); }
@@ -823,7 +826,7 @@ namespace PowerSTAT
 				strScript += "VS OC,";
                 // The cathodic end is divided by AppliedVoltageScaleFactor and multiplied by
                 // VoltagePolarityMultiplier before it goes into the script. The anodic end at the
-                // second ramp is passed as typed. Changing either scaling changes the potential
+                // second ramp is scaled the same way. Changing either scaling changes the potential
                 // the instrument applies.
                 strScript += ConvertNDStoEnglishCulture(((Convert.ToDouble(EndPointProperties.Items[0].SubItems[1].Text) / InstrumentLimts.AppliedVoltageScaleFactor * InstrumentLimts.VoltagePolarityMultiplier)).ToString()) + ",";
 				strScript += EndPointProperties.Items[0].SubItems[2].Text + ",";
@@ -951,7 +954,7 @@ namespace PowerSTAT
 				iScriptParts++;
 				strScript += "0.0,";
 				strScript += "VS OC,";
-				strScript += ConvertNDStoEnglishCulture(EndPointProperties.Items[1].SubItems[1].Text) + ",";
+				strScript += ConvertNDStoEnglishCulture(((Convert.ToDouble(EndPointProperties.Items[1].SubItems[1].Text) / InstrumentLimts.AppliedVoltageScaleFactor * InstrumentLimts.VoltagePolarityMultiplier)).ToString()) + ",";
 				strScript += EndPointProperties.Items[1].SubItems[2].Text + ",";
                 strScript += ConvertNDStoEnglishCulture(((Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text) / 1000 / InstrumentLimts.AppliedVoltageScaleFactor) * InstrumentLimts.VoltagePolarityMultiplier).ToString()) + ",";
 				strScript += ConvertNDStoEnglishCulture(ScanProperties.Items[1].SubItems[1].Text) + ",";
