@@ -18,9 +18,9 @@ namespace PowerSTAT {
             Languages.Strings.Culture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
 
             try {
-                // On PMC200 devices the filter and bandwidth rows get the device defaults first. A
-                // value read from the file below overwrites them, and the defaults remain only if
-                // that read throws.
+                // On PMC200 devices the filter and bandwidth rows get the device defaults first. The
+                // file's filter reads below are skipped for them, as they offer only the default
+                // filter; the bandwidth value read from the file overwrites its default.
                 if (m_ParentDevice.PMC200) {
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
                     InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -61,12 +61,14 @@ namespace PowerSTAT {
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200) {
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
                 try {
                     InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.E2Filter);
                 } catch (Exception) {
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+                }
                 InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.BandwidthLimit);
                 // iR Compensation is row 9. Row 8 (LCI bandwidth) is read only after the limits,
                 // so it keeps its default if LoadCommonLimits throws.
@@ -814,12 +816,12 @@ namespace PowerSTAT {
                     // twice. Example: vertex 1 V, final -1 V, step 10 mV gives a start of 0.99.
                     double dReturnStart = dVertexPotential;
                     double dFinalPotential = Convert.ToDouble(EndPointProperties.Items[2].SubItems[1].Text) / InstrumentLimts.AppliedVoltageScaleFactor * InstrumentLimts.VoltagePolarityMultiplier;
-                    // The step offset added here is the raw mV entry divided by 1000; the scale
-                    // factor and polarity multiplier are not applied to it.
+                    // The step offset added here is the magnitude of the converted step height, so
+                    // it has the same scale as the converted vertex potential.
                     if (dReturnStart < dFinalPotential)
-                        dReturnStart += Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text) / 1000;
+                        dReturnStart += Math.Abs(dStepHeight);
                     else
-                        dReturnStart -= Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text) / 1000;
+                        dReturnStart -= Math.Abs(dStepHeight);
                     strRslt += ConvertNDStoEnglishCulture(dReturnStart.ToString()) + ",";
                     // The return ramp's start uses the vertex's Versus setting, because it begins
                     // at the vertex.
