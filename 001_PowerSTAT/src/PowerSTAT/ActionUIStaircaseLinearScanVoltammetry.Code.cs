@@ -58,8 +58,9 @@ namespace PowerSTAT
 			try
 			{
 
-                // The PMC200 overrides are written before the file values. The file reads below
-                // replace them whenever the keys exist.
+                // The PMC200 overrides are written before the file values. The file's filter reads
+                // below are skipped for that device, which offers only its default filter; its
+                // bandwidth limit can be chosen, so the file's value is read.
                 if (m_ParentDevice.PMC200)
                 {
                     //PMC200 doesn't support changing filters or bandwidth limit, use the defaults
@@ -104,6 +105,8 @@ namespace PowerSTAT
 				
 				InstrumentProperties.Items[3].SubItems[1].Text=PARFile.GetKeyValue(Strings.ElectrometerMode);
 				
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text=PARFile.GetKeyValue(Strings.EFilter);
                 try
                 {
@@ -113,6 +116,7 @@ namespace PowerSTAT
                 {
                 }
 				InstrumentProperties.Items[6].SubItems[1].Text=PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[7].SubItems[1].Text=PARFile.GetKeyValue(Strings.BandwidthLimit);
 				InstrumentProperties.Items[9].SubItems[1].Text=PARFile.GetKeyValue(Strings.IRCompensation);
 				CellProperties.Items[0].SubItems[1].Text=PARFile.GetKeyValue(Strings.LeaveCellON);
