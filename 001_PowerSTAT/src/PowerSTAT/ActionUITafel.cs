@@ -42,8 +42,9 @@ namespace PowerSTAT
 
             try
             {
-                // Filter and bandwidth defaults are set first; values read from the file below
-                // overwrite them when present.
+                // Filter and bandwidth defaults are set first. The filter reads below are skipped for
+                // a PMC200, which offers only its default filter;
+                // the bandwidth value from the file overwrites its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -85,6 +86,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
                 try
                 {
@@ -95,6 +98,7 @@ namespace PowerSTAT
                     ;
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+                }
                 try
                 {
                     InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
@@ -970,8 +974,8 @@ namespace PowerSTAT
 
             if (lviSelectedItem.Text == Languages.Strings.StepTimeS)
             {
-                // Bandwidth "Enabled" forces a step time of at least 2 s.
-                if (InstrumentProperties.Items[8].SubItems[1].Text == "Enabled")  // 1MHz
+                // iR compensation "Enabled" forces a step time of at least 2 s.
+                if (InstrumentProperties.Items[10].SubItems[1].Text == "Enabled")
                 {
                     if (dVal < 2)
                     {
