@@ -397,6 +397,10 @@ namespace PowerSTAT
 				oGraphFile.SetKeyValue("GridColor",m_GraphProperties.GridColor.ToArgb().ToString());
 				oGraphFile.SetKeyValue("Y2DataColor",m_GraphProperties.Y2DataColor.ToArgb().ToString());
 				oGraphFile.SetKeyValue("GraphTitle",m_GraphProperties.GraphTitle);
+				oGraphFile.SetKeyValue("Type",m_GraphProperties.GraphType);
+				oGraphFile.SetKeyValue("XAxisMath",m_GraphProperties.XAxisMath);
+				oGraphFile.SetKeyValue("YAxisMath",m_GraphProperties.YAxisMath);
+				oGraphFile.SetKeyValue("Y2AxisMath",m_GraphProperties.Y2AxisMath);
 				oGraphFile.SetKeyValue("Legend",m_GraphProperties.Legend.ToString());
 				oGraphFile.SetKeyValue("Grid",m_GraphProperties.Grid.ToString());
 				oGraphFile.SetKeyValue("LockAspectRatio",m_GraphProperties.LockAspectRatio.ToString());
