@@ -59,10 +59,10 @@ namespace PowerSTAT
 						if(y2 != 0.0 && y1 != 0.0 && Math.Abs(y1/y2) != 1.0)
 						{
 							Slope = (-2.3025851*(x2-x1) / Math.Log(Math.Abs(y2/y1)));
-							// The current is scaled back to Ecorr with a fixed factor
-							// 10^(E-Ecorr), which is not the fitted slope; only positive results
+							// The current is scaled back to Ecorr with the factor
+							// 10^((E-Ecorr)/Slope) from the pair's slope; only positive results
 							// count toward the average.
-							dExpValue =  Math.Abs(y1 * Math.Exp(2.3025851*(x1-m_dEcorr)));
+							dExpValue =  Math.Abs(y1 * Math.Exp(2.3025851*(x1-m_dEcorr)/Slope));
 							if (dExpValue>0.0 && Slope>0.0)
 							{
 								m_dBeta_c += Slope;
@@ -98,7 +98,7 @@ namespace PowerSTAT
 					if(y2 != 0.0 && y1 != 0.0 && Math.Abs(y1/y2) != 1.0)
 					{
 						Slope = (2.3025851*(x2-x1) / Math.Log(Math.Abs(y2/y1)));
-						dExpValue =  Math.Abs(y1 * Math.Exp(-2.3025851*(x1-m_dEcorr)));
+						dExpValue =  Math.Abs(y1 * Math.Exp(-2.3025851*(x1-m_dEcorr)/Slope));
 						if (dExpValue>0.0 && Slope>0.0)
 						{
 							m_dBeta_a += Slope;
