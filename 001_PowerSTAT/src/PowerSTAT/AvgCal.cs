@@ -62,7 +62,7 @@ namespace PowerSTAT
 							// Local Tafel slope per decade. E.g. a 0.1 V step over which |i| falls
 							// tenfold gives betaC = 0.1.
 							betaC=-2.3025851*(potential1-potential0)/Math.Log(Math.Abs(current1/current0));
-							icorrC=Math.Abs(current0*Math.Exp(2.3025851*(potential0-m_dEcorr)));
+							icorrC=Math.Abs(current0*Math.Exp(2.3025851*(potential0-m_dEcorr)/betaC));
 							// Only pairs with a positive slope and Icorr count toward the
 							// averages.
 							if(icorrC>0.0 && betaC>0.0)
@@ -96,7 +96,7 @@ namespace PowerSTAT
 					if(current1!=0.0 && current0!=0.0 && Math.Abs(current0/current1)!=1.0)
 					{
 						betaA=2.3025851*(potential1-potential0)/Math.Log(Math.Abs(current1/current0));
-						icorrA=Math.Abs(current0*Math.Exp(-2.3025851*(potential0-m_dEcorr)));
+						icorrA=Math.Abs(current0*Math.Exp(-2.3025851*(potential0-m_dEcorr)/betaA));
 						if(betaA>0.0 && icorrA>0.0)
 						{
 							m_dBeta_a+=betaA;
