@@ -105,20 +105,20 @@ namespace PowerSTAT
             {
                 StringBuilder cmdParams = new StringBuilder();
 
-                cmdParams.Append(Ein);
+                cmdParams.Append(Ein.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 cmdParams.Append("~");
-                cmdParams.Append(Eout);
+                cmdParams.Append(Eout.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 cmdParams.Append("~");
-                cmdParams.Append(Iin);
+                cmdParams.Append(Iin.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 cmdParams.Append("~");
-                cmdParams.Append(Iout);
+                cmdParams.Append(Iout.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 cmdParams.Append("~");
                 cmdParams.Append(VoltagePolarityMultiplier);
                 cmdParams.Append("~");
                 cmdParams.Append((int)BoosterType);
                 cmdParams.Append("~");
 
-                string rangeString = string.Join(",", FixedRange.Select(x => x.ToString()).ToArray());
+                string rangeString = string.Join(",", FixedRange.Select(x => x.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray());
                 cmdParams.Append(rangeString);
                 cmdParams.Append("~");
 
