@@ -84,7 +84,7 @@ namespace PowerSTAT {
 
                 _iNPoints = (int)(Math.Round(dCumPnts));
                 if (_iNPoints < 3)
-                    dCumPnts = dCumPnts / 0;
+                    throw new InvalidOperationException();
 
                 double dSumOfSquares = 0;
                 for (i = 0; i < _x.Length; i++) {
@@ -168,6 +168,8 @@ namespace PowerSTAT {
             // This value is zero when the three points are collinear, and then no circumcentre
             // exists.
             dValy = 2 * (dz.Imaginary * dz2.Real - dz.Real * dz2.Imaginary);
+            if (dValy == 0)
+                throw new DivideByZeroException();
 
             double dAx;
             double dBx;
