@@ -31,9 +31,7 @@ namespace PowerSTAT
 
 		public static Complex operator /(Complex lhs, double dVal)
 		{
-			lhs._real/=dVal;
-			lhs._imaginary/=dVal;
-			return lhs;
+			return new Complex(lhs._real/dVal, lhs._imaginary/dVal);
 		}
 
 		public static Complex operator +(Complex lhs, Complex rhs)
