@@ -51,6 +51,27 @@ namespace PowerSTAT
 			Reset();
 			_XAxis=XAxis;
 			_YAxis=YAxis;
+
+			int validCount=0;
+			for(int i=0; i<x.Length; i++)
+			{
+				if(!double.IsNaN(x[i]) && !double.IsNaN(y[i]))
+					validCount++;
+			}
+
+			_x=new double[validCount];
+			_y=new double[validCount];
+
+			int index=0;
+			for(int i=0; i<x.Length; i++)
+			{
+				if(!double.IsNaN(x[i]) && !double.IsNaN(y[i]))
+				{
+					_x[index]=x[i];
+					_y[index]=y[i];
+					index++;
+				}
+			}
 			Calculate();
 		}
 
