@@ -116,7 +116,7 @@ namespace PowerSTAT
         {
             double[] MeasuredVoltageVariances = null;
             
-            if (!bSingleEnded)
+            if (bSingleEnded)
                 MeasuredVoltageVariances = m_dSingleEndedMeasuredVariances;
             else
                 MeasuredVoltageVariances = m_dDifferentialMeasuredVariances;
