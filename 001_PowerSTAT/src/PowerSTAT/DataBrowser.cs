@@ -654,7 +654,7 @@ namespace PowerSTAT
 
                 // When every check passed, strActionName is the last action in the list. A loop
                 // there has no children, since a loop's body follows it in list order.
-                if (strActionName == "Loop")
+                if (string.IsNullOrEmpty(strError) && strActionName == "Loop")
                 {
                     strError = Strings.LoopActionMustContainAtLeastOneAction;
                 }
@@ -1091,16 +1091,16 @@ namespace PowerSTAT
                     if (PrevExpStepNumRealTimeTreeNode != null)
                     {
                         // Restore previous color to normal
-                        if (PrevExpStepNumDataTransferTreeNode != null)
+                        if (PrevExpStepNumRealTimeTreeNode != PrevExpStepNumDataTransferTreeNode)
                         {
-                            // if are selected nodes and the current data transfer node is one of the selected nodes
-                            if (treeView1.SelectedNodes != null && treeView1.SelectedNodes.Contains(PrevExpStepNumDataTransferTreeNode))
+                            // if are selected nodes and the current real time node is one of the selected nodes
+                            if (treeView1.SelectedNodes != null && treeView1.SelectedNodes.Contains(PrevExpStepNumRealTimeTreeNode))
                             {
-                                PrevExpStepNumDataTransferTreeNode.BackColor = SystemColors.Highlight;
+                                PrevExpStepNumRealTimeTreeNode.BackColor = SystemColors.Highlight;
                             }
                             else
                             {
-                                PrevExpStepNumDataTransferTreeNode.BackColor = DefaultTreeNodeBackColor;
+                                PrevExpStepNumRealTimeTreeNode.BackColor = DefaultTreeNodeBackColor;
                             }
                         }
                         PrevExpStepNumRealTimeTreeNode = null;
@@ -1109,16 +1109,16 @@ namespace PowerSTAT
                 else // ...highlight real time
                 {
                     // Restore previous color to normal
-                    if (PrevExpStepNumRealTimeTreeNode != null && PrevExpStepNumDataTransferTreeNode != null)
+                    if (PrevExpStepNumRealTimeTreeNode != null && PrevExpStepNumRealTimeTreeNode != PrevExpStepNumDataTransferTreeNode)
                     {
-                        // if are selected nodes and the current data transfer node is one of the selected nodes
-                        if (treeView1.SelectedNodes != null && treeView1.SelectedNodes.Contains(PrevExpStepNumDataTransferTreeNode))
+                        // if are selected nodes and the current real time node is one of the selected nodes
+                        if (treeView1.SelectedNodes != null && treeView1.SelectedNodes.Contains(PrevExpStepNumRealTimeTreeNode))
                         {
-                            PrevExpStepNumDataTransferTreeNode.BackColor = SystemColors.Highlight;
+                            PrevExpStepNumRealTimeTreeNode.BackColor = SystemColors.Highlight;
                         }
                         else
                         {
-                            PrevExpStepNumDataTransferTreeNode.BackColor = DefaultTreeNodeBackColor;
+                            PrevExpStepNumRealTimeTreeNode.BackColor = DefaultTreeNodeBackColor;
                         }
                     }
                     if (((ActionUI)alActions[iStepNumberRealTime]).DataBrowserTreeNode != null)
@@ -1870,6 +1870,7 @@ namespace PowerSTAT
                                 if (CanAddAction(actionTitle, out errMsg))
                                 {
                                     AddNewAction(actionTitle, null, m_Device.Experiment.PARFile);
+                                    RebuildListFromTree();
                                 }
                                 else
                                 {
@@ -2312,10 +2313,12 @@ namespace PowerSTAT
                 {
                     // Every top-level subtree is walked, so copied nodes are found at any depth
                     // and come out in tree order.
+                    string pasteParent = FindSuitableParentForPaste().Text;
                     foreach (TreeNode subNode in treeView1.Nodes[0].Nodes)
                     {
-                        DuplicateNode(subNode, FindSuitableParentForPaste().Text, copiedNodesBucket);
+                        DuplicateNode(subNode, pasteParent, copiedNodesBucket);
                     }
+                    RebuildListFromTree();
                 }                
             }
             else if (cutNodesBucket.Count > 0)
