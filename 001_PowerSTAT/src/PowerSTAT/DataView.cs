@@ -1080,7 +1080,7 @@ namespace PowerSTAT
                 try
                 {
                     //checks if the item is available in the cache, if not a new item is created
-                    if (myCache != null && e.ItemIndex >= firstItem && e.ItemIndex < firstItem + myCache.Length)
+                    if (myCache != null && e.ItemIndex >= firstItem && e.ItemIndex < firstItem + myCache.Length && myCache[e.ItemIndex - firstItem] != null)
                     {
                         e.Item = myCache[e.ItemIndex - firstItem];
                     }
@@ -1144,8 +1144,7 @@ namespace PowerSTAT
                                             {
                                                 // The threshold here is range 9. In
                                                 // CacheVirtualItems the matching branch uses range
-                                                // 7, and the LCI branch uses 14 here against 12
-                                                // there, so the same point can be labelled
+                                                // 7, so the same point can be labelled
                                                 // differently depending on which path builds it.
                                                 if ((fNewVal[0] == 0) && (iRange == 9))
                                                 {
@@ -1159,7 +1158,7 @@ namespace PowerSTAT
                                         }
                                         else
                                         {
-                                            if ((fNewVal[0] == 0) && (iRange == 14))
+                                            if ((fNewVal[0] == 0) && (iRange == 12))
                                             {
                                                 Int32 iGainMode = (iStatus >> 6) & 0x3;
                                                 if (iGainMode == 2)
@@ -1252,6 +1251,7 @@ namespace PowerSTAT
                         }
                         catch (Exception /*ex*/)
                         {
+                            e.Item = new ListViewItem("");
                         }
                     }
                 }
@@ -1416,7 +1416,7 @@ namespace PowerSTAT
                                 lvi.SubItems.Add(strDataText);
                         }
                         // If any fetch throws, the loop stops and leaves null entries in myCache.
-                        // RetrieveVirtualItem would then hand out a null item for those indexes.
+                        // RetrieveVirtualItem then builds the rows for those indexes itself.
                         AdjustColor(lvi, m_Device.Data.GetComment(firstItem + x, 1)[0]);
                         myCache[x] = lvi;
                     }
