@@ -884,8 +884,11 @@ namespace PowerSTAT
                 ActionUI act2;
                 string strREXP;
                 Device d2 = rrde.GetOtherInstrumentAndTechnique(out act2, out strREXP);
-                d2.DirectStart();
-                StartIssuedToOtherInst = true;
+                if (d2 != null)
+                {
+                    d2.DirectStart();
+                    StartIssuedToOtherInst = true;
+                }
             }
         }
         public void SendRRDEStuffToOtherInst()
