@@ -630,9 +630,12 @@ namespace PowerSTAT
                 Device instOther = rrde.GetOtherInstrumentAndTechnique( out xpForOtherInst,
                                                                         out strAppendSeq );
 
-                instOther.DirectStart();
+                if( instOther != null )
+                {
+                    instOther.DirectStart();
 
-                StartIssuedToOtherInst = true;
+                    StartIssuedToOtherInst = true;
+                }
             }
         }
 
@@ -1057,15 +1060,19 @@ Debug.WriteLine("Zeroing DAC in Stop");
                 {                                       
                    byte[] dataInfo = GetDataFromInstrument( "DCDT ~" + ( iDataBytesAvailable - iBytesRead ) + "~" ); 
                     
-                    if( dataInfo != null )
+                    if( dataInfo != null && dataInfo.Length > 0 )
                     {
+                    int iCopy = Math.Min( dataInfo.Length, iDataBytesAvailable - iBytesRead );
+                    iNumRetries = 0;
                     Buffer.BlockCopy( dataInfo, 
                                             0, 
                                             bytes, 
                                             iBytesRead, 
-                                            iDataBytesAvailable - iBytesRead );   
+                                            iCopy );   
 
-                    break;
+                    iBytesRead += iCopy;
+                    if( iBytesRead >= iDataBytesAvailable )
+                        break;
                 }
                     else 
                     {
