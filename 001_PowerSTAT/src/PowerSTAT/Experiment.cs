@@ -2049,8 +2049,9 @@ namespace PowerSTAT
 					}
 				}
 			}
-			catch (Exception) 
+			catch (Exception ee) 
 			{ 
+				MessageBox.Show(m_ParentDevice.MainForm, ee.Message, Languages.Strings.SaveExperiment, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 
