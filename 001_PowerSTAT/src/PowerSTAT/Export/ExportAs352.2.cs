@@ -145,19 +145,18 @@ namespace PowerSTAT.Export
                                     for (int j = 0; j < m_Device.Data.NumPointsReady; j++)
                                     {
                                         string row = "";
-                                        // Compares against the first segment of the action only;
-                                        // an action spanning several internal segments contributes
-                                        // only its first segment's rows.
-                                        if (m_Device.Data.GetData("Segment", j, 1, false, false, "", false)[0] == nStepNumber)
+                                        // Takes rows from every internal segment of the action,
+                                        // from its first segment up to the next action's offset.
+                                        double seg = (double)m_Device.Data.GetData("Segment", j, 1, false, false, "", false)[0];
+                                        if (seg >= nStepNumber && seg < nStepNumber + act.GetNumberOfInternalSegments())
                                         {
                                             row += ((double)m_Device.Data.GetData("Current (A)", j, 1, false, false, "", false)[0]).ToString("0.0000E+00") + " ";
                                             row += ((double)m_Device.Data.GetData("Potential (V)", j, 1, false, false, "", false)[0]).ToString("0.0000E+00") + " ";
                                             row += ((double)m_Device.Data.GetData("Elapsed Time (s)", j, 1, false, false, "", false)[0]).ToString("0.0000E+00");
-                                            // WriteLine adds its own line ending after this
-                                            // carriage return, so each row ends with CR followed
-                                            // by the newline.
+                                            // Each row ends with one carriage return and a line
+                                            // feed.
                                             row += "\r";
-                                            sw.WriteLine(row);
+                                            sw.Write(row + "\n");
                                         }
                                     }
                                 }
