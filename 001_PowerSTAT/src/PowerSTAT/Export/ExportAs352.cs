@@ -159,20 +159,22 @@ namespace PowerSTAT.Export
                                         sw.WriteLine("END");
 
 
-                                        // Only points whose Segment equals iCurrentCaGrp go into
-                                        // this file. Each line holds current, potential and
-                                        // elapsed time in 0.0000E+00 format.
+                                        // Only points whose Segment is one of this action's internal
+                                        // segments, from iCurrentCaGrp on, go into this file. Each
+                                        // line holds current, potential and elapsed time in
+                                        // 0.0000E+00 format.
                                         for (int iOutput = 0; iOutput < m_Device.Data.NumPointsReady; iOutput++)
                                         {
                                             string strLine = "";
+                                            double dSegment = m_Device.Data.GetData("Segment", iOutput, 1, false, false, "", false)[0];
 
-                                            if (m_Device.Data.GetData("Segment", iOutput, 1, false, false, "", false)[0] == iCurrentCaGrp)
+                                            if (dSegment >= iCurrentCaGrp && dSegment < iCurrentCaGrp + actAction.GetNumberOfInternalSegments())
                                             {
                                                 strLine = strLine + m_Device.Data.GetData("Current (A)", iOutput, 1, false, false, "", false)[0].ToString("0.0000E+00") + " ";
                                                 strLine = strLine + m_Device.Data.GetData("Potential (V)", iOutput, 1, false, false, "", false)[0].ToString("0.0000E+00") + " ";
                                                 strLine += m_Device.Data.GetData("Elapsed Time (s)", iOutput, 1, false, false, "", false)[0].ToString("0.0000E+00");
                                                 strLine += "\r";
-                                                sw.WriteLine(strLine);
+                                                sw.Write(strLine + "\n");
                                             }
                                         }
                                     }
