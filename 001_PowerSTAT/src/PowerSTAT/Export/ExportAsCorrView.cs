@@ -158,7 +158,7 @@ namespace PowerSTAT.Export
                                         // one step covers several segments. All other techniques
                                         // keep only rows whose segment equals the first segment
                                         // index of this step.
-                                        if (act.ActionName == ("Cyclic Polarization") || act.ActionName == ("Cyclic Voltammetry") || act.ActionName == ("Staircase Cyclic Voltammetry (Multiple Cycles)") || act.ActionName == ("Cyclic Voltammetry (Multiple Cycles)"))
+                                        if (act.ActionName == ("Cyclic Polarization") || act.ActionName == ("Cyclic Voltammetry") || act.ActionName == ("Staircase Cyclic Voltammetry") || act.ActionName == ("Staircase Cyclic Voltammetry (Multiple Cycles)") || act.ActionName == ("Cyclic Voltammetry (Multiple Cycles)"))
                                         {
                                             //The next internal segment (cValidSegments + act.GetNumberOfInternalSegments()) always starts 
                                             //the sequence over or restarts a cycle for the above tests	
@@ -172,7 +172,7 @@ namespace PowerSTAT.Export
                                                 sTab1 += (m_Device.Data.GetData("Current (A)", p, 1, false, false, "", false)[0]).ToString("0.0000E+0000", ci) + "\t";
                                                 sTab1 += (m_Device.Data.GetData("Elapsed Time (s)", p, 1, false, false, "", false)[0]).ToString("0.0000E+0000", ci) + "\t";
                                                 sTab1 += "\r";
-                                                sw1.WriteLine(sTab1);
+                                                sw1.Write(sTab1 + "\n");
                                             }
                                         }
                                         else  //Let's assume the Segments start at 0, this assumption will need to be updated if this assumption is wrong
@@ -183,7 +183,7 @@ namespace PowerSTAT.Export
                                                 sTab1 += (m_Device.Data.GetData("Current (A)", p, 1, false, false, "", false)[0]).ToString("0.0000E+0000", ci) + "\t";
                                                 sTab1 += (m_Device.Data.GetData("Elapsed Time (s)", p, 1, false, false, "", false)[0]).ToString("0.0000E+0000", ci) + "\t";
                                                 sTab1 += "\r";
-                                                sw1.WriteLine(sTab1);
+                                                sw1.Write(sTab1 + "\n");
                                             }
                                         }
                                     }
