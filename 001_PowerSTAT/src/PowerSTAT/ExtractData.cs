@@ -507,11 +507,20 @@ namespace PowerSTAT
 								if (bLoop)
 								{
 									// While in loop mode, an action not parented to a loop ends
-									// the current pass and rewinds to the first child.
+									// the current pass and rewinds to the first child, or after
+									// the last pass leaves loop mode at this action.
 									if (!strParentNode.Contains("Loop"))
 									{
 										loopCntInner++;
-										iCnt = loopIndx;
+										if (loopCntInner >= loopCnt)
+										{
+											loopCntInner = loopCnt = 0;
+											bLoop = false;
+										}
+										else
+										{
+											iCnt = loopIndx;
+										}
 										continue;
 									}
 
@@ -774,6 +783,8 @@ namespace PowerSTAT
 				{
 					progressBar1.PerformStep();
 
+					int iActionStart = iCount;
+
 					// FOR CV and LSV create the extra file
 					if ((td.iFlag == 1) || (td.iFlag == 3))
 					{
@@ -869,6 +880,8 @@ namespace PowerSTAT
 						// Increment iCount
 						iCount += iSegmentNum;
 					}
+
+					iCount = iActionStart + Convert.ToInt32(td.strNumberOfSegments) - (((td.iFlag == 2) || (td.iFlag == 3)) ? 1 : 0);
 
 					// After the loop, j is iCycles + 1, so the FP file carries that as its cycle
 					// number (e.g. _4 after 3 cycles) whenever iCycles is not 1.
