@@ -377,11 +377,11 @@ namespace PowerSTAT
 
         private void DoWork()
         {
-            try
+            // Polls every WorkInterval until CloseCommunication sets the flag. Any exception
+            // from reading or parsing skips that poll without notice.
+            while (WorkerThreadToBeStopped == false)
             {
-                // Polls every WorkInterval until CloseCommunication sets the flag. Any exception
-                // from reading or parsing ends the loop without notice.
-                while (WorkerThreadToBeStopped == false)
+                try
                 {
                     // Send query
                     if (IsConnected == true)
@@ -391,11 +391,11 @@ namespace PowerSTAT
                         buffer = FanControllerDevice.ReadInput();
                         ProcessInput(buffer);
                     }
-                    Thread.Sleep(WorkInterval);
                 }
+                catch (Exception)
+                { }
+                Thread.Sleep(WorkInterval);
             }
-            catch (Exception)
-            { }
         }
 
         public void CloseCommunication()
@@ -547,7 +547,7 @@ namespace PowerSTAT
                     {
                         IsFaulty = false;
                     }
-                    fan1Speed = BitConverter.ToUInt32(buffer, 2);
+                    fan1Speed = BitConverter.ToUInt16(buffer, 2);
                     if (fan1Speed > SessionMaxFanSpeed)
                     {
                         SessionMaxFanSpeed = fan1Speed;
@@ -560,9 +560,9 @@ namespace PowerSTAT
                     }
 
                     // Dual-mode reads run up to byte 13, so the buffer must hold at least 14
-                    // bytes. A shorter buffer throws, and the catch in DoWork then ends polling
-                    // silently.
-                    fan2Speed = BitConverter.ToUInt32(buffer, 8);
+                    // bytes. A shorter buffer throws, and the catch in DoWork then skips that
+                    // poll silently.
+                    fan2Speed = BitConverter.ToUInt16(buffer, 8);
                     if (fan2Speed > SessionMaxFanSpeed)
                     {
                         SessionMaxFanSpeed = fan2Speed;
