@@ -1704,9 +1704,9 @@ namespace PowerSTAT
 			}
 
 			// The circle fit button is shown only for real against imaginary pairs of Y or Z.
-			if (m_GraphProperties.XAxisType == "Yre (S)" && m_GraphProperties.YAxisType == "Yim (ohms)" ||
+			if (m_GraphProperties.XAxisType == "Yre (S)" && m_GraphProperties.YAxisType == "Yim (S)" ||
 				m_GraphProperties.XAxisType == "Zre (ohms)" && m_GraphProperties.YAxisType == "Zim (ohms)" ||
-				m_GraphProperties.XAxisType == "E2 Yre (S)" && m_GraphProperties.YAxisType == "E2 Yim (ohms)" ||
+				m_GraphProperties.XAxisType == "E2 Yre (S)" && m_GraphProperties.YAxisType == "E2 Yim (S)" ||
 				m_GraphProperties.XAxisType == "E2 Zre (ohms)" && m_GraphProperties.YAxisType == "E2 Zim (ohms)")
 			{
 				this.toolBar1.Buttons[14].Visible = true;
