@@ -72,10 +72,19 @@ namespace PowerSTAT
 				g.MoveTo(iMinBottomPos, iMinLeftPos);
 				g.LineTo(iMaxBottomPos, iMaxLeftPos);
 			}
-			else
+			else if(0.0 != _dSlope)
 			{
-				g.MoveTo(iMinBottomPos, (int)Math.Log10(iMinLeftPos));
-				g.LineTo(iMaxBottomPos, (int)Math.Log10(iMaxLeftPos));
+				double dX1 = Math.Pow(10,g.Chart.Axes.Bottom.Minimum);
+				double dX2 = Math.Pow(10,g.Chart.Axes.Bottom.Maximum);
+				double dY1 = Math.Max(g.Chart.Axes.Left.Minimum, Math.Min(g.Chart.Axes.Left.Maximum, _dSlope*dX1 + _dIntercept));
+				double dY2 = Math.Max(g.Chart.Axes.Left.Minimum, Math.Min(g.Chart.Axes.Left.Maximum, _dSlope*dX2 + _dIntercept));
+				dX1 = (dY1 - _dIntercept)/_dSlope;
+				dX2 = (dY2 - _dIntercept)/_dSlope;
+				if(dX1 > 0.0 && dX2 > 0.0)
+				{
+					g.MoveTo(g.Chart.Axes.Bottom.CalcXPosValue(Math.Log10(dX1)), g.Chart.Axes.Left.CalcYPosValue(dY1));
+					g.LineTo(g.Chart.Axes.Bottom.CalcXPosValue(Math.Log10(dX2)), g.Chart.Axes.Left.CalcYPosValue(dY2));
+				}
 			}
 			
 			g.Pen.Width = 1;
@@ -234,7 +243,9 @@ namespace PowerSTAT
 
 					try
 					{
-						if(false == bFail)
+						if(false == bFail && 0.0 == _dSlope)
+							_bVerticalLine = true;
+						else if(false == bFail)
 						{
 							_dSlope = 1.0/_dSlope;
 							_dIntercept = -_dSlope*_dIntercept;
@@ -276,6 +287,8 @@ namespace PowerSTAT
 						// quadratic has two roots at right angles, and the one with the smaller
 						// residual is kept.
 						double denom = _dSx*_dSy - _dN*_dSxy;
+						if(0.0 == denom)
+							throw new DivideByZeroException();
 						double variable = (_dSx*_dSx - _dSy*_dSy + _dN*(_dSyy-_dSxx))/denom;
 		
 						_dSlope = Math.Sqrt(variable*variable/4.0 + 1) - variable/2.0;
