@@ -1025,6 +1025,7 @@ namespace PowerSTAT
 			this.lvEnergy.TabIndex = 14;
 			this.lvEnergy.UseCompatibleStateImageBehavior = false;
 			this.lvEnergy.View = System.Windows.Forms.View.Details;
+			this.lvEnergy.SelectedIndexChanged += new System.EventHandler(this.lvEnergy_SelectedIndexChanged);
 			this.lvEnergy.DoubleClick += new System.EventHandler(this.lvEnergy_DoubleClick);
 			this.lvEnergy.Click += new System.EventHandler(this.lvEnergy_Click);
 			// 
@@ -1528,8 +1529,15 @@ namespace PowerSTAT
 			foreach (ListViewItem listViewItem in lvInterfaceActions.Items)
 				listViewItem.Selected = false;
 
-			// lvEnergy has no SelectedIndexChanged handler, so the OK state for energy items is
-			// updated here, on click.
+			// The OK state for energy items is also updated here, on click.
+			UpdateOKButton(lvEnergy);
+		}
+//*****************************************************************************
+//	lvEnergy_SelectedIndexChanged()
+//
+//*****************************************************************************
+		private void lvEnergy_SelectedIndexChanged(object sender, EventArgs e)
+		{
 			UpdateOKButton(lvEnergy);
 		}
 //*****************************************************************************
