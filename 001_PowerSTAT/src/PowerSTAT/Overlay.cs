@@ -301,10 +301,10 @@ namespace PowerSTAT
 			if(System.IO.File.Exists(strFilePath))
 			{	// Add - File
 				ListViewItem lvi = listView1.Items.Add(System.IO.Path.GetFileNameWithoutExtension(strFilePath));
-				// The series number is the item's position plus one at the moment it is added,
-				// e.g. the third overlay gets series 3; later deletions do not renumber existing
-				// items.
-				EditPropertiesArguments epa = new EditPropertiesArguments(strFilePath, lvi.Index+1, crColor, ptrStyle);
+				// The series number is the lowest one that no overlay in the list uses, so it
+				// never repeats one in use and stays within the graphs' prebuilt series; later
+				// deletions do not renumber existing items.
+				EditPropertiesArguments epa = new EditPropertiesArguments(strFilePath, GetNextSeries(), crColor, ptrStyle);
 				// The colour column always holds these hashes; the row's ForeColor is what shows
 				// the colour.
 				lvi.SubItems.Add("########");
@@ -316,13 +316,34 @@ namespace PowerSTAT
 			else
 			{	// Add - Instrument
 				ListViewItem lvi = listView1.Items.Add(strFilePath);
-				EditPropertiesArguments epa = new EditPropertiesArguments(strFilePath, lvi.Index+1, crColor, ptrStyle);
+				EditPropertiesArguments epa = new EditPropertiesArguments(strFilePath, GetNextSeries(), crColor, ptrStyle);
 				lvi.SubItems.Add("########");
 				lvi.SubItems.Add(epa.Symbol.ToString());
 				lvi.Tag = epa;
 				lvi.ForeColor = epa.Color;
 				LoadDataFromInstrument(strFilePath, epa);
 			}
+		}
+
+		private int GetNextSeries()
+		{
+			int iSeries = 1;
+			bool bUsed = true;
+			while(bUsed)
+			{
+				bUsed = false;
+				foreach(ListViewItem item in listView1.Items)
+				{
+					EditPropertiesArguments a = item.Tag as EditPropertiesArguments;
+					if(a != null && a.Series == iSeries)
+					{
+						bUsed = true;
+						iSeries++;
+						break;
+					}
+				}
+			}
+			return iSeries;
 		}
 
 		private void listView1_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -333,7 +354,7 @@ namespace PowerSTAT
 				// count in the Buttons order set in InitializeComponent; removing a separator
 				// shifts these indices.
 				toolBar1.Buttons[3].Enabled = true;
-				toolBar1.Buttons[5].Enabled = true;
+				toolBar1.Buttons[5].Enabled = Administration.CanDeleteOverlays();
 			}
 			else
 			{
