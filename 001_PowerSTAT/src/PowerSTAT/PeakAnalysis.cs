@@ -218,6 +218,9 @@ catch (Exception) { }
                 m_drawBaselineTool.Active = true;
                 m_drawBaselineTool.Pen = new Steema.TeeChart.Drawing.ChartPen( System.Drawing.Color.Yellow);
                 m_drawBaselineTool.Pen.Width = 3;
+            }
+            if (m_drawBaselineTool.Lines.Count == 0)
+            {
                 Steema.TeeChart.Tools.DrawLineItem oLine = new Steema.TeeChart.Tools.DrawLineItem(m_drawBaselineTool);
                 oLine.StartPos = new PointDouble(m_dBaselineStartX, m_dBaselineStartY);
                 oLine.EndPos = new PointDouble(m_dBaselineEndX, m_dBaselineEndY);
@@ -415,12 +418,13 @@ catch (Exception) { }
             {
                 return;
             }
-            double dMaxI = dYData[0];
+            // The peak search starts at index 1, with the magnitude of that point.
+            double dMaxI = Math.Abs(dYData[1]);
             double dCurrent = 0.0;
             int iPeakMinPos = 1;                // Location of minimum current in data.
             int iPeakMaxPositivePos = 1;        // Location of maximum current in data, if peak is oxidative.
             double dHalfHeightI;                // Half height of peak from baseline.
-            double dBaseCurrent = dMaxI;        // baseline current for base width calculation.
+            double dBaseCurrent = dYData[0];    // baseline current for base width calculation.
             double dBaseVariation = 0.0;        // Boundary
             int i;
             // FindPeak overwrites the polarity that CalculateBaselineCorrectedPoints relies on.
@@ -506,9 +510,9 @@ catch (Exception) { }
                     }
                 }
 
-                // The last upward crossing before the peak wins; the scan stops two points before
-                // the peak.
-                for (i = 0; i < (iPeakPos - 1); i++)
+                // The last upward crossing before the peak wins; the scan ends with the pair of the
+                // point before the peak and the peak.
+                for (i = 0; i < iPeakPos; i++)
                 {
                     if ((Math.Abs((dYData[i] - dPeakMin)) <= dHalfHeightI))
                     {
