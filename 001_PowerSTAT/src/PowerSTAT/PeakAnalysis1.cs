@@ -149,8 +149,8 @@ namespace PowerSTAT {
             }
             double dPeakMax;
             double dPeakMin;
-            dPeakMax = m_dYData[0];
-            dPeakMin = dPeakMax;
+            dPeakMax = Math.Abs(m_dYData[1]);
+            dPeakMin = m_dYData[1];
             int iMaxPos;
             int iMinPos;
             iMaxPos = 1;
@@ -225,7 +225,7 @@ namespace PowerSTAT {
                         dHalfPtRightPot = Interpolate(Math.Abs(m_dYData[i] - local_DeltaPeakMin), m_dXData[i], Math.Abs(m_dYData[i + 1] - local_DeltaPeakMin), m_dXData[i + 1], dActualI);
                     }
                 }
-                for (i = 0; i < iMaxPos - 1; i++) {
+                for (i = 0; i < iMaxPos; i++) {
                     if (Math.Abs(m_dYData[i] - local_DeltaPeakMin) <= dActualI && Math.Abs(m_dYData[(i + 1)] - local_DeltaPeakMin) > dActualI) {
                         iHalfHeightLeft = i;
                         dHalfPtLeftPot = Interpolate(Math.Abs(m_dYData[i] - local_DeltaPeakMin), m_dXData[i], Math.Abs(m_dYData[i + 1] - local_DeltaPeakMin), m_dXData[i + 1], dActualI);
