@@ -106,7 +106,7 @@ namespace PowerSTAT
 		{
 			// Text is skipped while any object is resizing, since fitting it below also resets
 			// Size.
-			if (m_bResizeObject == false)
+			if (m_bResizeObject == false && !String.IsNullOrEmpty(m_strText))
 			{
 				float iFontSize =0.2f;
 				SizeF measurestring;
