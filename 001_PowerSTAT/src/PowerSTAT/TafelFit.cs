@@ -355,6 +355,8 @@ public class TafelFit : CurveFit
                     // potential axis, for use when the first end points fall off the chart.
                     double newY1 = Math.Pow(10, ((g.Chart.Axes.Left.Minimum - intercept1) / slope1));
                     double newY2 = Math.Pow(10, ((g.Chart.Axes.Left.Maximum - intercept1) / slope1));
+                    double dStartCurrent = g.Chart.Axes.Bottom.Minimum;
+                    double dEndCurrent = g.Chart.Axes.Bottom.Maximum;
 
                     //
                     // was the x1 or x2 computed calculation off the chart?
@@ -364,12 +366,14 @@ public class TafelFit : CurveFit
                     {
                         newX1 = Math.Log10(newY1) * slope1 + intercept1;
                         newX2 = Math.Log10(newY2) * slope1 + intercept1;
+                        dStartCurrent = newY1;
+                        dEndCurrent = newY2;
                     }
                     DrawLineItem anodicItem = new DrawLineItem(m_drawLineTool);
-                    // The X values of the line item stay at the axis minimum and maximum even when
-                    // the Y values were recomputed from the inverted currents.
-                    anodicItem.StartPos = new Steema.TeeChart.Drawing.PointDouble(g.Chart.Axes.Bottom.Minimum, newX1);
-                    anodicItem.EndPos = new Steema.TeeChart.Drawing.PointDouble(g.Chart.Axes.Bottom.Maximum, newX2);
+                    // The X values of the line item are the inverted currents when the Y values
+                    // were recomputed, otherwise the axis minimum and maximum.
+                    anodicItem.StartPos = new Steema.TeeChart.Drawing.PointDouble(dStartCurrent, newX1);
+                    anodicItem.EndPos = new Steema.TeeChart.Drawing.PointDouble(dEndCurrent, newX2);
 
                     //
                     // Show cathodic Tafel line
@@ -383,6 +387,8 @@ public class TafelFit : CurveFit
                     
                     newY1 = Math.Pow(10, ((g.Chart.Axes.Left.Minimum - intercept2) / slope2));
                     newY2 = Math.Pow(10, ((g.Chart.Axes.Left.Maximum - intercept2) / slope2));
+                    dStartCurrent = g.Chart.Axes.Bottom.Minimum;
+                    dEndCurrent = g.Chart.Axes.Bottom.Maximum;
                     //
                     // was the x1 or x2 computed calculation off the chart?
                     // if so, them values calculated for Y1 and Y2 must be in range and we'll use them instead
@@ -393,10 +399,12 @@ public class TafelFit : CurveFit
                         // order, because its slope is of the opposite sign to the anodic one.
                         newX1 = Math.Log10(newY2) * slope2 + intercept2;
                         newX2 = Math.Log10(newY1) * slope2 + intercept2;
+                        dStartCurrent = newY2;
+                        dEndCurrent = newY1;
                     }
                     DrawLineItem cathodicItem = new DrawLineItem(m_drawLineTool);
-                    cathodicItem.StartPos = new Steema.TeeChart.Drawing.PointDouble(g.Chart.Axes.Bottom.Minimum, newX1);
-                    cathodicItem.EndPos = new Steema.TeeChart.Drawing.PointDouble(g.Chart.Axes.Bottom.Maximum, newX2);
+                    cathodicItem.StartPos = new Steema.TeeChart.Drawing.PointDouble(dStartCurrent, newX1);
+                    cathodicItem.EndPos = new Steema.TeeChart.Drawing.PointDouble(dEndCurrent, newX2);
                     // Both lines are items of the same tool, so Tag holds the cathodic item;
                     // DrawLineTool_DragLine compares against it to tell the branches apart.
                     m_drawLineTool.Tag = cathodicItem; // to know which is anodic vs cathodic lines because they are set the same way in Steeema
@@ -786,16 +794,22 @@ public class TafelFit : CurveFit
                 SetFitTags();
                 CalculateMisc();
                 Marqminimize();
-                // The modified fit writes to a local TafelResults, so only its chi-square reaches
-                // DoFit and m_TafelResults is left unchanged.
+                // The modified fit writes to a local TafelResults, which replaces m_TafelResults
+                // when the modified fit succeeds and the Stern-Geary fit failed or was poorer.
                 TafelResults tr =new TafelResults();
                 GetResults(ref tr);
+                // The modified parameters [A, ln10/ba, C, ln10/bc] are turned back into
+                // [Icorr, Ecorr, ba, bc], the form that TafelResults shows and Draw uses.
+                double dEcorr = Math.Log(m_aFitParam[2] / m_aFitParam[0]) / (m_aFitParam[1] + m_aFitParam[3]);
+                tr.SetFitParam(new double[] { m_aFitParam[0] * Math.Exp(m_aFitParam[1] * dEcorr), dEcorr, 2.302585093 / m_aFitParam[1], 2.302585093 / m_aFitParam[3] });
                 tr.SetMethod(TafelResults.eMETHOD.sg_avgcal);
                 tr.CalculateTafelParameters();
                 if (tr.GetReducedChiSquare() < m_dMaxChi2)
                 {
                     tr.SetFitFailed(false);
                     dChi2 = tr.GetReducedChiSquare();
+                    if (m_TafelResults.GetFitFailed() || dChi2 < m_TafelResults.GetReducedChiSquare())
+                        m_TafelResults = tr;
                     bRet = true;
                 }
             }
@@ -983,19 +997,21 @@ public class TafelFit : CurveFit
                     // m_dMinChiSqNonConverge, so they can be restored if the loop gives up.
                     if (nBestChiSquare <= m_dMinChiSqNonConverge)
                     {
-                        // These assignments copy references, not contents, so the snapshots share
-                        // storage with arrays that later steps overwrite.
-                        alpaold = oneda;
-                        betaold = a;
-                        aold = atopold;
+                        // These assignments copy contents, so later steps do not overwrite the
+                        // snapshots.
+                        alpaold = (double[,])oneda.Clone();
+                        betaold = (double[])a.Clone();
+                        aold = (double[])atopold.Clone();
 
                     }
                 }
                 else
                 {
-                    // A rejected step multiplies lambda by 10 and restores the last accepted
-                    // chi-square.
+                    // A rejected step multiplies lambda by 10, recomputes the curvature matrix
+                    // and gradient at the last accepted parameters, and restores the last
+                    // accepted chi-square.
                     m_lamda = m_lamda * m_lamdaMult;
+                    mrqcof(m_aFitParam, ata, beta, out m_dReducedChiSquare, this.eRobustMethod);
                     m_dReducedChiSquare = ochisq;
                     ialpSqCounter++;
                 }
