@@ -54,10 +54,11 @@ namespace PowerSTAT
 				dvData.Append(dTemp);
 			}
 
-			// Smoothing needs more than 2*iNumLeft+1 points; e.g. with iNumLeft 3, the series must
+			// Smoothing needs more than 2*iNumLeft+1 points, and more than the full window of
+			// iNumLeft+iNumRight+1 points; e.g. with iNumLeft 3, the series must
 			// hold at least 8 values. Until then the raw values are returned even when bSmooth is
 			// true.
-			if (bSmooth && dvData.Length > iLowBounds)
+			if (bSmooth && dvData.Length > Math.Max(iLowBounds, iNumbersLeft + iNumbersRight + 1))
 			{
 				MovingWindowFilter kf = new MovingWindowFilter(iNumbersLeft,iNumbersRight,dvFilterCoefficients);	
 				// ContractData drops the boundary points the window cannot cover, so the smoothed
@@ -116,8 +117,8 @@ namespace PowerSTAT
 				dvData.Append(dTemp);
 			}
 
-			// The threshold only counts iNumLeft; iNumRight is not part of it.
-			if (bSmooth && dvData.Length > iLowBounds)
+			// The threshold counts iNumLeft, and also the full window when iNumRight is wider.
+			if (bSmooth && dvData.Length > Math.Max(iLowBounds, iNumbersLeft + iNumbersRight + 1))
 			{
 				MovingWindowFilter kf = new MovingWindowFilter(iNumbersLeft,iNumbersRight,dvFilterCoefficients);	
 				return kf.Filter(dvData,MovingWindowFilter.BoundaryOption.ContractData).ToArray();
