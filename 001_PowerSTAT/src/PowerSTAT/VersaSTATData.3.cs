@@ -317,12 +317,12 @@ namespace PowerSTAT
 
                 // The value is taken between the last "(" and the character before the last space,
                 // e.g. "SCE (0.241 V)" gives "0.241". The text is then normalised to a "." decimal
-                // and parsed with the current culture.
+                // and parsed with the invariant culture.
                 int iStart = sString.LastIndexOf("(") + 1;
                 int iEnd = sString.LastIndexOf(" ") - 1;
-                string sSubString = sString.Substring(iStart, iEnd - iStart);
+                string sSubString = sString.Substring(iStart, iEnd - iStart + 1);
 
-                m_dReferenceElectrodeVolts = Convert.ToDouble(sSubString.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."));
+                m_dReferenceElectrodeVolts = Convert.ToDouble(sSubString.Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator, "."), CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
