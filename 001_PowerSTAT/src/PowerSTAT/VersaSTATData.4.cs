@@ -281,9 +281,8 @@ namespace PowerSTAT {
                         j++;
                     } else if (strType == "Delta I (R-F) (A)") {
                         if (i % 2 == 0) {
-                            // The check on i == 1 sits inside the even branch, so its body never
-                            // runs.
-                            if (i == 1) {
+                            // The first point has no earlier reverse value, so it is shown as is.
+                            if (i == 0) {
                                 // In the first case, we need to see the data point.
                                 if (m_bPositiveCurrentPolarity == false) {
                                     dData[j] = Convert.ToDouble(m_RawIData[i]) / m_dWorkingElectrodeArea * -1;
@@ -292,10 +291,10 @@ namespace PowerSTAT {
                                 }
                             } else if (m_dWorkingElectrodeArea != 0) {
                                 if (m_bPositiveCurrentPolarity == false) {
-                                    dData[j] = Convert.ToDouble(m_RawIData[i]) / m_dWorkingElectrodeArea * -1;
+                                    dData[j] = Convert.ToDouble(m_RawIData[i - 1]) / m_dWorkingElectrodeArea * -1;
                                     dData[j] -= Convert.ToDouble(m_RawIData[i]) / m_dWorkingElectrodeArea * -1;
                                 } else {
-                                    dData[j] = Convert.ToDouble(m_RawIData[i]) / m_dWorkingElectrodeArea;
+                                    dData[j] = Convert.ToDouble(m_RawIData[i - 1]) / m_dWorkingElectrodeArea;
                                     dData[j] -= Convert.ToDouble(m_RawIData[i]) / m_dWorkingElectrodeArea;
                                 }
                             }
