@@ -620,23 +620,50 @@ namespace PowerSTAT
             {
                 if ((m_RawStatus[iVirtualStartIdx] & (uint)MeasurementStatus.GSTAT_DATA_POINT) == 0)
                 {
-                    // In this TechniqueType2 branch, the file calibration is called with the
-                    // recorded range and no LCI stage, whether or not LCI is present.
+                    // In this TechniqueType2 branch, the file calibration follows the real-part
+                    // path: the recorded range without LCI, a clamped range plus an optional LCI
+                    // stage with it.
                     if ((m_eCalType == ACCalType.TechniqueType2)
                         && (FilePStatACCalibrationE1 != null))
                     {
                         double Z = Math.Sqrt(Math.Pow(Convert.ToDouble(m_RawZReal[iVirtualStartIdx]), 2.0)
                                          + Math.Pow(Convert.ToDouble(m_RawZImag[iVirtualStartIdx]), 2.0));
                         double phi = Math.Atan2(Convert.ToDouble(m_RawZImag[iVirtualStartIdx]), Convert.ToDouble(m_RawZReal[iVirtualStartIdx])) * 360.0f / Math.PI / 2.0f;
-                        FilePStatACCalibrationE1.SetParameters(Z, phi,
+                        if (!IsLCIPresent)
+                        {
+                            FilePStatACCalibrationE1.SetParameters(Z, phi,
                                                          Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
                                                          Convert.ToInt32(m_RawIRange[iVirtualStartIdx]),
                                                          m_RawStatus[iVirtualStartIdx],
                                                          Convert.ToDouble(m_RawACAmplitude[iVirtualStartIdx]));
-                        // When TechniqueType2 is chosen but the file calibration is null, control
-                        // goes on to the PMC1000 and later checks instead of returning the raw
-                        // value.
-                        returnZReal = FilePStatACCalibrationE1.Imaginary;
+                            // When TechniqueType2 is chosen but the file calibration is null, control
+                            // goes on to the PMC1000 and later checks instead of returning the raw
+                            // value.
+                            returnZReal = FilePStatACCalibrationE1.Imaginary;
+                        }
+                        else
+                        {
+                            int cRange = Convert.ToInt32(m_RawIRange[iVirtualStartIdx]);
+                            if (cRange > (int)CurrentRanges.I2MA)
+                                cRange = (int)CurrentRanges.I2MA;
+                            FilePStatACCalibrationE1.SetParameters(Z, phi,
+                                                         Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
+                                                         cRange,
+                                                         m_RawStatus[iVirtualStartIdx],
+                                                         Convert.ToDouble(m_RawACAmplitude[iVirtualStartIdx]));
+                            if (m_bEnableCalibrationLCI)
+                            {
+                                CalibrateLCI lLCIE1 = new CalibrateLCI(FilePStatACCalibrationE1.Magnitude, FilePStatACCalibrationE1.Phase,
+                                                                        Convert.ToDouble(m_RawFreq[iVirtualStartIdx]),
+                                                                        Convert.ToInt32(m_RawIRange[iVirtualStartIdx]),
+                                                                        m_RawStatus[iVirtualStartIdx]);
+                                returnZReal = lLCIE1.Imaginary;
+                            }
+                            else
+                            {
+                                returnZReal = FilePStatACCalibrationE1.Imaginary;
+                            }
+                        }
                     }
                     else
                     {
