@@ -1059,8 +1059,8 @@ namespace PowerSTAT {
             // A potential above 100 V is treated as no valid reading, and both readouts show
             // dashes.
             if (fFinalPotential > 100.0) {
-               str1 = "  ---";
-               str2 = "  ---";
+               str1 = "0  ---";
+               str2 = "0  ---";
             }
             // Bit 0x200000 of the status flags sets the cell button caption and indicator color,
             // so they follow the instrument's report rather than bCellState.
@@ -1965,10 +1965,14 @@ namespace PowerSTAT {
       /// Polling stops before the prompt. The window closes once DownloadFirmware returns.
       /// </summary>
       private void btnForceLoad_Click(object sender, System.EventArgs e) {
+         bool bTimerWasEnabled = timer1.Enabled;
          timer1.Enabled = false;
          if (MessageBox.Show(this, "Warning!  Loading firmware into the instrument should only be done if completely necessary.  This process could take several minutes.  Do you still want to load the firmware?", "Firmware Load", MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes) {
             m_Dev.DownloadFirmware();
             Close();
+         }
+         else {
+            timer1.Enabled = bTimerWasEnabled;
          }
       }
 
