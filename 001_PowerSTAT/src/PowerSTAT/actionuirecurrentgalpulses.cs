@@ -51,8 +51,9 @@ namespace PowerSTAT
             
             try
             {
-				// These device defaults are written before the file values, so a row keeps its
-				// default only when the read below throws and aborts the rest of the block.
+				// These device defaults are written before the file values. The filter reads below are
+				// skipped for a PMC200, which offers only its default filter;
+				// the bandwidth is read from the file.
 				if(m_ParentDevice.PMC200)
                 {
 					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -84,6 +85,8 @@ namespace PowerSTAT
 				InstrumentProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.CurrentRange);
 				InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue("VoltageRange");
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
 				// A missing E2 filter key is caught here on its own so that the filters,
 				// bandwidth, cell and limits rows after it still load.
@@ -95,6 +98,7 @@ namespace PowerSTAT
 				{
 				}	
 				InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
 
 				CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.LeaveCellON);
@@ -933,7 +937,7 @@ namespace PowerSTAT
 
 			foreach (ListViewItem lvi in EndPointProperties.Items)
 			{
-				strSettings = strSettings + "  " + lvi.SubItems[0].Text + " = " + lvi.SubItems[1].Text + " " + lvi.SubItems[2].Text + "\n";
+				strSettings = strSettings + "  " + lvi.SubItems[0].Text + " = " + lvi.SubItems[1].Text + (lvi.SubItems.Count > 2 ? " " + lvi.SubItems[2].Text : "") + "\n";
 			}
 
 			strSettings += GetCommonParameters(ScanProperties);
