@@ -60,12 +60,12 @@ namespace VersaStatLimits
         }
 
         /// <summary>
-        /// This is a fixed value. It is not derived from the applied current limits the way the
+        /// This value is derived from the applied current limits the way the
         /// base property is.
         /// </summary>
         public override double MaxACRMSAmps
         {
-            get { return 0.2; }
+            get { return base.MaxACRMSAmps; }
         }
     }
 }
