@@ -187,12 +187,17 @@ namespace VersaStatLimits
 
         /// <summary>
         /// Each range one decade lower allows ten times the value. "200mA" gives 50 and "20mA"
-        /// gives 500. Any string not listed, including "Auto" and "2A", keeps 5.0. Matching is
+        /// gives 500. Any other range in CurrentRanges below 2A gets 10 divided by its value in
+        /// amps; any other string, including "Auto", "2A" and "20A", keeps 5.0. Matching is
         /// exact and case-sensitive.
         /// </summary>
         public double MaxPIFRCompensation(String strRange)
         {
             double dMax = 5.0; // default
+
+            int iRange = Array.IndexOf(CurrentRanges, strRange);
+            if (iRange > 0 && iRange <= CurrentRangeValues.Length && CurrentRangeValues[iRange - 1] < 2.0)
+                dMax = 10.0 / CurrentRangeValues[iRange - 1];
 
             if (strRange == "200mA") dMax = 50.0;
             if (strRange == "20mA") dMax = 500.0;
