@@ -239,8 +239,8 @@ namespace WinUsbInterface
         }
 
         /// <summary>
-        /// Returns true only when the retry below succeeds; a first write that succeeds still
-        /// leaves the result false.
+        /// Returns true when the first write succeeds or, failing that, when the retry below
+        /// succeeds.
         /// </summary>
         internal bool WriteOutput(byte[] outputBuffer)
         {
@@ -258,6 +258,7 @@ namespace WinUsbInterface
                     if (FileIO.WriteFile(myDevInfo.deviceHandle, myDevInfo.outputReportBuffer,
                                 (uint)myDevInfo.outputReportBuffer.Length, out bytesWritten, ref Overlapped))
                     {
+                        success = true;
                     }
                     else
                     {
