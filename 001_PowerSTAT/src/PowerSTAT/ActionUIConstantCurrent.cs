@@ -148,6 +148,8 @@ namespace PowerSTAT
 
 				InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
 				try
 				{
@@ -157,6 +159,7 @@ namespace PowerSTAT
 				{
 				}
 				InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.BandwidthLimit);
 				InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.LCIBandwidthLimit);
 
@@ -934,7 +937,7 @@ namespace PowerSTAT
 			if((deltaResolution > 1) && ((initialStepTime / deltaResolution) < 
 				InstrumentLimts.MinStepWidth))
 			{
-				deltaResolution = initialStepTime / InstrumentLimts.MinStepWidth;
+				deltaResolution = Math.Max(1.0, Math.Floor(initialStepTime / InstrumentLimts.MinStepWidth));
 				ScanProperties.Items[2].SubItems[1].Text = deltaResolution.ToString();
 			}
 
