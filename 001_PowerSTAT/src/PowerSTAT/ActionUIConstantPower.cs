@@ -49,9 +49,9 @@ namespace PowerSTAT
             Strings.Culture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             try
             {
-                // These are defaults for PMC200 hardware. The file values read further down
-                // replace them, so they survive only where loading stops before reaching those
-                // rows.
+                // These are defaults for PMC200 hardware. The file's filter reads further down are
+                // skipped for it, as it offers only its default filter; the bandwidth value read
+                // from the file replaces its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -140,6 +140,8 @@ namespace PowerSTAT
 
                 InstrumentProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 // E2 Filter is optional too, so its absence does not stop the rows after it from
                 // loading.
@@ -149,6 +151,7 @@ namespace PowerSTAT
                 }
                 catch (Exception) { }
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
                 InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
                 CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.LeaveCellON);
@@ -868,12 +871,12 @@ namespace PowerSTAT
             double dDeltaE = Convert.ToDouble(ScanProperties.Items[3].SubItems[1].Text);
             double dDeltaC = Convert.ToDouble(ScanProperties.Items[4].SubItems[1].Text);
             // The resolution is cut so that each sub-step, time per point divided by resolution,
-            // is at least MinStepWidth. The result is written back and can be fractional.
+            // is at least MinStepWidth. The result is written back as a whole number.
             if (dDeltaResolution > 1)
             {
                 if (((dTimePerPoint) / dDeltaResolution) < InstrumentLimts.MinStepWidth)
                 { //Limit dDeltaResolution so that steplength is >= (dTimePerPoint/maxStepWidth)
-                    dDeltaResolution = dTimePerPoint / InstrumentLimts.MinStepWidth;
+                    dDeltaResolution = Math.Max(1.0, Math.Floor(dTimePerPoint / InstrumentLimts.MinStepWidth));
                     ScanProperties.Items[2].SubItems[1].Text = dDeltaResolution.ToString();
                 }
             }
