@@ -64,8 +64,9 @@ namespace PowerSTAT
 			{
 				if(m_ParentDevice.PMC200)
 				{
-					// PMC200 defaults are written before the file is read. They stay only if the
-					// matching key lookup below throws.
+					// PMC200 defaults are written before the file is read. The filter lookups below are
+					// skipped for that device, which offers only its default filter;
+					// the bandwidth is read from the file.
 					InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[6].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -140,6 +141,8 @@ namespace PowerSTAT
 
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue( Strings.AcquisitionMode );
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue( Strings.ElectrometerMode );
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue( Strings.EFilter );
 				// The E2 filter key is optional, as with VoltageRange.
 				try
@@ -148,6 +151,7 @@ namespace PowerSTAT
 				}
 				catch( Exception ) {} 
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue( Strings.IFilter );
+				}
 				InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue( Strings.BandwidthLimit );
 				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue( Strings.LCIBandwidthLimit );
 				
@@ -854,7 +858,7 @@ namespace PowerSTAT
 			// above MinStepWidth. For example, 1 s with MinStepWidth 0.01 caps it at 100.
 			if(dDeltaResolution > 1.0 && dTimePerPointS/dDeltaResolution < InstrumentLimts.MinStepWidth)
 			{
-				dDeltaResolution = dTimePerPointS/InstrumentLimts.MinStepWidth;
+				dDeltaResolution = Math.Max(1.0, Math.Floor(dTimePerPointS/InstrumentLimts.MinStepWidth));
 				ScanProperties.Items[2].SubItems[1].Text = dDeltaResolution.ToString();
 			}
 
