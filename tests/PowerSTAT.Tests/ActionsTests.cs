@@ -331,6 +331,87 @@ namespace PowerSTAT.Tests
 			Assert.Equal(2, db.Actions.Cast<ActionUI>().Count(a => a.ActionName == "Recurrent Galvanic Pulses" && a.ParentNode == "Common"));
 		}
 
+		private static ListViewItem Row(ActionUI aui, string strLabel)
+		{
+			return Lists(aui).SelectMany(l => l.Items.Cast<ListViewItem>()).First(i => i.Text == strLabel);
+		}
+
+		/// <summary>
+		/// Cyclic Voltammetry with no vertex hold is one command, the last one, so it carries the
+		/// Leave Cell ON choice; the voltage range comes back from the file it was saved to.
+		/// </summary>
+		[Fact]
+		public void CyclicVoltammetryKeepsLeaveCellOnAndVoltageRange()
+		{
+			DataBrowser db = RoundTrip(new string[] { "Cyclic Voltammetry" }, delegate(DataBrowser d, PARFile2 f)
+			{
+				ActionUI cv = (ActionUI)d.Actions[1];
+				Lists(cv).First(l => l.Name == "EndPointProperties").Items[1].SubItems[3].Text = "0";
+				Lists(cv).First(l => l.Name == "CellProperties").Items[0].SubItems[1].Text = "No";
+				Row(cv, "Voltage Range").SubItems[1].Text = "+/-2V";
+			});
+			ActionUI reopened = (ActionUI)db.Actions[1];
+			Assert.Equal("+/-2V", Row(reopened, "Voltage Range").SubItems[1].Text);
+			string strScript = reopened.ActionScript;
+			Assert.StartsWith("DCRapCV(", strScript);
+			string[] fields = strScript.TrimEnd(')').Split(',');
+			Assert.Equal("No", fields[fields.Length - 5]);	// Leave Cell ON, then four instrument fields
+		}
+
+		/// <summary>
+		/// A time per point or a pulse frequency of zero leaves no point count or period, so the
+		/// cell gets its previous value back when it is left.
+		/// </summary>
+		[Fact]
+		public void ZeroTimePerPointOrFrequencyIsPutBack()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Chronopotentiometry", null, dev.Experiment.PARFile);
+			db.AddNewAction("Condition", null, dev.Experiment.PARFile);
+
+			ActionUI cp = (ActionUI)db.Actions[1];
+			ListViewItem timePerPoint = Row(cp, Strings.TimePerPointS);
+			string strBefore = timePerPoint.SubItems[1].Text;
+			Edit(cp, timePerPoint, 1, "0");
+			Assert.Equal(strBefore, timePerPoint.SubItems[1].Text);
+
+			ActionUI condition = (ActionUI)db.Actions[2];
+			((RadioButton)typeof(ActionUICondition).GetField("radioButton2", Any).GetValue(condition)).Checked = true;
+			ListViewItem frequency = Row(condition, Strings.FrequencyHz);
+			strBefore = frequency.SubItems[1].Text;
+			Edit(condition, frequency, 1, "0");
+			Assert.Equal(strBefore, frequency.SubItems[1].Text);
+			Assert.Contains("LOOPBAK(", condition.ActionScript);
+			File.Delete(strPath);
+		}
+
+		/// <summary>
+		/// A shorter time per point caps the resolution at the largest whole number that keeps each
+		/// sub-step at least the instrument's minimum step width; a fraction would go into the
+		/// script and the file.
+		/// </summary>
+		[Fact]
+		public void CappedResolutionStaysWhole()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			string[] steps = { "Constant Potential", "Constant Current", "Constant Power", "Constant Resistance", "CC-CV", "Energy Open Circuit" };
+			foreach (string strStep in steps)
+				db.AddNewAction(strStep, null, dev.Experiment.PARFile);
+			foreach (ActionUI aui in db.Actions.Cast<ActionUI>().Skip(1))
+			{
+				Edit(aui, Row(aui, Strings.DeltaResolution), 1, "1000");
+				Edit(aui, Row(aui, Strings.TimePerPointS), 1, 0.001505.ToString(CultureInfo.CurrentCulture));
+				string strResolution = Row(aui, Strings.DeltaResolution).SubItems[1].Text;
+				Assert.NotEqual("1000", strResolution);
+				Assert.True(double.Parse(strResolution, CultureInfo.CurrentCulture) % 1 == 0, aui.ActionName + ": " + strResolution);
+			}
+			File.Delete(strPath);
+		}
+
 		/// <summary>
 		/// Answers the next RecurrentQuestions dialog: types the counts and presses OK.
 		/// </summary>
