@@ -76,7 +76,8 @@ namespace PowerSTAT
 			try
 			{
 				// On this device the filter and bandwidth rows first get the device defaults. The
-				// file values read further down replace them whenever those reads succeed.
+				// file's filter reads further down are skipped for it, as it offers only its default
+				// filter; the bandwidth value read from the file replaces its default.
 				if (m_ParentDevice.PMC200)
 				{
 					InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.EFilter].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -174,6 +175,8 @@ namespace PowerSTAT
 
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.AcquisitionMode].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.ElectrometerMode].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.EFilter].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
 
                 // The E2 filter is read in its own try block for the same reason: a missing key
@@ -186,6 +189,7 @@ namespace PowerSTAT
                 {}
 
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.IFilter].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.BandwidthLimit].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
 				InstrumentProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.IRCompensation].SubItems[1].Text = PARFile.GetKeyValue(Strings.IRCompensation);
 
@@ -1501,8 +1505,8 @@ namespace PowerSTAT
 			}
 			else if ((strProperty == Strings.Vertex1PotentialV) || 
                    (strProperty == Strings.Vertex2PotentialV) || 
-                   (strProperty == "Initial Potential(V)") || 
-                   (strProperty == "Final Potential(V)") ||
+                   (strProperty == "Initial Potential (V)") || 
+                   (strProperty == "Final Potential (V)") ||
                    (strProperty == "Not Used"))
 			{
 				string strVersus = lb.Text;
@@ -1512,7 +1516,7 @@ namespace PowerSTAT
 
 				ListViewItem lviSelectedItem = null;
 
-				if (strProperty == "Initial Potential(V)")
+				if (strProperty == "Initial Potential (V)")
 				{
 					lviSelectedItem = EndPointProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.InitialPotentialV];
 				}
@@ -1524,7 +1528,7 @@ namespace PowerSTAT
 				{
 					lviSelectedItem = EndPointProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.Vertex2PotentialV];
 				}
-				else if (strProperty == "Final Potential(V)")
+				else if (strProperty == "Final Potential (V)")
 				{
 					lviSelectedItem = EndPointProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.FinalPotentialV];
 				}
