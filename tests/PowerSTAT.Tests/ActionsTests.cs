@@ -245,6 +245,56 @@ namespace PowerSTAT.Tests
 		}
 
 		/// <summary>
+		/// A colon typed as the first character of the loop count is refused, and the fifth fast
+		/// galvanic pulse's current is held to the same limits as the first four.
+		/// </summary>
+		[Fact]
+		public void LoopCountColonAndFifthPulseCurrentAreRefused()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Loop", null, dev.Experiment.PARFile);
+			db.AddNewAction("Fast Galvanic Pulses", null, dev.Experiment.PARFile);
+			File.Delete(strPath);
+
+			ActionUI loop = (ActionUI)db.Actions[1];
+			Assert.False(CheckLimits(loop, Lists(loop)[0].Items[0], 1, ":"));
+
+			ActionUI pulses = (ActionUI)db.Actions[2];
+			ListView lv = Lists(pulses)[0];
+			Assert.False(CheckLimits(pulses, lv.Items[1], 1, "1000"));
+			Assert.False(CheckLimits(pulses, lv.Items[5], 1, "1000"));
+		}
+
+		/// <summary>
+		/// In a culture with a comma decimal separator the Mott-Schottky step height goes into the
+		/// script with a '.', so it stays one field of its segment.
+		/// </summary>
+		[Fact]
+		public void MottSchottkyStepHeightKeepsTheScriptFieldsInACommaCulture()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Mott-Schottky", null, dev.Experiment.PARFile);
+			File.Delete(strPath);
+			ActionUI ms = (ActionUI)db.Actions[1];
+			CultureInfo ci = System.Threading.Thread.CurrentThread.CurrentCulture;
+			try
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				ListViewItem steps = Lists(ms).SelectMany(l => l.Items.Cast<ListViewItem>()).First(i => i.Text == Strings.NumberOfSteps);
+				Edit(ms, steps, 1, "3");
+				Assert.Contains("ACSTATC(0.01,0.5,vs Previous,", ms.ActionScript);	// 3 steps from 0 V to 1 V: 500 mV each
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = ci;
+			}
+		}
+
+		/// <summary>
 		/// A value picked from a step's list with the mouse goes into the cell and the saved file,
 		/// the list opened by a click on the cell and closed by the release on an item.
 		/// </summary>
