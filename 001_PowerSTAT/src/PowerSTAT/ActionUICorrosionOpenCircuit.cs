@@ -44,8 +44,9 @@ namespace PowerSTAT
             Strings.Culture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US"); //set to english for file reading.	
 		    try
             {
-                // The PMC200 filter and bandwidth defaults are written before the file values, so
-                // any key the file does hold overrides them.
+                // The PMC200 filter and bandwidth defaults are written before the file values. The
+                // file's filter reads below are skipped for that device, which offers only its default filter;
+                // a bandwidth key the file holds overrides its default.
                 if (m_ParentDevice.PMC200 == true)
                 {
                      InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex]; // E filter
@@ -72,8 +73,8 @@ namespace PowerSTAT
                     // If a key read outside the small try blocks throws, the outer catch skips
                     // every later row. Those rows keep their designer or PMC200 defaults.
                     InstrumentProperties.Items[0].SubItems[1].Text   = PARFile.GetKeyValue(Strings.CurrentRange);
-                // The voltage range, E2 filter and I/E stability keys get their own try blocks, so
-                // a file without them still loads the rows that follow.
+                // The voltage range, E2 filter, I/E stability and LCI bandwidth keys get their own
+                // try blocks, so a file without them still loads the rows that follow.
                 try
                 {
                     InstrumentProperties.Items[1].SubItems[1].Text   = PARFile.GetKeyValue("VoltageRange");
@@ -81,6 +82,8 @@ namespace PowerSTAT
                 catch (System.Exception) { }
     
                 InstrumentProperties.Items[3].SubItems[1].Text   = PARFile.GetKeyValue(Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[5].SubItems[1].Text   = PARFile.GetKeyValue(Strings.EFilter);
                 try
                 {
@@ -88,13 +91,18 @@ namespace PowerSTAT
                 }
                 catch (System.Exception) { }
                 InstrumentProperties.Items[7].SubItems[1].Text   = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 try
                 {
                     InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
                 }
                 catch (System.Exception) { }
                 InstrumentProperties.Items[9].SubItems[1].Text   = PARFile.GetKeyValue(Strings.BandwidthLimit);
-                InstrumentProperties.Items[10].SubItems[1].Text  = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                try
+                {
+                    InstrumentProperties.Items[10].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                }
+                catch (System.Exception) { }
                 CellProperties.Items[0].SubItems[1].Text         = PARFile.GetKeyValue(Strings.CellToUse);
                 // The shared limit row is loaded between the cell row and the resolution and
                 // acquisition rows. A failure there leaves those last two rows at their defaults.
