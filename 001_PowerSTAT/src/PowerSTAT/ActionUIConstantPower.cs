@@ -153,7 +153,12 @@ namespace PowerSTAT
                 InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.BandwidthLimit);
-                InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                // LCI Bandwidth Limit is optional as well (older files lack it).
+                try
+                {
+                    InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(Strings.LCIBandwidthLimit);
+                }
+                catch (Exception) { }
                 CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Strings.LeaveCellON);
                 CellProperties.Items[1].SubItems[1].Text = PARFile.GetKeyValue(Strings.CellToUse);
 
