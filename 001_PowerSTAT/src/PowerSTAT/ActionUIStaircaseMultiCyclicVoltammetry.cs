@@ -972,14 +972,14 @@ namespace PowerSTAT
 
 					// The forward ramp starts one step past vertex 1, toward vertex 2, so that the
 					// vertex 1 point is not acquired twice. Example: vertex 1 = 1 V, vertex 2 = -1
-					// V, step = 10 mV gives a start of 0.99 V. The offset is added after scaling.
+					// V, step = 10 mV gives a start of 0.99 V. The offset is scaled too.
 					if (dVertex1Potential < dVertex2Potential)
 					{
-						dVertex1Potential += Convert.ToDouble(ScanProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.StepHeightMV].SubItems[1].Text)/1000.0;
+						dVertex1Potential += Convert.ToDouble(ScanProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.StepHeightMV].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 					}
 					else
 					{
-						dVertex1Potential -= Convert.ToDouble(ScanProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.StepHeightMV].SubItems[1].Text)/1000.0;
+						dVertex1Potential -= Convert.ToDouble(ScanProperties.Items[StaircaseMultiCyclicVoltammetryLocalLanaguageStrings.StepHeightMV].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 					}
 
 					strReturn += ConvertNDStoEnglishCulture(dVertex1Potential.ToString()) + ",";
@@ -1081,11 +1081,11 @@ namespace PowerSTAT
 					// gives a start of -0.99 V.
 					if (dVertex1Potential > dVertex2Potential)
 					{
-						dVertex2Potential += Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0;
+						dVertex2Potential += Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 					}
 					else
 					{
-						dVertex2Potential -= Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0;
+						dVertex2Potential -= Convert.ToDouble(ScanProperties.Items[0].SubItems[1].Text)/1000.0/InstrumentLimts.AppliedVoltageScaleFactor;
 					}
 
 					strReturn += ConvertNDStoEnglishCulture(dVertex2Potential.ToString()) + ",";
