@@ -51,8 +51,10 @@ namespace PowerSTAT
             PowerSTAT.Languages.Strings.Culture = CultureInfo.CreateSpecificCulture("en-US");
 			try
 			{
-                // The PMC200 defaults are written before the file is read, so any value found in
-                // the file replaces them.
+                // The PMC200 defaults are written before the file is read. The file's filter reads
+                // are skipped for that device, which offers only its default filter;
+                // a bandwidth value found in
+                // the file replaces its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -96,6 +98,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 try
                 {
@@ -105,6 +109,7 @@ namespace PowerSTAT
                 {
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 try
                 {
                     InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
@@ -938,8 +943,8 @@ namespace PowerSTAT
         {
             double dNewValue = Convert.ToDouble(strNewValue);
 
-            // When LCI bandwidth is enabled, a step time below 2 s is raised to 2.
-            if (lviSelectedItem.Text == Strings.StepTimeS && InstrumentProperties.Items[9].SubItems[1].Text == "Enabled" && dNewValue < 2)
+            // When iR compensation is enabled, a step time below 2 s is raised to 2.
+            if (lviSelectedItem.Text == Strings.StepTimeS && InstrumentProperties.Items[10].SubItems[1].Text == "Enabled" && dNewValue < 2)
                 ScanProperties.Items[1].SubItems[1].Text = "2";
             // A step height below the minimum is snapped up to that minimum and shown in mV. For
             // example, a minimum of 0.0001 V is shown as 0.1.
