@@ -463,6 +463,65 @@ namespace PowerSTAT.Tests
 		}
 
 		/// <summary>
+		/// A recurrent galvanic pulse's summary lists its current row, which has two cells only.
+		/// </summary>
+		[Fact]
+		public void RecurrentGalvanicPulsesGiveTheirParameters()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			AnswerRecurrentQuestions("0", "2");
+			db.AddNewAction("Recurrent Galvanic Pulses", null, dev.Experiment.PARFile);
+			ActionUI aui = db.Actions.Cast<ActionUI>().Last();
+			ListViewItem current = Lists(aui).First(lv => lv.Name == "EndPointProperties").Items[0];
+			Assert.Contains("  " + current.Text + " = " + current.SubItems[1].Text + "\n", aui.GetParameters());
+			File.Delete(strPath);
+		}
+
+		/// <summary>
+		/// Every ramp command of a multi-vertex scan ends with the chosen voltage range, as its hold
+		/// commands do.
+		/// </summary>
+		[Fact]
+		public void MultiVertexRampsEndWithTheVoltageRange()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Multi-Vertex Scan", null, dev.Experiment.PARFile);
+			ActionUI aui = (ActionUI)db.Actions[1];
+			string strRange = Lists(aui).First(lv => lv.Name == "InstrumentProperties").Items[1].SubItems[1].Text;
+			string[] ramps = aui.ActionScript.Split(new[] { "EDCRamp(" }, StringSplitOptions.None).Skip(1).ToArray();
+			Assert.NotEmpty(ramps);
+			foreach (string strRamp in ramps)
+				Assert.Equal(strRange, strRamp.Substring(0, strRamp.IndexOf(')')).Split(',').Last());
+			File.Delete(strPath);
+		}
+
+		/// <summary>
+		/// An Open Circuit step saved without the LCI bandwidth key, as older files are, still
+		/// loads the values read after it.
+		/// </summary>
+		[Fact]
+		public void OpenCircuitWithoutTheLCIBandwidthKeyLoadsTheRest()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Open Circuit", null, dev.Experiment.PARFile);
+			Lists((ActionUI)db.Actions[1]).First(lv => lv.Name == "InstrumentProperties").Items[2].SubItems[1].Text = "4/4";
+			db.SaveToFile(dev.Experiment.PARFile);
+			dev.Experiment.PARFile.Tag = "Action1";
+			dev.Experiment.PARFile.RemoveKey(Strings.LCIBandwidthLimit);
+			dev.Experiment.PARFile.Write();
+			dev.CreateExperiment(strPath, true);
+			ActionUI reopened = (ActionUI)dev.Experiment.Properties.Actions[1];
+			Assert.Equal("4/4", Lists(reopened).First(lv => lv.Name == "InstrumentProperties").Items[2].SubItems[1].Text);
+			File.Delete(strPath);
+		}
+
+		/// <summary>
 		/// Answers the next RecurrentQuestions dialog: types the counts and presses OK.
 		/// </summary>
 		private static void AnswerRecurrentQuestions(string strLoops, string strPulses)
