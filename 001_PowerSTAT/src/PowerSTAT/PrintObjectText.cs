@@ -116,9 +116,9 @@ namespace PowerSTAT
 			float f;
 			SizeF sf;
 
-			// Text is not drawn while m_bResizeObject is set. Only the focus border below can
-			// still appear.
-			if(m_bResizeObject == false)
+			// Text is not drawn while m_bResizeObject is set or the text is empty. Only the focus
+			// border below can still appear.
+			if(m_bResizeObject == false && !String.IsNullOrEmpty(m_strText))
 			{
 				f = 0.2f;
 				// Grows the font from 0.2 in steps of 0.2 until the measured text is wider or
