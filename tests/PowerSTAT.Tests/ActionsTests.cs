@@ -522,6 +522,34 @@ namespace PowerSTAT.Tests
 		}
 
 		/// <summary>
+		/// Two copied top-level steps pasted on a selected loop both go into the loop, and the
+		/// steps keep the tree's order.
+		/// </summary>
+		[Fact]
+		public void CopiedStepsPastedOnALoopAllGoIntoTheLoop()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Loop #1", null, "Common", 0, dev.Experiment.PARFile);
+			db.AddNewAction("Time Delay", null, "Loop #1", 0, dev.Experiment.PARFile);
+			db.AddNewAction("Open Circuit", null, "Common", 0, dev.Experiment.PARFile);
+			db.AddNewAction("Deposition", null, "Common", 0, dev.Experiment.PARFile);
+			db.Show();
+			Application.DoEvents();
+			MultiSelectTreeview.MultiSelectTreeview tree = (MultiSelectTreeview.MultiSelectTreeview)typeof(DataBrowser).GetField("treeView1", Any).GetValue(db);
+			TreeNode common = tree.Nodes[0];
+			tree.SelectedNodes = new List<TreeNode> { common.Nodes[1], common.Nodes[2] };
+			typeof(DataBrowser).GetMethod("copyToolStripMenuItem_Click", Any).Invoke(db, new object[] { null, EventArgs.Empty });
+			tree.SelectedNode = common.Nodes[0];
+			typeof(DataBrowser).GetMethod("PerformPasteOperation", Any).Invoke(db, null);
+			Assert.Equal(new string[] { "Common@Common", "Loop #1@Common", "Time Delay@Loop #1", "Open Circuit@Loop #1", "Deposition@Loop #1",
+										"Open Circuit@Common", "Deposition@Common" }, Names(db));
+			db.Close();
+			File.Delete(strPath);
+		}
+
+		/// <summary>
 		/// Answers the next RecurrentQuestions dialog: types the counts and presses OK.
 		/// </summary>
 		private static void AnswerRecurrentQuestions(string strLoops, string strPulses)

@@ -246,6 +246,27 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void AGraphTemplateKeepsItsTypeAndAxisMath()
+		{
+			string strPath = Path.Combine(TempDir(), "Math template.par");
+			AddGraph add = new AddGraph(1);
+			add.LoadDefaultProperties();
+			add.Properties.GraphType = "Potential Scan";
+			add.Properties.XAxisMath = "X*2";
+			add.Properties.YAxisMath = "N*2+1";
+			add.Properties.Y2AxisMath = "Y/2";
+			add.Properties.GraphTitle = "Scaled";
+			typeof(AddGraph).GetMethod("SaveProperties", Any).Invoke(add, new object[] { strPath });
+
+			AddGraph other = new AddGraph(1);
+			other.LoadProperties(strPath);
+			Assert.Equal("Potential Scan", other.Properties.GraphType);
+			Assert.Equal("X*2", other.Properties.XAxisMath);
+			Assert.Equal("N*2+1", other.Properties.YAxisMath);
+			Assert.Equal("Y/2", other.Properties.Y2AxisMath);
+		}
+
+		[Fact]
 		public void TheDataViewShowsTheColumnsChosen()
 		{
 			const string cstrKey = @"Software\PAR\BRILAVEL\DataViewColumns";

@@ -334,6 +334,30 @@ namespace PowerSTAT.Tests
 			}
 		}
 
+		/// <summary>
+		/// Three overlays added, the first deleted, another added: every overlay in the list keeps
+		/// a series of its own.
+		/// </summary>
+		[Fact]
+		public void AnOverlayAddedAfterADeleteGetsASeriesOfItsOwn()
+		{
+			Run("series.par", 0, (dev, strPath) =>
+			{
+				dev.OverlayWindowState = true;
+				dev.Experiment.ShowWindows();
+				Overlay ov = dev.Experiment.Overlays;
+				MethodInfo add = typeof(Overlay).GetMethod("AddOverlayItem", Any);
+				foreach (string strId in new[] { "A", "B", "C" })
+					add.Invoke(ov, new object[] { strId, System.Drawing.Color.Red, PointerStyles.Nothing });
+				ListView lv = Field<ListView>(ov, "listView1");
+				lv.Items[0].Selected = true;
+				OverlayButton(ov, 2);
+				add.Invoke(ov, new object[] { "D", System.Drawing.Color.Red, PointerStyles.Nothing });
+				int[] series = lv.Items.Cast<ListViewItem>().Select(i => ((EditPropertiesArguments)i.Tag).Series).ToArray();
+				Assert.Equal(3, series.Distinct().Count());
+			});
+		}
+
 		[Fact]
 		public void PointsSelectedInTheDataViewAreTheGraphsSelection()
 		{
