@@ -200,7 +200,7 @@ namespace PowerSTAT.Export
 										str += m_Device.Data.GetData("I Range (A)", j, 1, false, false, "", false)[0].ToString().Replace(NumberFormatInfo.CurrentInfo.NumberDecimalSeparator,".");
 										str += "\r";
 
-										w.WriteLine(str);
+										w.Write(str + "\n");
 									}
 								}
 							}
