@@ -354,6 +354,19 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void ExportAs352PutsBothSegmentsOfACyclicPolarizationInItsFile()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Cyclic Polarization");
+			AddPoints(dev, false);		// the forward scan is segment 0, the reverse scan segment 1
+			Assert.Empty(Export(new ExportAs352(dev), "button1_Click", Path.Combine(strDir, "out.dat")));
+
+			string[] rows = Rows(Path.Combine(strDir, "out.dat"), "END");
+			Assert.Equal(5, rows.Length);
+			Assert.Equal(-0.5, Numbers(rows[4], ' ')[1]);
+		}
+
+		[Fact]
 		public void ExportAsCorrViewWritesOneFilePerStep()
 		{
 			string strDir = TempDir();
@@ -369,6 +382,19 @@ namespace PowerSTAT.Tests
 			Assert.Equal(3, rows.Length);
 			Assert.Equal(new[] { 0.3, Shown(dev, "Current (A)", 2), 2.0 }, Numbers(rows[2], '\t'));	// E I T
 			Assert.Equal(2, Rows(Path.Combine(strDir, "out_2.cor"), "End Comments").Length);
+		}
+
+		[Fact]
+		public void ExportAsCorrViewPutsBothScansOfAStaircaseCyclicVoltammetryInItsFile()
+		{
+			string strDir = TempDir();
+			Device dev = NewExperiment(Path.Combine(strDir, "run.par"), "Staircase Cyclic Voltammetry");
+			AddPoints(dev, false);		// the scan to the vertex is segment 0, the scan back segment 1
+			Assert.Empty(Export(new ExportAsCorrView(dev), "button1_Click", Path.Combine(strDir, "out.cor")));
+
+			string[] rows = Rows(Path.Combine(strDir, "out_1.cor"), "End Comments");
+			Assert.Equal(5, rows.Length);
+			Assert.Equal(-0.5, Numbers(rows[4], '\t')[0]);
 		}
 
 		[Fact]
@@ -482,6 +508,27 @@ namespace PowerSTAT.Tests
 			file.FilePath = Path.Combine(strDir, "run.par");
 			file.Tag = "Segment1";
 			Assert.StartsWith("0,2,0.75,", file.GetSegment(5));
+		}
+
+		[Fact]
+		public void ExtractDataListsTheStepAfterALoopWithNoSteps()
+		{
+			string strPath = Path.Combine(TempDir(), "run.par");
+			NewExperiment(strPath, "Loop", "Open Circuit");
+			PARFile2 file = new PARFile2();
+			file.FilePath = strPath;
+			file.Tag = "Action1";
+			file.SetKeyValue("Number of Iterations", "2");
+			file.Write();
+
+			ExtractData extract = new ExtractData("");
+			((TextBox)typeof(ExtractData).GetField("tbChosenFile", Any).GetValue(extract)).Text = strPath;
+			System.Threading.Thread load = new System.Threading.Thread(() => typeof(ExtractData).GetMethod("LoadActions", Any).Invoke(extract, null));
+			load.IsBackground = true;
+			load.Start();
+			Assert.True(load.Join(10000), "the list of steps was not loaded");
+			ListView lv = (ListView)typeof(ExtractData).GetField("lvAvailableActions", Any).GetValue(extract);
+			Assert.Equal(new[] { "Open Circuit" }, lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 		}
 
 		[Fact]
