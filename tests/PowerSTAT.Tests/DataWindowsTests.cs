@@ -511,6 +511,20 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void AnExperimentThatCannotBeWrittenSaysSo()
+		{
+			string strPath = Path.Combine(TempDir(), "run.par");
+			Device dev = NewExperiment(strPath, "Open Circuit");
+			File.Delete(strPath);
+			Directory.CreateDirectory(strPath);		// the file's place is taken
+			using (UserAtTheKeyboard user = new UserAtTheKeyboard(null))
+			{
+				dev.Experiment.SaveToFile(true);
+				Assert.Single(user.Messages);
+			}
+		}
+
+		[Fact]
 		public void ExtractDataListsTheStepAfterALoopWithNoSteps()
 		{
 			string strPath = Path.Combine(TempDir(), "run.par");
