@@ -138,13 +138,13 @@ namespace PowerSTAT
             get
             {
                 StringBuilder sb = new StringBuilder();
-                sb.Append(Ein);
+                sb.Append(Ein.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 sb.Append("~");
-                sb.Append(Eout);
+                sb.Append(Eout.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 sb.Append("~");
-                sb.Append(Iin);
+                sb.Append(Iin.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 sb.Append("~");
-                sb.Append(Iout);
+                sb.Append(Iout.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 sb.Append("~");
                 // The raw multiplier is sent here, while the summary only tells 1 apart from every
                 // other value.
@@ -157,7 +157,7 @@ namespace PowerSTAT
                 
                 // FixedRange must be set before this is read: a null array makes Select throw. An
                 // empty array leaves an empty field between two "~".
-                string fixedRangeString = string.Join(",", FixedRange.Select(x => x.ToString()).ToArray());
+                string fixedRangeString = string.Join(",", FixedRange.Select(x => x.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray());
                 sb.Append(fixedRangeString);
                 sb.Append("~");
                 return sb.ToString();
