@@ -339,6 +339,16 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void DeltaIReverseMinusForwardIsTheDifferenceOfTheTwoCurrents()
+		{
+			Device dev = NewExperiment(Path.Combine(TempDir(), "delta.par"), "Potentiostatic", "Open Circuit");
+			AddPoints(dev, false);
+			// Point 2 is forward, point 1 the reverse before it: 2 mA - 3 mA.
+			Assert.Equal(Shown(dev, "Reverse I (A)", 1) - Shown(dev, "Forward I (A)", 2), Shown(dev, "Delta I (R-F) (A)", 2), 6);
+			Assert.NotEqual(0.0, Shown(dev, "Delta I (R-F) (A)", 2));
+		}
+
+		[Fact]
 		public void ExportAs352WritesOneFilePerStepWithItsPoints()
 		{
 			string strDir = TempDir();

@@ -288,5 +288,18 @@ namespace PowerSTAT.Tests
                 Assert.Equal("OK", lbResponse.Items[1]);
             });
         }
+
+        [Fact]
+        public void DCGainCalibrationUsesTheOffsetsOfTheElectrometerMode()
+        {
+            // Every differential offset is 20 mV, every single-ended one 10 mV (the ±10 V table).
+            string strDiff = string.Join(",", Enumerable.Repeat("0.02", 22));
+            string strSingle = string.Join(",", Enumerable.Repeat("0.01", 22));
+            string strCal = "[Date=1][DataFormatType=1][CalibrationTechniqueType=2][DA[" + strDiff + "][SA[" + strSingle
+                + "][DM[" + strDiff + "][SM[" + strSingle + "][MDA[" + strDiff + "][MSA[" + strSingle + "]]";
+            DCGainCalibrationTechniqueType2 cal = new DCGainCalibrationTechniqueType2(ref strCal);
+            Assert.Equal(1.01, cal.GetAdjustedVoltage(1.0, true), 9);
+            Assert.Equal(1.02, cal.GetAdjustedVoltage(1.0, false), 9);
+        }
     }
 }

@@ -140,6 +140,32 @@ namespace PowerSTAT.Tests
         }
 
         [Fact]
+        public void TheVirtualPotentiostatShowsDashesForAReadingAbove100V()
+        {
+            frmMain main = new frmMain();
+            Device dev = new Device(PowerSTAT.Languages.Strings.NoInstrument, main, 1, null);
+            try
+            {
+                // The instrument reports 150 V, which the readouts take as no valid reading.
+                dev.HardwareAttached = true;
+                typeof(Device).GetField("m_LastRequestedStatus", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dev, "150~0~0");
+                using (VirtualPotentiostat vp = new VirtualPotentiostat(main))
+                {
+                    vp.Device = dev;
+                    typeof(VirtualPotentiostat).GetMethod("timer1_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(vp, new object[] { null, EventArgs.Empty });
+                    Steema.TeeChart.Styles.NumericGauge gauge = (Steema.TeeChart.Styles.NumericGauge)typeof(VirtualPotentiostat).GetField("numericGauge1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vp);
+                    Assert.Equal("---", gauge.Markers[1].Text);
+                }
+            }
+            finally
+            {
+                dev.HardwareAttached = false;
+                dev.Dispose();
+                main.Dispose();
+            }
+        }
+
+        [Fact]
         public void UpgradeWithoutAValidCodeKeepsTheSmallestModel()
         {
             WithSimulator(dev =>
