@@ -52,8 +52,8 @@ namespace PowerSTAT
 			// below.
 			try
 			{
-				// These are defaults for PMC200. They hold only if the matching reads below throw;
-				// otherwise the stored values overwrite them.
+				// These are defaults for PMC200. The file's filter reads below are skipped for that
+				// device, which offers only its default filter; its bandwidth limit is read from the file.
 				if( m_ParentDevice.PMC200 )
 				{
 					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -102,6 +102,8 @@ namespace PowerSTAT
 				}
 				InstrumentProperties.Items[2].SubItems[1].Text =
 					PARFile.GetKeyValue(Strings.ElectrometerMode);
+				if( !m_ParentDevice.PMC200 )
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text =
 					PARFile.GetKeyValue(Strings.EFilter);
 				// This read has its own try, like Voltage Range, so a missing E2 Filter key leaves
@@ -116,6 +118,7 @@ namespace PowerSTAT
 				}
 				InstrumentProperties.Items[5].SubItems[1].Text =
 					PARFile.GetKeyValue(Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text =
 					PARFile.GetKeyValue(Strings.BandwidthLimit);
 				InstrumentProperties.Items[8].SubItems[1].Text =
