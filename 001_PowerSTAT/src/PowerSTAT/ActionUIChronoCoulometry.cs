@@ -56,8 +56,9 @@ namespace PowerSTAT
 
 			try 
 			{
-				// On a PMC200, the filter and bandwidth rows start at the limits' defaults. Values
-				// read from the file below overwrite them when the file has those keys.
+				// On a PMC200, the filter and bandwidth rows start at the limits' defaults. The file's
+				// filter reads below are skipped for that device, which offers only its default filter;
+				// the bandwidth value read from the file replaces its default.
 				if (m_ParentDevice.PMC200)
 				{
 					InstrumentProperties.Items[3].SubItems[1].Text = (string)limits.Filters[limits.FiltersDefaultIndex];
@@ -99,6 +100,8 @@ namespace PowerSTAT
 				}
 				catch (Exception) {}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
 				try
 				{
@@ -106,6 +109,7 @@ namespace PowerSTAT
 				}
 				catch (Exception) {} 
 				InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.BandwidthLimit);
 				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IRCompensation);
 				CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.LeaveCellON);
