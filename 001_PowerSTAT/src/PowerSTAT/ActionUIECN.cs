@@ -40,8 +40,9 @@ namespace PowerSTAT
             PowerSTAT.Languages.Strings.Culture = System.Globalization.CultureInfo.CreateSpecificCulture("en-US");
             try
             {
-                // These device defaults are written before the file values below, so they only
-                // survive when the matching key is absent or the read fails.
+                // These device defaults are written before the file values below. The filter reads
+                // are skipped for a PMC200, which offers only its default filter;
+                // the bandwidth is read from the file.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -78,6 +79,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = 
                     PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[3].SubItems[1].Text = 
                     PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
                 try
@@ -90,6 +93,7 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[5].SubItems[1].Text = 
                     PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+                }
                 try
                 {
                     InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
