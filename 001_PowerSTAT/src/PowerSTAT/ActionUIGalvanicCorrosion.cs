@@ -57,7 +57,8 @@ namespace PowerSTAT
 				if(m_ParentDevice.PMC200)
 				{
 					// On a PMC-200 the filter rows and bandwidth row are first set to device
-					// defaults. File values read below overwrite them when present.
+					// defaults. The filter reads below are skipped for it, as it offers only its default
+					// filter; a bandwidth value in the file overwrites its default.
 					InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[6].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -96,6 +97,8 @@ namespace PowerSTAT
 				{
 				}
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.ElectrometerMode);
+				if(!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.EFilter);
 				// Same as above: a missing E2 filter key is skipped instead of ending the load.
 				try
@@ -107,6 +110,7 @@ namespace PowerSTAT
 				}
 
 				InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.IFilter);
+				}
 				InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.BandwidthLimit);
 
 				CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(PowerSTAT.Languages.Strings.CellToUse);
