@@ -51,8 +51,9 @@ namespace PowerSTAT
                 // PMC200 intg filter?
                 if (m_ParentDevice.PMC200)
                 {
-                    // These PMC200 defaults are applied first, so values read from the file below
-                    // overwrite them.
+                    // These PMC200 defaults are applied first. The file's filter reads below are skipped
+                    // for that device, which offers only its default filter;
+                    // the bandwidth is read from the file.
                     InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
                     InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -96,6 +97,8 @@ namespace PowerSTAT
 
 				InstrumentProperties.Items[1].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.AcquisitionMode);
 				InstrumentProperties.Items[2].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.EFilter);
 				try
 				{
@@ -103,6 +106,7 @@ namespace PowerSTAT
 				}
 				catch(System.Exception){}
 				InstrumentProperties.Items[5].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.IFilter);
+				}
 				InstrumentProperties.Items[6].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.BandwidthLimit);
 				CellProperties.Items[0].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.LeaveCellON);
 				CellProperties.Items[1].SubItems[1].Text= PARFile.GetKeyValue(Languages.Strings.CellToUse);
