@@ -51,8 +51,9 @@ namespace PowerSTAT
 
 			try
 			{
-				// These defaults go in before the file is read, so any key present in the file
-				// overwrites them.
+				// These defaults go in before the file is read. The file's filter reads are skipped
+				// for a PMC200, which offers only its default filter;
+				// its bandwidth key overwrites the default.
 				if (m_ParentDevice.PMC200)
 				{
 					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -93,6 +94,8 @@ namespace PowerSTAT
 				}catch(System.Exception){}
 
 				InstrumentProperties.Items[2].SubItems[1].Text   = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text   = PARFile.GetKeyValue(Languages.Strings.EFilter);
 				// The E2 filter key may be absent as well, and it is guarded the same way.
 				try{
@@ -100,6 +103,7 @@ namespace PowerSTAT
 				}catch(System.Exception){}
 
 				InstrumentProperties.Items[5].SubItems[1].Text   = PARFile.GetKeyValue(Languages.Strings.IFilter);
+				}
 				InstrumentProperties.Items[8].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IRCompensation);
 
 				CellProperties.Items[0].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.LeaveCellON);
