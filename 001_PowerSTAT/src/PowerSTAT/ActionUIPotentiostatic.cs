@@ -51,8 +51,9 @@ namespace PowerSTAT
             Strings.Culture = CultureInfo.CreateSpecificCulture("en-US");
             try
             {
-                // These defaults are written before the file values are read, so a value present
-                // in the file replaces them and only missing or failing keys leave them in place.
+                // These defaults are written before the file values are read. The filter reads are
+                // skipped for a PMC200, which offers only its default filter; a bandwidth value present
+                // in the file replaces its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -87,6 +88,8 @@ namespace PowerSTAT
                 }
                 InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Strings.AcquisitionMode);
                 InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Strings.ElectrometerMode);
+                if (!m_ParentDevice.PMC200)
+                {
                 InstrumentProperties.Items[4].SubItems[1].Text = PARFile.GetKeyValue(Strings.EFilter);
                 try
                 {
@@ -96,6 +99,7 @@ namespace PowerSTAT
                 {
                 }
                 InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue(Strings.IFilter);
+                }
                 try
                 {
                     InstrumentProperties.Items[7].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
