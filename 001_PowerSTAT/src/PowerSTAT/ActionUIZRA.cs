@@ -50,8 +50,8 @@ namespace PowerSTAT
 				if (m_ParentDevice.PMC200)
 				{
 					// PMC200: the three filter rows (E, E2, I) start at the default filter, and
-					// the bandwidth row starts at entry 4 of BandwidthLimits. The PAR file values
-					// read further down overwrite these whenever the keys are present.
+					// the bandwidth row starts at entry 4 of BandwidthLimits. The PAR file's filter reads
+					// further down are skipped, as only the default filter is offered; its bandwidth is read.
 					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
@@ -87,6 +87,8 @@ namespace PowerSTAT
 				}
 				catch (Exception){}
 				InstrumentProperties.Items[2].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.ElectrometerMode);
+				if (!m_ParentDevice.PMC200)
+				{
 				InstrumentProperties.Items[3].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.EFilter);
 				try
 				{
@@ -94,6 +96,7 @@ namespace PowerSTAT
 				}
 				catch (Exception){}
 				InstrumentProperties.Items[5].SubItems[1].Text = PARFile.GetKeyValue(Languages.Strings.IFilter);
+				}
 				try
 				{
 					InstrumentProperties.Items[6].SubItems[1].Text = PARFile.GetKeyValue("I/E Stability");
