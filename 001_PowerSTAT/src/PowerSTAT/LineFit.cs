@@ -54,10 +54,21 @@ namespace PowerSTAT
 				g.MoveTo(xStart, yStart);
 				g.LineTo(xEnd, yEnd);
 			}
-			else
+			else if(0.0!=_dSlope)
 			{
-				g.MoveTo(xStart, (int)Math.Log10((double)yStart));
-				g.LineTo(xEnd, (int)Math.Log10((double)yEnd));
+				// The line is cut at the left axis range, and the cut points are drawn from their
+				// axis values instead of from the out-of-range pixel positions.
+				double xFirst=Math.Pow(10.0, bottomAxis.Minimum);
+				double xLast=Math.Pow(10.0, bottomAxis.Maximum);
+				double yFirst=Math.Max(leftAxis.Minimum, Math.Min(leftAxis.Maximum, xFirst*_dSlope+_dIntercept));
+				double yLast=Math.Max(leftAxis.Minimum, Math.Min(leftAxis.Maximum, xLast*_dSlope+_dIntercept));
+				xFirst=(yFirst-_dIntercept)/_dSlope;
+				xLast=(yLast-_dIntercept)/_dSlope;
+				if(xFirst>0.0 && xLast>0.0)
+				{
+					g.MoveTo(bottomAxis.CalcXPosValue(Math.Log10(xFirst)), leftAxis.CalcYPosValue(yFirst));
+					g.LineTo(bottomAxis.CalcXPosValue(Math.Log10(xLast)), leftAxis.CalcYPosValue(yLast));
+				}
 			}
 
 			// Thin vertical residual segments, from each point to the fitted line at the same x.
@@ -183,7 +194,9 @@ namespace PowerSTAT
 
 					try
 					{
-						if(!zeroDenominator)
+						if(!zeroDenominator && 0.0==_dSlope)
+							_bVerticalLine=true;
+						else if(!zeroDenominator)
 						{
 							_dSlope=1.0/_dSlope;
 							_dIntercept=-_dSlope*_dIntercept;
@@ -225,6 +238,8 @@ namespace PowerSTAT
 					try
 					{
 						double crossTerm=_dSx*_dSy-_dN*_dSxy;
+						if(0.0==crossTerm)
+							throw new DivideByZeroException();
 						double ratio=(_dSx*_dSx-_dSy*_dSy+_dN*(_dSyy-_dSxx))/crossTerm;
 						_dSlope=Math.Sqrt(ratio*ratio/4.0+1.0)-ratio/2.0;
 						_dIntercept=(_dSy-_dSlope*_dSx)/_dN;
