@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using System.Linq;
 using Microsoft.Win32;
@@ -89,6 +90,27 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void CircleFitSkipsARepeatedPoint()
+		{
+			// A repeated point makes its triples collinear, which have no circumcentre.
+			double[] x = new double[13];
+			double[] y = new double[13];
+			for (int i = 0; i < 12; i++)
+			{
+				double t = Math.PI * i / 11;
+				x[i] = 3.0 + 2.0 * Math.Cos(t);
+				y[i] = -1.0 + 2.0 * Math.Sin(t);
+			}
+			x[12] = x[11];
+			y[12] = y[11];
+			CircleFit fit = new CircleFit(new PowerSTAT.Axis(false, true, false), new PowerSTAT.Axis(false, true, false), x, y);
+			string[] lines = fit.ToString().Split('\n');
+			Assert.Equal(3.0, Num(lines[3]), 6);
+			Assert.Equal(-1.0, Num(lines[5]), 6);
+			Assert.Equal(4.0, Num(lines[7]), 6);
+		}
+
+		[Fact]
 		public void CircleFitRefusesALogAxis()
 		{
 			double[] x = { 1, 2, 3, 4, 5 };
@@ -161,6 +183,24 @@ namespace PowerSTAT.Tests
 		}
 
 		[Fact]
+		public void AvgCalExtrapolatesIcorrAlongEachBranchsSlope()
+		{
+			const double dIcorr = 1e-6, dEcorr = -0.4, ba = 0.06, bc = 0.12;
+			ArrayList E = new ArrayList(), I = new ArrayList(), s = new ArrayList();
+			for (int i = 0; i <= 100; i++)
+			{
+				double e = dEcorr - 0.25 + 0.005 * i;
+				E.Add(e);
+				I.Add(dIcorr * (Math.Pow(10, (e - dEcorr) / ba) - Math.Pow(10, -(e - dEcorr) / bc)));
+				s.Add(1.0);
+			}
+			AvgCal cal = new AvgCal(E, I, s);
+			Assert.True(cal.ValidateRegions());
+			Assert.True(cal.Calculate());
+			Assert.InRange(cal.GetSternGearyParameters()[0], dIcorr * 0.8, dIcorr * 1.2);
+		}
+
+		[Fact]
 		public void TafelFitNeedsFifteenPoints()
 		{
 			double[] E = Enumerable.Range(0, 14).Select(i => -0.5 + 0.01 * i).ToArray();
@@ -169,6 +209,24 @@ namespace PowerSTAT.Tests
 				I.Select(Math.Abs).ToArray(), E, 7.87, 27.92, 1.0, false, I, false, false);
 			Assert.False(fit.DoFit());
 			Assert.Contains(PowerSTAT.Languages.Strings.PleaseSelectMoreData, fit.ToString());
+		}
+
+		[Fact]
+		public void PeakAnalysisIgnoresALargerFirstSample()
+		{
+			// A decaying spike at the start, larger than the peak at 0.2 V.
+			double[] x = new double[41], y = new double[41], t = new double[41];
+			for (int i = 0; i <= 40; i++)
+			{
+				x[i] = 0.01 * i;
+				y[i] = 8e-6 * Math.Exp(-i) + 5e-6 * Math.Exp(-Math.Pow((i - 20) / 3.0, 2));
+				t[i] = 0.1 * i;
+			}
+			PeakAnalysis peak = new PeakAnalysis(x, y, t, "V", "A", null);
+			Assert.True(peak.Perform());
+			string[] lines = peak.Result().Split('\n');
+			int at = Array.IndexOf(lines, PowerSTAT.Languages.Strings.Peak + " E:");
+			Assert.Equal(0.2, Eng(lines[at + 1]), 6);
 		}
 
 		[Fact]
