@@ -1014,12 +1014,12 @@ namespace PowerSTAT
 						}
 						else
 						{
-							string sortOf = lviSelectedItem.SubItems[2].Text;
+							string strVersus = lviSelectedItem.SubItems[2].Text;
 							// A "vs Ref" potential is bounded by the limits of the selected
 							// voltage range; any other reference uses the limits of the highest
 							// range.
-							double maxLimit = (sortOf == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
-							double minLimit = (sortOf == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
+							double maxLimit = (strVersus == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
+							double minLimit = (strVersus == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
 							if(doublestrNewValue > maxLimit || doublestrNewValue < minLimit)
 								return false;
 						}
@@ -1116,9 +1116,9 @@ namespace PowerSTAT
 
 				//First end point
 				double dataLabelValue = System.Convert.ToDouble(EndPointProperties.Items[0].SubItems[1].Text);
-				string sortOf = EndPointProperties.Items[0].SubItems[2].Text;
-				double maxLimit = (sortOf == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
-				double minLimit = (sortOf == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
+				string strVersus = EndPointProperties.Items[0].SubItems[2].Text;
+				double maxLimit = (strVersus == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
+				double minLimit = (strVersus == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
 				if(dataLabelValue > maxLimit)
 					EndPointProperties.Items[0].SubItems[1].Text = maxLimit.ToString(System.Globalization.CultureInfo.CurrentCulture);
 				if(dataLabelValue < minLimit)
@@ -1126,9 +1126,9 @@ namespace PowerSTAT
 
 				//Second endpoint
 				dataLabelValue = System.Convert.ToDouble(EndPointProperties.Items[1].SubItems[1].Text);
-				sortOf = EndPointProperties.Items[1].SubItems[2].Text;
-				maxLimit = (sortOf == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
-				minLimit = (sortOf == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
+				strVersus = EndPointProperties.Items[1].SubItems[2].Text;
+				maxLimit = (strVersus == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
+				minLimit = (strVersus == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
 				if(dataLabelValue > maxLimit)
 					EndPointProperties.Items[1].SubItems[1].Text = maxLimit.ToString(System.Globalization.CultureInfo.CurrentCulture);
 				if(dataLabelValue < minLimit)
@@ -1136,9 +1136,9 @@ namespace PowerSTAT
 
 				//Third endpoint
 				dataLabelValue = System.Convert.ToDouble(EndPointProperties.Items[2].SubItems[1].Text);
-				sortOf = EndPointProperties.Items[2].SubItems[2].Text;
-				maxLimit = (sortOf == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
-				minLimit = (sortOf == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
+				strVersus = EndPointProperties.Items[2].SubItems[2].Text;
+				maxLimit = (strVersus == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
+				minLimit = (strVersus == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
 				if(dataLabelValue > maxLimit)
 					EndPointProperties.Items[2].SubItems[1].Text = maxLimit.ToString(System.Globalization.CultureInfo.CurrentCulture);
 				if(dataLabelValue < minLimit)
@@ -1156,9 +1156,9 @@ namespace PowerSTAT
 			{
 				// Changing an endpoint's reference changes which limits apply, so that endpoint's
 				// value is clamped again.
-				string sortOf = lb.Text;
-				double maxLimit = (sortOf == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
-				double minLimit = (sortOf == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
+				string strVersus = lb.Text;
+				double maxLimit = (strVersus == "vs Ref")? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
+				double minLimit = (strVersus == "vs Ref")? MinAppliedPotential : HighestRangeMinAppliedPotential;
 
 				ListViewItem lvi = null;
 				if (strProperty == Strings.InitialPotentialV)

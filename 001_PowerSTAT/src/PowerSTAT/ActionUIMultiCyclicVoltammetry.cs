@@ -1507,7 +1507,7 @@ namespace PowerSTAT
 		{
 			try
 			{
-				double dgettingSize = Convert.ToDouble(strNewValue);
+				double dNewValue = Convert.ToDouble(strNewValue);
 				if (lviSelectedItem.Text == "Not Used" ||
 					lviSelectedItem.Text == "Initial Potential (V)" || 
 					lviSelectedItem.Text == PowerSTAT.Languages.Strings.Vertex1PotentialV  || 
@@ -1522,19 +1522,19 @@ namespace PowerSTAT
 						double dMaxAppliedPotential = (strVersus == "vs Ref")?MaxAppliedPotential:HighestRangeMaxAppliedPotential;
 						double dMinAppliedPotential = (strVersus == "vs Ref")?MinAppliedPotential:HighestRangeMinAppliedPotential;
 
-						if (dgettingSize > dMaxAppliedPotential || dgettingSize < dMinAppliedPotential)
+						if (dNewValue > dMaxAppliedPotential || dNewValue < dMinAppliedPotential)
 						{
 							return false;
 						}
 					}
-					else if (iSelSubItemIndex == 3 && dgettingSize > 4E6)
+					else if (iSelSubItemIndex == 3 && dNewValue > 4E6)
 					{
 						return false;
 					}
 				}
 				else if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.ScanRateVS)
 				{
-					if (dgettingSize > InstrumentLimts.MaxScanRate)
+					if (dNewValue > InstrumentLimts.MaxScanRate)
 					{
 						return false;
 					}
@@ -1542,11 +1542,11 @@ namespace PowerSTAT
 				else if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.Cycles)
 				{
 					// Cycles must be a whole number of at least 1.
-					if ((dgettingSize % 1) != 0)
+					if ((dNewValue % 1) != 0)
 					{
 						return false;
 					}
-					if (dgettingSize < 1)
+					if (dNewValue < 1)
 					{
 						return false;
 					}

@@ -1468,9 +1468,9 @@ namespace PowerSTAT
                 // value converts to false, so that column is hidden.
                 RegistryKey parKey = predefKey.CreateSubKey(@"Software\PAR\BRILAVEL\DataViewColumns");
 
-                string[] derp = m_Device.Data.DataTypesList.Split(',');
+                string[] astrDataTypes = m_Device.Data.DataTypesList.Split(',');
 
-                foreach (string item in derp)
+                foreach (string item in astrDataTypes)
                 {
                     if ((Convert.ToBoolean(parKey.GetValue(item))) && item != "Corrosion Rate (mpy)")
                     {

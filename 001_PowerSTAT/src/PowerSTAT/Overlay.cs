@@ -627,71 +627,71 @@ namespace PowerSTAT
 							// returns null.
 							for(int i=3;PARFile.GetSegment(i)!=null;i++)
 							{
-								string[] strategy = PARFile.GetSegment(i).Split(',');     // Get segment as array of items
+								string[] astrItems = PARFile.GetSegment(i).Split(',');     // Get segment as array of items
 
 								// The field count picks the constructor: up to 9, 16 or 24 fields.
 								// Fields 8 and 7 are passed in that order. A row with fewer fields
 								// than its branch indexes throws and abandons the whole load; a
 								// row with more than 24 fields is skipped.
-								if( strategy.Length <= 9 )
+								if( astrItems.Length <= 9 )
 								{
-									alData.Add (new CoreVersaSTATData(Convert.ToUInt32(strategy[0]),
-										Convert.ToUInt32(strategy[1]),
-										Convert.ToSingle(strategy[2],MyCultureInfo),
-										Convert.ToSingle(strategy[3],MyCultureInfo),
-										Convert.ToDouble(strategy[4],MyCultureInfo),
-										(float)Convert.ToSingle(strategy[5],MyCultureInfo),
-										Convert.ToInt16(strategy[6]),
-										Convert.ToSingle(strategy[8],MyCultureInfo),
-										Convert.ToUInt32(strategy[7])) );
+									alData.Add (new CoreVersaSTATData(Convert.ToUInt32(astrItems[0]),
+										Convert.ToUInt32(astrItems[1]),
+										Convert.ToSingle(astrItems[2],MyCultureInfo),
+										Convert.ToSingle(astrItems[3],MyCultureInfo),
+										Convert.ToDouble(astrItems[4],MyCultureInfo),
+										(float)Convert.ToSingle(astrItems[5],MyCultureInfo),
+										Convert.ToInt16(astrItems[6]),
+										Convert.ToSingle(astrItems[8],MyCultureInfo),
+										Convert.ToUInt32(astrItems[7])) );
 								}
-								else if( strategy.Length <= 16 )
+								else if( astrItems.Length <= 16 )
 								{
-									alData.Add (new CoreVersaSTATData(Convert.ToUInt32(strategy[0]),
-										Convert.ToUInt32(strategy[1]),
-										Convert.ToSingle(strategy[2],MyCultureInfo),
-										Convert.ToSingle(strategy[3],MyCultureInfo),
-										Convert.ToDouble(strategy[4],MyCultureInfo),
-										(float)Convert.ToSingle(strategy[5],MyCultureInfo),
-										Convert.ToInt16(strategy[6]),
-										Convert.ToSingle(strategy[8],MyCultureInfo),
-										Convert.ToUInt32(strategy[7]),
-										(float)Convert.ToDouble(strategy[9],MyCultureInfo),//X - Magnitude
-										(float)Convert.ToDouble(strategy[10],MyCultureInfo),//X - Phase
-										(float)Convert.ToDouble(strategy[11],MyCultureInfo),//X - Magnitude2
-										(float)Convert.ToDouble(strategy[12],MyCultureInfo),//X - Phase2
-										(float)Convert.ToDouble(strategy[13],MyCultureInfo),//Y - Magnitude
-										(float)Convert.ToDouble(strategy[14],MyCultureInfo),//Y - Phase
-										(float)Convert.ToDouble(strategy[15],MyCultureInfo)//Y - Magnitude2
+									alData.Add (new CoreVersaSTATData(Convert.ToUInt32(astrItems[0]),
+										Convert.ToUInt32(astrItems[1]),
+										Convert.ToSingle(astrItems[2],MyCultureInfo),
+										Convert.ToSingle(astrItems[3],MyCultureInfo),
+										Convert.ToDouble(astrItems[4],MyCultureInfo),
+										(float)Convert.ToSingle(astrItems[5],MyCultureInfo),
+										Convert.ToInt16(astrItems[6]),
+										Convert.ToSingle(astrItems[8],MyCultureInfo),
+										Convert.ToUInt32(astrItems[7]),
+										(float)Convert.ToDouble(astrItems[9],MyCultureInfo),//X - Magnitude
+										(float)Convert.ToDouble(astrItems[10],MyCultureInfo),//X - Phase
+										(float)Convert.ToDouble(astrItems[11],MyCultureInfo),//X - Magnitude2
+										(float)Convert.ToDouble(astrItems[12],MyCultureInfo),//X - Phase2
+										(float)Convert.ToDouble(astrItems[13],MyCultureInfo),//Y - Magnitude
+										(float)Convert.ToDouble(astrItems[14],MyCultureInfo),//Y - Phase
+										(float)Convert.ToDouble(astrItems[15],MyCultureInfo)//Y - Magnitude2
 										));
 								}
-								else if( strategy.Length <= 24 )
+								else if( astrItems.Length <= 24 )
 								{
 									alData.Add (new CoreVersaSTATData(
-									Convert.ToUInt32(strategy[0]),
-									Convert.ToUInt32(strategy[1]),
-									Convert.ToSingle(strategy[2],MyCultureInfo),
-									Convert.ToSingle(strategy[3],MyCultureInfo),
-									Convert.ToDouble(strategy[4],MyCultureInfo),
-									Convert.ToSingle(strategy[5],MyCultureInfo),
-									Convert.ToInt16(strategy[6]),
-									Convert.ToSingle(strategy[8],MyCultureInfo),
-									Convert.ToUInt32(strategy[7]),
-									(float)Convert.ToDouble(strategy[9],MyCultureInfo),//X - Magnitude
-									(float)Convert.ToDouble(strategy[10],MyCultureInfo),//X - Phase
-									(float)Convert.ToDouble(strategy[11],MyCultureInfo),//X - Magnitude2
-									(float)Convert.ToDouble(strategy[12],MyCultureInfo),//X - Phase2
-									(float)Convert.ToDouble(strategy[13],MyCultureInfo),//Y - Magnitude
-									(float)Convert.ToDouble(strategy[14],MyCultureInfo),//Y - Phase
-									(float)Convert.ToDouble(strategy[15],MyCultureInfo),//Y - Magnitude2
-									Convert.ToUInt16(strategy[16],MyCultureInfo),
-									Convert.ToSingle(strategy[17],MyCultureInfo),
-									(float)Convert.ToDouble( strategy[18],MyCultureInfo),    // X_prime [k] (float)
-									(float)Convert.ToDouble( strategy[19],MyCultureInfo),    // Y_prime [k] (float)
-									(float)Convert.ToDouble( strategy[20],MyCultureInfo),	// X_2prime[k] (float)
-									(float)Convert.ToDouble( strategy[21],MyCultureInfo),	// Y_2prime[k] (float)
-									Convert.ToUInt32(strategy[22],MyCultureInfo),	      // True_Sample_Period (u32)
-									(float)Convert.ToDouble(strategy[23],MyCultureInfo)));
+									Convert.ToUInt32(astrItems[0]),
+									Convert.ToUInt32(astrItems[1]),
+									Convert.ToSingle(astrItems[2],MyCultureInfo),
+									Convert.ToSingle(astrItems[3],MyCultureInfo),
+									Convert.ToDouble(astrItems[4],MyCultureInfo),
+									Convert.ToSingle(astrItems[5],MyCultureInfo),
+									Convert.ToInt16(astrItems[6]),
+									Convert.ToSingle(astrItems[8],MyCultureInfo),
+									Convert.ToUInt32(astrItems[7]),
+									(float)Convert.ToDouble(astrItems[9],MyCultureInfo),//X - Magnitude
+									(float)Convert.ToDouble(astrItems[10],MyCultureInfo),//X - Phase
+									(float)Convert.ToDouble(astrItems[11],MyCultureInfo),//X - Magnitude2
+									(float)Convert.ToDouble(astrItems[12],MyCultureInfo),//X - Phase2
+									(float)Convert.ToDouble(astrItems[13],MyCultureInfo),//Y - Magnitude
+									(float)Convert.ToDouble(astrItems[14],MyCultureInfo),//Y - Phase
+									(float)Convert.ToDouble(astrItems[15],MyCultureInfo),//Y - Magnitude2
+									Convert.ToUInt16(astrItems[16],MyCultureInfo),
+									Convert.ToSingle(astrItems[17],MyCultureInfo),
+									(float)Convert.ToDouble( astrItems[18],MyCultureInfo),    // X_prime [k] (float)
+									(float)Convert.ToDouble( astrItems[19],MyCultureInfo),    // Y_prime [k] (float)
+									(float)Convert.ToDouble( astrItems[20],MyCultureInfo),	// X_2prime[k] (float)
+									(float)Convert.ToDouble( astrItems[21],MyCultureInfo),	// Y_2prime[k] (float)
+									Convert.ToUInt32(astrItems[22],MyCultureInfo),	      // True_Sample_Period (u32)
+									(float)Convert.ToDouble(astrItems[23],MyCultureInfo)));
 														               // Hz (float) 
 								}
 							}

@@ -400,12 +400,12 @@ namespace PowerSTAT
 
                         string[] columnsName = CustomExportColumns.ToArray();
 
-                        string richTextBuilder = "";
+                        string strLine = "";
                         foreach (string name in columnsName)
                         {
-                            richTextBuilder += name + ",";
+                            strLine += name + ",";
                         }
-                        swCSV.WriteLine(richTextBuilder.TrimEnd(','));
+                        swCSV.WriteLine(strLine.TrimEnd(','));
 
                         // 1--DC
                         // 2--AC
@@ -454,12 +454,12 @@ namespace PowerSTAT
 
                             if (WriteColumn)
                             {
-                                richTextBuilder = "";
+                                strLine = "";
                                 foreach (string name in columnsName)
                                 {
-                                    richTextBuilder += GetData(name, NumOfCurrentPoints, 1, false, false, "", false)[0] + ",";
+                                    strLine += GetData(name, NumOfCurrentPoints, 1, false, false, "", false)[0] + ",";
                                 }
-                                swCSV.WriteLine(richTextBuilder.TrimEnd(','));
+                                swCSV.WriteLine(strLine.TrimEnd(','));
                             }
 
                             // Steps are counted over all points, including the ones the filter
