@@ -239,9 +239,9 @@ namespace PowerSTAT
                 {                    
                     // Bit 2048 is tested before bit 1048576, so a device reporting both shows as
                     // BRILAVEL 4000. A device with neither shows as 4000A.
-                    if((iCapabilities & 2048) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_P4K) != 0)
                         lbModel.Text =  "BRILAVEL 4000";
-                    else if((iCapabilities & 1048576) != 0)
+                    else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_P4KPLUS) != 0)
                         lbModel.Text = "BRILAVEL 4000 Plus";
                     else
                         lbModel.Text = "BRILAVEL 4000A";
@@ -258,23 +258,23 @@ namespace PowerSTAT
                         lbOptions.Text = lbOptions.Text.Substring(0, lbOptions.Text.Length - 2);
                     }
                 }
-                else if((iCapabilities & 131072) != 0 ||
-                    (iCapabilities & 262144) != 0 || 
-                    (iCapabilities & 524288) != 0)
+                else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500) != 0 ||
+                    (iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500LO) != 0 || 
+                    (iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500HI) != 0)
                 {
                     // The three PMC-500 bits are tested in this order, and only the first one set
                     // names the model.
-                    if((iCapabilities & 131072) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500) != 0)
                         lbModel.Text = "BRILAVEL MC : PMC-500";
-                    else if((iCapabilities & 262144) != 0)
+                    else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500LO) != 0)
                         lbModel.Text = "BRILAVEL MC : PMC-500/LO";
-                    else if((iCapabilities & 524288) != 0)
+                    else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC500HI) != 0)
                         lbModel.Text = "BRILAVEL MC : PMC-500/HI";
 
-                    if((iCapabilities & 16) != 0 || HasLowCurrent)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FRA) != 0 || HasLowCurrent)
                     {
                         lbOptions.Text = "Options = ";
-                        if((iCapabilities & 16) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FRA) != 0)
                                lbOptions.Text += Strings.FRA + ", ";
 
                         if(HasLowCurrent)
@@ -283,12 +283,12 @@ namespace PowerSTAT
                         lbOptions.Text = lbOptions.Text.Substring(0, lbOptions.Text.Length - 2);
                     }
                 }
-                else if((iCapabilities & 32768) != 0)
+                else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC1000) != 0)
                 {
                     lbModel.Text = "BRILAVEL MC : PMC-1000";
                     // Bit 16 is listed elsewhere as the FRA option. Here its absence adds the
                     // "/DC" suffix instead.
-                    if((iCapabilities & 16) == 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FRA) == 0)
                         lbModel.Text += "/DC";
 
                     if(HasLowCurrent)
@@ -297,7 +297,7 @@ namespace PowerSTAT
                         lbOptions.Text += Strings.LowCurrent;
                     }
                 }
-                else if((iCapabilities & 65536) != 0)
+                else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC2000) != 0)
                 {
                     lbModel.Text = "BRILAVEL MC : PMC-2000";
 
@@ -307,7 +307,7 @@ namespace PowerSTAT
                         lbOptions.Text += Strings.LowCurrent;
                     }
                 }
-                else if((iCapabilities & 4194304) != 0)
+                else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC2000A) != 0)
                 {
                     lbModel.Text = "BRILAVEL MC : PMC-2000A";
 
@@ -317,7 +317,7 @@ namespace PowerSTAT
                         lbOptions.Text += Strings.LowCurrent;
                     }
                 }
-                else if((iCapabilities & 134217728) != 0)
+                else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMC200) != 0)
                 {
                     lbModel.Text = "BRILAVEL MC : PMC-200";
                 }
@@ -326,18 +326,18 @@ namespace PowerSTAT
                 {
                     // Bit 1024 selects VersaSTAT 4 over 3, and bit 268435456 selects the "A"
                     // variant. Bit 512 names a 3F and is also listed below as the Floating option.
-                    if((iCapabilities & 1024) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_V4) != 0)
                     {
-                        if((iCapabilities & 268435456) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMCSOMDB3) != 0)
                             lbModel.Text = "VersaSTAT 4A  :  Model  ";
                         else
                             lbModel.Text = "VersaSTAT 4  :  Model  ";
                     }
                     else
                     {
-                        if((iCapabilities & 268435456) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_PMCSOMDB3) != 0)
                             lbModel.Text = "VersaSTAT 3A  :  Model  ";
-                        else if((iCapabilities & 512) != 0)
+                        else if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FLOAT) != 0)
                             lbModel.Text = "VersaSTAT 3F  :  Model  ";
                         else
                             lbModel.Text = "VersaSTAT 3  :  Model  ";
@@ -345,54 +345,54 @@ namespace PowerSTAT
 
                     // These suffixes are independent and accumulate. Bits 1 and 2 together give
                     // "Model  -100-200".
-                    if((iCapabilities & 1) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_100) != 0)
                         lbModel.Text += "-100";
 
-                    if((iCapabilities & 2) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_200) != 0)
                         lbModel.Text += "-200";
                         
-                    if((iCapabilities & 4) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_300) != 0)
                         lbModel.Text += "-300";
 
-                    if((iCapabilities & 8) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_400) != 0)
                         lbModel.Text += "-400";
 
-                    if((iCapabilities & 4096) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_450) != 0)
                         lbModel.Text += "-450";
 
-                    if((iCapabilities & 8192) != 0)
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_MODEL_500) != 0)
                         lbModel.Text += "-500";
 
                     // This guard must mirror the seven appends below, so that the
                     // trailing-separator cut only runs after at least one option was added.
-                    if((iCapabilities & 16) != 0 || 
+                    if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FRA) != 0 || 
                         HasLowCurrent ||
-                        ((iCapabilities & 64) != 0) ||
-                        (iCapabilities & 128) != 0 ||
+                        ((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_2AMP) != 0) ||
+                        (iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_AAI) != 0 ||
                         m_OpenDevice.DefinedBoosterInfo != null ||
-                        (iCapabilities & 512) != 0 ||
-                        (iCapabilities & 16384) != 0)
+                        (iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FLOAT) != 0 ||
+                        (iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_DAI) != 0)
                     {
                         lbOptions.Text = "Options = ";
-                        if((iCapabilities & 16) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FRA) != 0)
                             lbOptions.Text += Strings.FRA + ", ";
 
                         if(HasLowCurrent)
                             lbOptions.Text += Strings.LowCurrent + ", ";
 
-                        if((iCapabilities & 64) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_2AMP) != 0)
                             lbOptions.Text += Strings.Amp + ", ";                        
 
-                        if ((iCapabilities & 128) != 0)
+                        if ((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_AAI) != 0)
                             lbOptions.Text += Strings.AdvancedAuxillaryInterface + ", ";
 
                         if(m_OpenDevice.DefinedBoosterInfo != null)
                             lbOptions.Text += Strings.Booster + ", ";
 
-                        if((iCapabilities & 512) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_FLOAT) != 0)
                             lbOptions.Text += Strings.Floating + ", ";
 
-                        if((iCapabilities & 16384) != 0)
+                        if((iCapabilities & VersaStatCommonDefinitions.CAPABILITIES_DAI) != 0)
                             lbOptions.Text += Strings.DifferentialAuxillaryInput + ", ";
 
                         
