@@ -124,8 +124,8 @@ namespace PowerSTAT
         public void EndianByteSwap()
         {
             // The cast back to ushort matches the 16-bit field.
-            this.usAcqMode = (ushort)WinUsbInterface.ByteSwap.swap(this.usAcqMode);
-            this.usStatus2 = (ushort)WinUsbInterface.ByteSwap.swap(this.usStatus2);
+            this.usAcqMode = WinUsbInterface.ByteSwap.swap(this.usAcqMode);
+            this.usStatus2 = WinUsbInterface.ByteSwap.swap(this.usStatus2);
             this.ulElapsedTime = WinUsbInterface.ByteSwap.swap(this.ulElapsedTime);
             this.ulPointNumber = WinUsbInterface.ByteSwap.swap(this.ulPointNumber);
             this.ulSegmentNumber = WinUsbInterface.ByteSwap.swap(this.ulSegmentNumber);

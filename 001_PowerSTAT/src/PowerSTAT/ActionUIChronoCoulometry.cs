@@ -61,9 +61,9 @@ namespace PowerSTAT
 				// the bandwidth value read from the file replaces its default.
 				if (m_ParentDevice.PMC200)
 				{
-					InstrumentProperties.Items[3].SubItems[1].Text = (string)limits.Filters[limits.FiltersDefaultIndex];
-					InstrumentProperties.Items[4].SubItems[1].Text = (string)limits.Filters[limits.FiltersDefaultIndex];
-					InstrumentProperties.Items[5].SubItems[1].Text = (string)limits.Filters[limits.FiltersDefaultIndex];
+					InstrumentProperties.Items[3].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
+					InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
+					InstrumentProperties.Items[5].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
 					InstrumentProperties.Items[6].SubItems[1].Text = limits.BandwidthLimits[limits.BandwidthLimitsDefaultIndex];
 				}
 				if (limits.Name.Contains("BRILAVEL4000"))
@@ -725,7 +725,7 @@ namespace PowerSTAT
 					strVal += FixupLimitText(Limits.Items[1].SubItems[0].Text) + ",";
 					strVal += Limits.Items[1].SubItems[1].Text + ",";
 					strVal += ConvertNDStoEnglishCulture(Limits.Items[1].SubItems[2].Text) + ",";
-					strVal += DetermineCurrentRange((string)InstrumentProperties.Items[0].SubItems[1].Text) + ",";
+					strVal += DetermineCurrentRange(InstrumentProperties.Items[0].SubItems[1].Text) + ",";
 					strVal += InstrumentProperties.Items[2].SubItems[1].Text + ",";
 					strVal += InstrumentProperties.Items[3].SubItems[1].Text + ",";
 					strVal += InstrumentProperties.Items[4].SubItems[1].Text + ",";
@@ -763,7 +763,7 @@ namespace PowerSTAT
 				strVal += FixupLimitText(Limits.Items[1].SubItems[0].Text) + ",";
 				strVal += Limits.Items[1].SubItems[1].Text + ",";
 				strVal += ConvertNDStoEnglishCulture(Limits.Items[1].SubItems[2].Text) + ",";
-				strVal += DetermineCurrentRange((string)InstrumentProperties.Items[0].SubItems[1].Text) + ",";
+				strVal += DetermineCurrentRange(InstrumentProperties.Items[0].SubItems[1].Text) + ",";
 				strVal += InstrumentProperties.Items[2].SubItems[1].Text + ",";
 				strVal += InstrumentProperties.Items[3].SubItems[1].Text + ",";
 				strVal += InstrumentProperties.Items[4].SubItems[1].Text + ",";
@@ -799,7 +799,7 @@ namespace PowerSTAT
 		{
 			if (strProperty == PowerSTAT.Languages.Strings.IRCompensation)
 			{
-				string strVal = (string)lb.Text;
+				string strVal = lb.Text;
 				if (strVal == "Enabled")
 					PFIR.Visible = true;
 				else
@@ -807,7 +807,7 @@ namespace PowerSTAT
 			}
 			if (strProperty == PowerSTAT.Languages.Strings.CurrentRange)
 			{
-				string strTmp = (string)lb.Text;
+				string strTmp = lb.Text;
 				// This mirrors the constructor: Auto range or a PMC200 disables iR compensation
 				// and hides its panel.
 				if (strTmp == "Auto" || m_ParentDevice.PMC200)
@@ -838,9 +838,9 @@ namespace PowerSTAT
 				double value = Convert.ToDouble(EndPointProperties.Items[0].SubItems[1].Text);
 				string versus = EndPointProperties.Items[0].SubItems[2].Text;					
 				if (strProperty == "Voltage Range")
-					VoltageRange = (string)lb.Text;
+					VoltageRange = lb.Text;
 				else
-					versus = (string)lb.Text;					
+					versus = lb.Text;					
 				
 				double max = versus == "vs Ref" ? MaxAppliedPotential : HighestRangeMaxAppliedPotential;
 				double min = versus == "vs Ref" ? MinAppliedPotential : HighestRangeMinAppliedPotential;

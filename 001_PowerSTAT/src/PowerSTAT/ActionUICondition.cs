@@ -525,14 +525,14 @@ namespace PowerSTAT
                 {
                      // The rows are matched by their localized label text. This relies on
                      // LocalLanguageSupport having set those labels from the same strings.
-                     if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.PotentialV) || lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.PotentialP1V) || lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.PotentialP2V))
+                     if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.PotentialV || lviSelectedItem.Text == PowerSTAT.Languages.Strings.PotentialP1V || lviSelectedItem.Text == PowerSTAT.Languages.Strings.PotentialP2V)
                         {
                             if (dNewValue > MaxAppliedPotential || dNewValue < MinAppliedPotential)
                             {
                                     return false;
                             }
                         }
-                        if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.FrequencyHz))
+                        if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.FrequencyHz)
                         {
                             // A frequency of zero is raised to the 0.001 Hz minimum, so zero
                             // passes the range check below. The cell text itself is not changed
@@ -544,7 +544,7 @@ namespace PowerSTAT
                                 return false;
                             }
                         }
-                        if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.DurationS))
+                        if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.DurationS)
                         {
                             if (dNewValue < 1 || dNewValue > 10000)
                             {
@@ -564,11 +564,11 @@ namespace PowerSTAT
         {
             // A frequency left at zero has no period, so the cell gets back the text shown before
             // the edit.
-            if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.FrequencyHz) && Convert.ToDouble(lviSelectedItem.SubItems[1].Text) == 0)
+            if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.FrequencyHz && Convert.ToDouble(lviSelectedItem.SubItems[1].Text) == 0)
                 lviSelectedItem.SubItems[1].Text = strLastText;
             // This is only acted on for the frequency or duration rows. It always reads the pulse
             // list, even when the edit came from the static-voltage Properties list.
-            if (lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.FrequencyHz) || lviSelectedItem.Text == (string)(PowerSTAT.Languages.Strings.DurationS)) 
+            if (lviSelectedItem.Text == PowerSTAT.Languages.Strings.FrequencyHz || lviSelectedItem.Text == PowerSTAT.Languages.Strings.DurationS) 
             {
                 double dFreq = Convert.ToDouble(PulseProperties.Items[2].SubItems[1].Text);
                 double dPeriod = 1/dFreq;

@@ -53,7 +53,7 @@ private System.Windows.Forms.ListView InstrumentProperties;
 				{
 					// On a PMC200 the bandwidth row starts at the limits default. A bandwidth
 					// stored in the file still replaces it at line 118.
-					InstrumentProperties.Items[3].SubItems[1].Text = (string)limits.BandwidthLimits[limits.BandwidthLimitsDefaultIndex];		
+					InstrumentProperties.Items[3].SubItems[1].Text = limits.BandwidthLimits[limits.BandwidthLimitsDefaultIndex];		
 				}
 
 			

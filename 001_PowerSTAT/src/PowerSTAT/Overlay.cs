@@ -640,7 +640,7 @@ namespace PowerSTAT
 										Convert.ToSingle(astrItems[2],MyCultureInfo),
 										Convert.ToSingle(astrItems[3],MyCultureInfo),
 										Convert.ToDouble(astrItems[4],MyCultureInfo),
-										(float)Convert.ToSingle(astrItems[5],MyCultureInfo),
+										Convert.ToSingle(astrItems[5],MyCultureInfo),
 										Convert.ToInt16(astrItems[6]),
 										Convert.ToSingle(astrItems[8],MyCultureInfo),
 										Convert.ToUInt32(astrItems[7])) );
@@ -652,7 +652,7 @@ namespace PowerSTAT
 										Convert.ToSingle(astrItems[2],MyCultureInfo),
 										Convert.ToSingle(astrItems[3],MyCultureInfo),
 										Convert.ToDouble(astrItems[4],MyCultureInfo),
-										(float)Convert.ToSingle(astrItems[5],MyCultureInfo),
+										Convert.ToSingle(astrItems[5],MyCultureInfo),
 										Convert.ToInt16(astrItems[6]),
 										Convert.ToSingle(astrItems[8],MyCultureInfo),
 										Convert.ToUInt32(astrItems[7]),

@@ -1049,7 +1049,7 @@ public class TafelFit : CurveFit
                 // set in CalculateMisc.
                 if (tdiag > 0.0)
                 {
-                    m_aFitParamUnc[j] = (double)Math.Sqrt(tdiag);
+                    m_aFitParamUnc[j] = Math.Sqrt(tdiag);
                 }
             }
             m_aBeta = atopold;
