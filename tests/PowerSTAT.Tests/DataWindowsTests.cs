@@ -545,14 +545,21 @@ namespace PowerSTAT.Tests
 			file.SetKeyValue("Number of Iterations", "2");
 			file.Write();
 
-			ExtractData extract = new ExtractData("");
-			((TextBox)typeof(ExtractData).GetField("tbChosenFile", Any).GetValue(extract)).Text = strPath;
-			System.Threading.Thread load = new System.Threading.Thread(() => typeof(ExtractData).GetMethod("LoadActions", Any).Invoke(extract, null));
+			// The dialog is made and loaded on a thread of its own, so a load that never ends fails
+			// the test instead of holding the test host.
+			string[] astrSteps = null;
+			System.Threading.Thread load = new System.Threading.Thread(() =>
+			{
+				ExtractData extract = new ExtractData("");
+				((TextBox)typeof(ExtractData).GetField("tbChosenFile", Any).GetValue(extract)).Text = strPath;
+				typeof(ExtractData).GetMethod("LoadActions", Any).Invoke(extract, null);
+				ListView lv = (ListView)typeof(ExtractData).GetField("lvAvailableActions", Any).GetValue(extract);
+				astrSteps = lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+			});
 			load.IsBackground = true;
 			load.Start();
 			Assert.True(load.Join(10000), "the list of steps was not loaded");
-			ListView lv = (ListView)typeof(ExtractData).GetField("lvAvailableActions", Any).GetValue(extract);
-			Assert.Equal(new[] { "Open Circuit" }, lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+			Assert.Equal(new[] { "Open Circuit" }, astrSteps);
 		}
 
 		[Fact]
