@@ -17,32 +17,7 @@ namespace PowerSTAT
 		/// </summary>
 		public CurveFit(Axis XAxis, Axis YAxis, double[] x, double[] y)
 		{
-			Reset();
-			_XAxis=XAxis;
-			_YAxis=YAxis;
-
-			// A pair is dropped if either value is NaN. y must be at least as long as x.
-			int validCount=0;
-			for(int i=0; i<x.Length; i++)
-			{
-				if(!double.IsNaN(x[i]) && !double.IsNaN(y[i]))
-					validCount++;
-			}
-
-			_x=new double[validCount];
-			_y=new double[validCount];
-
-			int index=0;
-			for(int i=0; i<x.Length; i++)
-			{
-				if(!double.IsNaN(x[i]) && !double.IsNaN(y[i]))
-				{
-					_x[index]=x[i];
-					_y[index]=y[i];
-					index++;
-				}
-			}
-			Calculate();
+			ChangeAxes(XAxis, YAxis, x, y);
 		}
 
 		public virtual void ChangeAxes(Axis XAxis, Axis YAxis, double[] x, double[] y)
@@ -52,6 +27,7 @@ namespace PowerSTAT
 			_XAxis=XAxis;
 			_YAxis=YAxis;
 
+			// A pair is dropped if either value is NaN. y must be at least as long as x.
 			int validCount=0;
 			for(int i=0; i<x.Length; i++)
 			{
