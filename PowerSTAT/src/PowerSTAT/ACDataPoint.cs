@@ -123,7 +123,6 @@ namespace PowerSTAT
         // flip the bits & bytes around to display/use correctly ON THIS MACHINE !!!
         public void EndianByteSwap()
         {
-            // The cast back to ushort matches the 16-bit field.
             this.usAcqMode = WinUsbInterface.ByteSwap.swap(this.usAcqMode);
             this.usStatus2 = WinUsbInterface.ByteSwap.swap(this.usStatus2);
             this.ulElapsedTime = WinUsbInterface.ByteSwap.swap(this.ulElapsedTime);

@@ -52,9 +52,8 @@ namespace PowerSTAT
 			try
 			{
                 // The PMC200 defaults are written before the file is read. The file's filter reads
-                // are skipped for that device, which offers only its default filter;
-                // a bandwidth value found in
-                // the file replaces its default.
+                // are skipped for that device, which offers only its default filter; a bandwidth
+                // value found in the file replaces its default.
                 if (m_ParentDevice.PMC200)
                 {
                     InstrumentProperties.Items[4].SubItems[1].Text = limits.Filters[limits.FiltersDefaultIndex];
