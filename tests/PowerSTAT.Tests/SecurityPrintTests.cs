@@ -169,6 +169,9 @@ namespace PowerSTAT.Tests
 
 					using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(Root))
 						Assert.False(Convert.ToBoolean(rk.GetValue("DisableSecurity")));
+					// The password is not kept as its text.
+					using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(Root + "\\" + strUser))
+						Assert.NotEqual("pw1", rk.GetValue("Password"));
 
 					LogInThroughDialog(strUser, "pw1");
 					Assert.True(Administration.CanAddGraphs());
@@ -209,6 +212,8 @@ namespace PowerSTAT.Tests
 					Find<Button>(d, "btnOK").PerformClick();
 				});
 				Assert.Equal(DialogResult.OK, dlg.DialogResult);
+				using (RegistryKey rk = Registry.CurrentUser.OpenSubKey(Root + "\\" + strUser))
+					Assert.NotEqual("new", rk.GetValue("Password"));
 				Assert.False(Administration.LogIn(strUser, "old"));
 				Assert.True(Administration.LogIn(strUser, "new"));
 				Assert.True(Administration.CanModifyProperties());

@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using System.Resources;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using System.Security.Cryptography;
 
 
 namespace PowerSTAT
@@ -492,7 +493,7 @@ namespace PowerSTAT
                 return false;
             }
             string strPassword = (string)rkResourceSubKey.GetValue( "Password" );
-            if(strPassword != strUserPassword)
+            if(!PasswordMatches(strPassword, strUserPassword))
             {
                 return false;
             }
@@ -513,13 +514,38 @@ namespace PowerSTAT
         public static bool ChangePassword(string strOldPassword, string strNewPassword)
         {
             RegistryKey rkResourceSubKey = Registry.CurrentUser.CreateSubKey(@"Software\PAR\BRILAVEL\" + m_strUserName);
-            if((string)rkResourceSubKey.GetValue("Password") != strOldPassword)
+            if(!PasswordMatches((string)rkResourceSubKey.GetValue("Password"), strOldPassword))
             {
                     return false;
             }
-            rkResourceSubKey.SetValue("Password", strNewPassword);
+            rkResourceSubKey.SetValue("Password", HashPassword(strNewPassword));
             rkResourceSubKey.Close();
             return true;
+        }
+
+        /// <summary>
+        /// A password is stored as "PBKDF2$salt$hash" (Base64), never as its text.
+        /// </summary>
+        private static string HashPassword(string strPassword)
+        {
+            byte[] salt = new byte[16];
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
+                rng.GetBytes(salt);
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, salt, 10000))
+                return "PBKDF2$" + Convert.ToBase64String(salt) + "$" + Convert.ToBase64String(kdf.GetBytes(32));
+        }
+
+        /// <summary>
+        /// A stored value without the "PBKDF2$" mark is a password saved as text by an earlier
+        /// version, and is compared as such.
+        /// </summary>
+        private static bool PasswordMatches(string strStored, string strPassword)
+        {
+            if(strStored == null || strPassword == null || !strStored.StartsWith("PBKDF2$"))
+                return strStored == strPassword;
+            string[] strParts = strStored.Split('$');
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, Convert.FromBase64String(strParts[1]), 10000))
+                return Convert.ToBase64String(kdf.GetBytes(32)) == strParts[2];
         }
 
         public static bool CanModifyProperties()
@@ -820,7 +846,7 @@ namespace PowerSTAT
                 rkResourceSubKey.SetValue(newuser.UserName,"");
                 rkResourceSubKey.Close();
                 rkResourceSubKey = Registry.CurrentUser.CreateSubKey(@"Software\PAR\BRILAVEL\" + newuser.UserName);
-                rkResourceSubKey.SetValue("Password", newuser.Password);
+                rkResourceSubKey.SetValue("Password", HashPassword(newuser.Password));
                 rkResourceSubKey.SetValue("SecurityValue", 0, RegistryValueKind.DWord);
                 rkResourceSubKey.Close();
                 LoadUsers();
