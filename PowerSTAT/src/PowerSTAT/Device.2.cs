@@ -1308,6 +1308,7 @@ try{
                   // no guarantee that we are running as virtual pot, so who knows what the registry has, better to specify explicitly
                   smtp.UseDefaultCredentials = false;
                   smtp.Credentials = new NetworkCredential( strNotification[5], strNotification[6] );
+                  smtp.EnableSsl = true;
 
                   // attach the experiment file if specified
                   string strFilePath = "";

@@ -1584,6 +1584,7 @@ namespace PowerSTAT
                         SmtpClient sc = new SmtpClient(strTemp[4]);
                         sc.UseDefaultCredentials = false;
                         sc.Credentials = new NetworkCredential(strTemp[5], strTemp[6]);
+                        sc.EnableSsl = true;
 
                         String strTempFile = "";
                         if (strTemp[3].ToUpper() == "YES")
