@@ -316,6 +316,46 @@ namespace PowerSTAT.Tests
 			}
 		}
 
+		/// <summary>
+		/// Only the lowest range (9) is stepped down by the gain mode: a DC point on range 7 in gain
+		/// mode 2 reads 20 uA, whether its row comes from the view's cache or is built alone.
+		/// </summary>
+		[Fact]
+		public void TheIRangeColumnReadsTheSameFromTheCache()
+		{
+			const string cstrKey = @"Software\PAR\BRILAVEL\DataViewColumns";
+			object saved;
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(cstrKey))
+			{
+				saved = key.GetValue("I Range (A)");
+				key.SetValue("I Range (A)", "True");
+			}
+			try
+			{
+				Device dev = NewExperiment(Path.Combine(TempDir(), "range.par"), "Potentiostatic");
+				dev.Data.ProcessNewData(new ArrayList { new CoreVersaSTATData(0, 0, 0.1f, 1e-5f, 0, 0, 0, 0, 0x87) });
+				DataView view = dev.Experiment.DataView;
+				typeof(DataView).GetMethod("DataView_Load", Any).Invoke(view, new object[] { view, EventArgs.Empty });
+				view.AddData();
+				ListView lv = (ListView)typeof(DataView).GetField("listView2", Any).GetValue(view);
+				int iColumn = lv.Columns.Cast<ColumnHeader>().Single(c => c.Text == "I Range (A)").Index;
+				Assert.Equal("20 uA", lv.Items[0].SubItems[iColumn].Text);
+				typeof(DataView).GetMethod("listView2_CacheVirtualItems", Any).Invoke(view, new object[] { lv, new CacheVirtualItemsEventArgs(0, 0) });
+				Assert.Equal("20 uA", lv.Items[0].SubItems[iColumn].Text);
+				view.Dispose();
+			}
+			finally
+			{
+				using (RegistryKey key = Registry.CurrentUser.CreateSubKey(cstrKey))
+				{
+					if (saved == null)
+						key.DeleteValue("I Range (A)", false);
+					else
+						key.SetValue("I Range (A)", saved);
+				}
+			}
+		}
+
 		[Fact]
 		public void ExportToAsciiWritesTheStepsAndThePoints()
 		{

@@ -1142,10 +1142,6 @@ namespace PowerSTAT
                                             }
                                             else
                                             {
-                                                // The threshold here is range 9. In
-                                                // CacheVirtualItems the matching branch uses range
-                                                // 7, so the same point can be labelled
-                                                // differently depending on which path builds it.
                                                 if ((fNewVal[0] == 0) && (iRange == 9))
                                                 {
                                                     Int32 iGainMode = (iStatus >> 6) & 0x3;
@@ -1345,7 +1341,7 @@ namespace PowerSTAT
                                         }
                                         else
                                         {
-                                            if ((fNewVal[0] == 0) && (iRange == 7))
+                                            if ((fNewVal[0] == 0) && (iRange == 9))
                                             {
                                                 Int32 iGainMode = (iStatus >> 6) & 0x3;
                                                 if (iGainMode == 2)
