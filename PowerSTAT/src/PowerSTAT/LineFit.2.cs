@@ -94,7 +94,7 @@ namespace PowerSTAT
 				x1 = g.Chart.Axes.Bottom.CalcXPosValue(_x[i]);
 				y1 = g.Chart.Axes.Left.CalcYPosValue(_y[i]);
 				x2 = g.Chart.Axes.Bottom.CalcXPosValue(_x[i]);
-				y2 = g.Chart.Axes.Left.CalcYPosValue(_x[i]*_dSlope + _dIntercept);
+				y2 = g.Chart.Axes.Left.CalcYPosValue(Math.Pow(10,_x[i])*_dSlope + _dIntercept);
                 
 				g.MoveTo(x1, y1);
 				g.LineTo(x2, y2);

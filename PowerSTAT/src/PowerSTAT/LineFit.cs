@@ -78,7 +78,7 @@ namespace PowerSTAT
 				int pointX=bottomAxis.CalcXPosValue(_x[i]);
 				int pointY=leftAxis.CalcYPosValue(_y[i]);
 				int lineX=bottomAxis.CalcXPosValue(_x[i]);
-				int lineY=leftAxis.CalcYPosValue(_x[i]*_dSlope+_dIntercept);
+				int lineY=leftAxis.CalcYPosValue(Math.Pow(10.0, _x[i])*_dSlope+_dIntercept);
 				g.MoveTo(pointX, pointY);
 				g.LineTo(lineX, lineY);
 			}
