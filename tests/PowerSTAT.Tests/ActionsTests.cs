@@ -522,6 +522,26 @@ namespace PowerSTAT.Tests
 		}
 
 		/// <summary>
+		/// A step whose time per point is no number does not load; the step after it still does.
+		/// </summary>
+		[Fact]
+		public void AStepThatFailsToLoadLeavesTheStepsAfterIt()
+		{
+			string strPath = TempPath();
+			Device dev = NewDevice(strPath);
+			DataBrowser db = new DataBrowser(dev);
+			db.AddNewAction("Open Circuit", null, dev.Experiment.PARFile);
+			db.AddNewAction("Time Delay", null, dev.Experiment.PARFile);
+			db.SaveToFile(dev.Experiment.PARFile);
+			dev.Experiment.PARFile.Tag = "Action1";
+			dev.Experiment.PARFile.SetKeyValue("Time Per Point (s)", "one");
+			dev.Experiment.PARFile.Write();
+			dev.CreateExperiment(strPath, true);
+			Assert.Equal(new string[] { "Common@Common", "Time Delay@Common" }, Names(dev.Experiment.Properties));
+			File.Delete(strPath);
+		}
+
+		/// <summary>
 		/// Two copied top-level steps pasted on a selected loop both go into the loop, and the
 		/// steps keep the tree's order.
 		/// </summary>

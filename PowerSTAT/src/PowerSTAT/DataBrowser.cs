@@ -108,7 +108,7 @@ namespace PowerSTAT
         /// <summary>
         /// Rebuilds the steps from a file. Action0 goes through the three-argument AddNewAction,
         /// then Action1, Action2 and so on until reading a missing tag throws. The empty catch ends
-        /// the read there, so any other failure also stops it without a message.
+        /// the read there; a later step that fails to load is left out and the read goes on.
         /// </summary>
         public DataBrowser(string strFilePath, Device device, PARFile2 PARFile)
         {
@@ -143,7 +143,13 @@ namespace PowerSTAT
                     // These use the five-argument overload directly, so saved loops and their
                     // children come back as stored, and the Recurrent, CCD and step dialogs are
                     // not shown.
-                    AddNewAction(strActionName, strActionTag, PARFile.GetKeyValue("ParentNode"), 0, PARFile);
+                    try
+                    {
+                        AddNewAction(strActionName, strActionTag, PARFile.GetKeyValue("ParentNode"), 0, PARFile);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     i++;
                 }
             }
