@@ -526,12 +526,14 @@ namespace PowerSTAT
         /// <summary>
         /// A password is stored as "PBKDF2$salt$hash" (Base64), never as its text.
         /// </summary>
+        private const int ciPasswordRounds = 10000;
+
         private static string HashPassword(string strPassword)
         {
             byte[] salt = new byte[16];
             using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
                 rng.GetBytes(salt);
-            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, salt, 10000))
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, salt, ciPasswordRounds))
                 return "PBKDF2$" + Convert.ToBase64String(salt) + "$" + Convert.ToBase64String(kdf.GetBytes(32));
         }
 
@@ -544,7 +546,7 @@ namespace PowerSTAT
             if(strStored == null || strPassword == null || !strStored.StartsWith("PBKDF2$"))
                 return strStored == strPassword;
             string[] strParts = strStored.Split('$');
-            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, Convert.FromBase64String(strParts[1]), 10000))
+            using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes(strPassword, Convert.FromBase64String(strParts[1]), ciPasswordRounds))
                 return Convert.ToBase64String(kdf.GetBytes(32)) == strParts[2];
         }
 
